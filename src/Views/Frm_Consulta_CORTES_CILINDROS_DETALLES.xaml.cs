@@ -1,0 +1,45 @@
+#pragma warning disable CS0108 // Member hides inherited member; missing new keyword
+#pragma warning disable CS8019 // Unnecessary using directive (https://github.com/dotnet/roslyn/issues/44375)
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using System;
+using TellaVik.Clases;
+using TellaVik.Clases.General;
+using System.Collections.Generic;
+namespace TellaVik.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Frm_Consulta_CORTES_CILINDROS_DETALLES : global::Xamarin.Forms.ContentPage
+    {
+        /// <summary>
+        /// Must be set before the page appears; OnAppearing binds it as the page's context, and the
+        /// hidden TXTID label reads its ID from it.
+        /// </summary>
+        public Cls_ZenletixApp_CORTES_CILINDROS Encabezado;
+        public Frm_Consulta_CORTES_CILINDROS_DETALLES()
+        {
+            InitializeComponent();
+        }
+        /// <summary>
+        /// Runs on every appearance, so the detail rows are reloaded each time the page is shown
+        /// again.
+        /// </summary>
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            this.BindingContext = Encabezado;
+            //DATOS
+            List<Cls_ZenletixApp_CORTES_CILINDROS_DETALLES> Datos = await App.Database.GetCortesCilindrosAsync(int.Parse(TXTID.Text));
+            lsvDetalle.ItemsSource = Datos;
+          
+        }
+
+        private void lsvDetalle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+
+        }
+    }
+}
+#pragma warning restore CS0108 // Member hides inherited member; missing new keyword
+#pragma warning restore CS8019 // Unnecessary using directive (https://github.com/dotnet/roslyn/issues/44375)

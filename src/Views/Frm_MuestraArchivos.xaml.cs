@@ -1,0 +1,72 @@
+using TellaVik.Clases;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TellaVik.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Frm_MuestraArchivos : ContentPage
+    {
+        //// 1. VISITAS TECNICAS
+        public Cls_Visitas_ERP EncabezadoVistaERP;
+
+        // 2. SERVICIOS TECNICOS
+        public Cls_ReporteServicioTecnico EncabezadoReporteTecnico;
+        /// <summary>
+        /// Selects which query fills the list: "VisitaTecnica" or "ReporteServicioTecnico"; any
+        /// other value leaves the list empty.
+        /// </summary>
+        public string tipo;
+
+        public Frm_MuestraArchivos()
+        {
+            InitializeComponent();
+        }
+
+        protected async override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            //// 1. VISITAS TECNICAS
+            try
+            {
+                // Each try block swallows the null reference when its header was not set, so
+                // whichever header is assigned last wins TXTID.
+                var ID = EncabezadoVistaERP.ID;
+                TXTID.Text = EncabezadoVistaERP.ID.ToString();
+            }
+            catch { }
+
+            // 2. SERVICIOS TECNICOS
+            try
+            {
+                var ID = EncabezadoReporteTecnico.ID;
+                TXTID.Text = EncabezadoReporteTecnico.ID.ToString();
+            }
+            catch { }
+
+            // int.Parse throws if neither header was set and TXTID still holds its bound or empty
+            // text.
+            if (tipo == "VisitaTecnica")
+                lsvDetalle.ItemsSource = await App.Database.DevuelveAdjuntos(int.Parse(TXTID.Text));
+            if (tipo == "ReporteServicioTecnico")
+                lsvDetalle.ItemsSource = await App.Database.DevuelveAdjuntoServiciosTecnicos(int.Parse(TXTID.Text));
+        }
+
+        private async void lsvDetalle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            Cls_Archivos_Adjuntos Datos = new Cls_Archivos_Adjuntos();
+            if (e.SelectedItem != null)
+            {
+                Cls_Archivos_Adjuntos oDatos = e.SelectedItem as Cls_Archivos_Adjuntos;
+                var ID = oDatos.ID;
+                byte[] img = oDatos.Imagen;
+                // The stream is created once and returned by every factory call, so a reload reads
+                // from its current position.
+                System.IO.Stream ms = new System.IO.MemoryStream(img);
+                Imagenes.Source = ImageSource.FromStream(() => { return ms; });
+            }
+        }
+    }
+}
