@@ -113,7 +113,7 @@ namespace TellaVik
             }
             else
             {
-                ServidorBD = "203.0.113.10";
+                ServidorBD = Environment.GetEnvironmentVariable("TELLAVIK_SERVIDOR") ?? "203.0.113.10";
             }
         }
 

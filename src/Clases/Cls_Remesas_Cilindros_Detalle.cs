@@ -1,6 +1,5 @@
 using SQLite;
 using Xamarin.Forms;
-using TellaVik.Funciones;
 
 namespace TellaVik.Clases
 {

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using System.Net.NetworkInformation;
-using TellaVik.Conexiones;
 
 using Xamarin.Essentials;
 using TellaVik.Clases;

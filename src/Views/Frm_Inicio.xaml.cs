@@ -2,7 +2,6 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TellaVik.BaseDatos._MySql;
 using Xamarin.Essentials;
 
 namespace TellaVik.Views

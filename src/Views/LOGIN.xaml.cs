@@ -35,7 +35,7 @@ namespace TellaVik.Views
                 cargando.IsVisible = true;
                 if (await DB_SQL.EscribeUSUARIOSLite(mensaje)==false)
                 {
-                    await DisplayToastAsync("No hay Internet Verifique Conexión", 1000 * 10);
+                    await this.DisplayToastAsync("No hay Internet Verifique Conexión", 1000 * 10);
                     cargando.IsVisible = false;
                     return;
                 }
@@ -136,7 +136,7 @@ namespace TellaVik.Views
 
             if (await DB_SQL.EscribeUSUARIOSLite(mensaje)==false)
             {
-                await DisplayToastAsync("No hay Internet Verifique Conexión", 1000 * 10);
+                await this.DisplayToastAsync("No hay Internet Verifique Conexión", 1000 * 10);
                 cargando.IsVisible = false;
                 return;
             }
@@ -150,7 +150,7 @@ namespace TellaVik.Views
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                await DisplayToastAsync("No hay Internet Verifique Conexión", 1000 * 10);
+                await this.DisplayToastAsync("No hay Internet Verifique Conexión", 1000 * 10);
                 return;
             }
 

@@ -1,0 +1,11 @@
+// Stand-in for the DevExpress.XamarinForms.Editors package (not served here): only the members the app calls.
+namespace DevExpress.XamarinForms.Editors
+{
+    public static class Initializer
+    {
+        // The real one makes sure the assembly is loaded before XAML names it; referencing the class does that here.
+        public static void Init()
+        {
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// The phone's renderers for the controls of packages that the app brings (editors, popups, signature pads).
+using System;
+using Xamarin.Forms;
+
+namespace Phone
+{
+    public sealed partial class Phone
+    {
+        static object OpenPopup => null;
+
+        static bool Dismissed() => false;
+
+        static string Describe(Element element, string name) => null;
+
+        static void Typed(Element element, string text) => throw new ArgumentException("can't type into that");
+
+        static void Picked(Element element, string item) => throw new ArgumentException("can't pick from that");
+
+        static void Dated(Element element, DateTime date) => throw new ArgumentException("that takes no date");
+
+        static void Timed(Element element, TimeSpan time) => throw new ArgumentException("that takes no time");
+
+        static void Sign(Element element) => throw new ArgumentException("that is no signature pad");
+    }
+}
