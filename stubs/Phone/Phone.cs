@@ -308,10 +308,16 @@ namespace Phone
             foreach (var pair in Names(root))
                 names[pair.Key] = pair.Value;
             var all = Visible(root).ToList();
-            return all.FirstOrDefault(e => names.TryGetValue(e, out var n) && n == key)
-                ?? all.FirstOrDefault(e => e is Button b && b.Text == key)
-                ?? all.FirstOrDefault(e => e is ImageButton i && i.Source is FileImageSource f && f.File == key)
-                ?? all.FirstOrDefault(e => e is Label l && l.Text == key && l.GestureRecognizers.Count > 0)
+            // TEXT#N: the Nth element that goes by TEXT.
+            var nth = System.Text.RegularExpressions.Regex.Match(key, @"^(.*)#(\d+)$");
+            var skip = nth.Success ? int.Parse(nth.Groups[2].Value) - 1 : 0;
+            if (nth.Success)
+                key = nth.Groups[1].Value;
+            bool Named(Element e) => names.TryGetValue(e, out var n) && n == key;
+            return all.Where(Named).Skip(skip).FirstOrDefault()
+                ?? all.Where(e => e is Button b && b.Text == key).Skip(skip).FirstOrDefault()
+                ?? all.Where(e => e is ImageButton i && i.Source is FileImageSource f && f.File == key).Skip(skip).FirstOrDefault()
+                ?? all.Where(e => e is Label l && l.Text == key && l.GestureRecognizers.Count > 0).Skip(skip).FirstOrDefault()
                 ?? throw new ArgumentException("nothing on screen called " + key);
         }
 

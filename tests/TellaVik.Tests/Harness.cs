@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -6,24 +9,75 @@ using Xunit;
 
 namespace TellaVik.Tests
 {
-    /// <summary>One app home for the whole run (App.Database is static), and phones started in it.</summary>
+    /// <summary>
+    /// One app home and one SQL Server stand-in for the whole run (App.Database and DB_SQL's
+    /// connection strings are static), phones started in that home, and the server's rows.
+    /// </summary>
     public static class Harness
     {
         public static readonly string Home = Path.Combine(Path.GetTempPath(), "tellavik-tests-" + Environment.ProcessId);
+        public static readonly SqlServer.Server Server;
 
         static Harness()
         {
             Directory.CreateDirectory(Home);
             Environment.SetEnvironmentVariable("HOME", Home);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Home, ".local", "share"));
-            Environment.SetEnvironmentVariable("TELLAVIK_SERVIDOR", "127.0.0.1,1");
+            Server = new SqlServer.Server(Path.Combine(Home, "server"), 0);
+            Server.Start();
+            Environment.SetEnvironmentVariable("TELLAVIK_SERVIDOR", Address);
         }
+
+        /// <summary>The app's SQLite store in the test home.</summary>
+        public static TellaVik.Data.DB_LITE Database => App.Database;
+
+        public static string Address => "127.0.0.1," + Server.Port;
 
         public static Phone.Phone Start(TextWriter log = null)
         {
             var phone = new Phone.Phone(log ?? new StringWriter());
             phone.Start();
             return phone;
+        }
+
+        /// <summary>Runs SQL on the server as the company would, values as @p0, @p1 ...</summary>
+        public static List<object[]> Sql(string catalog, string sql, params object[] values)
+        {
+            using var connection = new SqlConnection($"Data Source={Address};Initial Catalog={catalog};User ID=test;Password=test");
+            connection.Open();
+            using var command = new SqlCommand(sql, connection);
+            for (int i = 0; i < values.Length; i++)
+                command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+            using var reader = command.ExecuteReader();
+            var rows = new List<object[]>();
+            while (reader.Read())
+            {
+                var row = new object[reader.FieldCount];
+                reader.GetValues(row);
+                rows.Add(row);
+            }
+            return rows;
+        }
+
+        /// <summary>The phone program in its own process and home, fed the commands; its output.</summary>
+        public static string RunPhone(string home, string servidor, params string[] commands)
+        {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Phone.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            start.Environment["HOME"] = home;
+            start.Environment["XDG_DATA_HOME"] = Path.Combine(home, ".local", "share");
+            start.Environment["TELLAVIK_SERVIDOR"] = servidor;
+            using var phone = Process.Start(start);
+            foreach (var command in commands)
+                phone.StandardInput.WriteLine(command);
+            phone.StandardInput.Close();
+            var output = phone.StandardOutput.ReadToEndAsync();
+            Assert.True(phone.WaitForExit(120_000), "the phone did not end");
+            return output.Result;
         }
     }
 }

@@ -8,8 +8,7 @@ namespace TellaVik.Tests
         [Fact]
         public void WithoutStoredUserTheAppStartsAtLogin()
         {
-            Harness.Start().Dispose();
-            App.Database.DeleteTodas_USUARIO_SQLITE_Async(null).Wait();
+            Harness.Database.DeleteTodas_USUARIO_SQLITE_Async(null).Wait();
             using var phone = Harness.Start();
             var screen = phone.Screen();
             Assert.Contains("== Iniciar sesión ==", screen);
@@ -20,9 +19,8 @@ namespace TellaVik.Tests
         [Fact]
         public void StoredUserStartsAtTheShellWithTheGreeting()
         {
-            Harness.Start().Dispose();
-            App.Database.DeleteTodas_USUARIO_SQLITE_Async(null).Wait();
-            App.Database.Insert_USUARIO_SQLITE_Async(new Cls_USUARIO_SQLITE { ID = 0, nombre = "Ana Mora", CEDULA = "101110111" }).Wait();
+            Harness.Database.DeleteTodas_USUARIO_SQLITE_Async(null).Wait();
+            Harness.Database.Insert_USUARIO_SQLITE_Async(new Cls_USUARIO_SQLITE { ID = 0, nombre = "Ana Mora", CEDULA = "101110111" }).Wait();
             using var phone = Harness.Start();
             var screen = phone.Screen();
             Assert.Contains("== PRINCIPAL ==", screen);
