@@ -1,9 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
-using TellaVik.Models;
 using TellaVik.Services;
-using TellaVik.Validations;
-using TellaVik.DB;
 using TellaVik.ViewModels;
 using TellaVik.Views;
 using Xamarin.Forms;

@@ -1,5 +1,8 @@
 // The phone's renderers for the controls of packages that the app brings (editors, popups, signature pads).
 using System;
+using System.Collections;
+using System.Linq;
+using DevExpress.XamarinForms.DataGrid;
 using Xamarin.Forms;
 
 namespace Phone
@@ -10,7 +13,13 @@ namespace Phone
 
         static bool Dismissed() => false;
 
-        static string Describe(Element element, string name) => null;
+        static string Describe(Element element, string name) => element switch
+        {
+            DataGridView grid => $"grid{name}: " + string.Join(" | ", grid.Columns.Where(c => c.IsVisible).Select(c => c.Caption))
+                + string.Concat(((grid.ItemsSource as IEnumerable) ?? new object[0]).Cast<object>().Select((item, i) => $"\n  [{i}] "
+                    + string.Join(" | ", grid.Columns.Where(c => c.IsVisible).Select(c => item.GetType().GetProperty(c.FieldName)?.GetValue(item))))),
+            _ => null,
+        };
 
         static void Typed(Element element, string text) => throw new ArgumentException("can't type into that");
 

@@ -388,7 +388,7 @@ namespace Phone
                 var root = content is ViewCell vc ? vc.View : content as Element;
                 var texts = content is TextCell tc ? new[] { tc.Text, tc.Detail }
                     : root == null ? new[] { item?.ToString() }
-                    : Visible(root).Select(e => e is Label l ? l.Text : e is InputView v ? v.Text : null);
+                    : Visible(root).Select(e => e is Label l ? l.FormattedText?.ToString() ?? l.Text : e is InputView v ? v.Text : null);
                 text.Append($"\n  [{i++}] " + string.Join(" | ", texts.Where(t => !string.IsNullOrEmpty(t))));
             }
             return text.ToString();

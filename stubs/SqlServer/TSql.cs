@@ -18,6 +18,8 @@ namespace SqlServer
             sql = Regex.Replace(sql, @"\b(\w+)\.dbo\.", "$1.", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bdbo\.", "", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bSCOPE_IDENTITY\s*\(\s*\)", "last_insert_rowid()", RegexOptions.IgnoreCase);
+            // T-SQL needs no ';' between statements: a SELECT right after a text literal starts a new one.
+            sql = Regex.Replace(sql, @"'(\s+)(?=select\b)", "';$1", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"(@\w+)\s*\+\s*'", "$1 || '");
             sql = Regex.Replace(sql, @"'\s*\+\s*(@\w+)", "' || $1");
             sql = Regex.Replace(sql, @"\bint\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)(\s+PRIMARY\s+KEY)?", "integer PRIMARY KEY AUTOINCREMENT", RegexOptions.IgnoreCase);

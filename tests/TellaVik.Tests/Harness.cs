@@ -20,7 +20,7 @@ namespace TellaVik.Tests
 
         static Harness()
         {
-            Directory.CreateDirectory(Home);
+            Directory.CreateDirectory(Path.Combine(Home, ".local", "share"));
             Environment.SetEnvironmentVariable("HOME", Home);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Home, ".local", "share"));
             Server = new SqlServer.Server(Path.Combine(Home, "server"), 0);
@@ -30,6 +30,20 @@ namespace TellaVik.Tests
 
         /// <summary>The app's SQLite store in the test home.</summary>
         public static TellaVik.Data.DB_LITE Database => App.Database;
+
+        /// <summary>Rows of the app's SQLite file, as the app left them.</summary>
+        public static List<T> Local<T>(string sql, params object[] values) where T : new()
+        {
+            using var db = new SQLite.SQLiteConnection(Path.Combine(Home, ".local", "share", "NornetraZenletixApp.db3"));
+            return db.Query<T>(sql, values);
+        }
+
+        /// <summary>The user that LOGIN stores, as if this user had logged in.</summary>
+        public static void LogIn(string codigo = "U01", string nombre = "Ana Mora", string cedula = "101110111", string password = "secreto")
+        {
+            Database.DeleteTodas_USUARIO_SQLITE_Async(null).Wait();
+            Database.Insert_USUARIO_SQLITE_Async(new Clases.Cls_USUARIO_SQLITE { ID = 0, IDUSUARIOINTEGRADO = codigo, nombre = nombre, CEDULA = cedula, PASSWORD = password, Compania = "00" }).Wait();
+        }
 
         public static string Address => "127.0.0.1," + Server.Port;
 
