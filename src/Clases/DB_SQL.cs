@@ -2256,7 +2256,7 @@ namespace TellaVik.Clases
 
                     sqlinsert = sqlinsert + "@p0," + Registro.Flota.ToString() + ", @p1,@p2,@p3,@p4);SELECT SCOPE_IDENTITY();";
 
-                    if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.Fecha.ToString("yyyy - MM - dd HH: mm: ss"),
+                    if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.Fecha.ToString("yyyy-MM-dd HH:mm:ss"),
                         Registro.ID_Tipo_verificacion, Registro.Placa, Registro.Observaciones) != -1)
                     {
                         await App.Database.PoneProcesado_Verificacion_Instalacion_VehicularAsync(Registro.ID);
@@ -2281,7 +2281,7 @@ namespace TellaVik.Clases
                     sqlinsert = sqlinsert + Registro.ID_Compania.ToString() + ",@p0," + Registro.Kilomentraje.ToString() + "," + Registro.ID_Trabajo.ToString() + "," + Registro.ID_Flota.ToString() +
                                ",@p1,@p2,@p3,@p4,@p5);SELECT SCOPE_IDENTITY();";
 
-                    if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.FECHA.ToString("yyyy - MM - dd HH: mm: ss"), Registro.Comentario, Registro.IDUSUARIOINTEGRADO,
+                    if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.FECHA.ToString("yyyy-MM-dd HH:mm:ss"), Registro.Comentario, Registro.IDUSUARIOINTEGRADO,
                         Registro.CedulaUsuario, Registro.Ruta, Registro.Cedi) != -1)
                     {
                         await App.Database.PoneProcesadoSolicitudMantenimientoCorrectivoAsync(Registro.ID);

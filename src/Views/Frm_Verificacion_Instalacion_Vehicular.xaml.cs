@@ -1,10 +1,11 @@
+using System;
+using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Net;
 using System.Net.Http;
 using Color = Xamarin.Forms.Color;
-using TellaVik.Models;
 using System.Net.Security;
 using Xamarin.Forms.Internals;
 using static System.Net.WebRequestMethods;
@@ -17,6 +18,60 @@ namespace TellaVik.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Frm_Verificacion_Instalacion_Vehicular : ContentPage
     {
+        CheckBox che58, che59, che60, che61, che62, che63, che64, che65, che66, che67, che68, che69, che70, che71, che72, che73, che74,
+            che75, che76, che77, che78, che79, che80, che81, che82, che83, che84, che96, che97, che98, che99, che100, che101;
+        DevExpress.XamarinForms.Editors.MultilineEdit TxtObservaciones;
+        ImageButton guardar;
+        Entry mensaje;
+        readonly string Placa;
+        readonly int Codigo;
+
+        public Frm_Verificacion_Instalacion_Vehicular(string PLACA, int CODIGO)
+        {
+            InitializeComponent();
+            Placa = PLACA;
+            Codigo = CODIGO;
+        }
+
+        async void BTNGUARDA(object sender, EventArgs e)
+        {
+            IsEnabled = false;
+
+            var Detalle = new Cls_Verificacion_Instalacion_Vehicular();
+            Detalle.UsuarioIntGrado = App.UsuarioActualApp.IDUSUARIOINTEGRADO;
+            Detalle.Fecha = App.Database.GetAdjustedDateTime();
+            Detalle.Flota = Codigo;
+            Detalle.Placa = Placa;
+            Detalle.Observaciones = TxtObservaciones.Text;
+
+            // Cada casilla marcada agrega su código al frente de la lista, como en el reporte de servicio técnico.
+            string detalles = null;
+            var casillas = new[] { che58, che59, che60, che61, che62, che63, che64, che65, che66, che67, che68, che69, che70, che71, che72, che73, che74,
+                che75, che76, che77, che78, che79, che80, che81, che82, che83, che84, che96, che97, che98, che99, che100, che101 };
+            var codigos = new[] { 58, 59, 60, 61, 62, 63, 64, 65, 66, 67, 68, 69, 70, 71, 72, 73, 74, 75, 76, 77, 78, 79, 80, 81, 82, 83, 84, 96, 97, 98, 99, 100, 101 };
+            for (int i = 0; i < casillas.Length; i++)
+            {
+                if (casillas[i].IsChecked == true)
+                {
+                    detalles = codigos[i] + "," + detalles;
+                }
+            }
+            Detalle.ID_Tipo_verificacion = detalles;
+
+            await App.Database.SaveVerificacionInstalacionVehicularAsync(Detalle);
+
+            await DisplayAlert("Alert", "El registro se guardo correctamente", "OK");
+
+            if (!await DB_SQL.Escribe_Verificacion_Instalacion_Vehicular_SQL(mensaje))
+            {
+                await this.DisplayToastAsync("No hay Internet Verifique Conexión", 10000);
+            }
+
+            IsEnabled = true;
+
+            Application.Current.MainPage = new AppShell();
+        }
+
         /// <summary>
         /// Builds the page in code; each checklist field is bound to its own box, and remarks stop
         /// at 150 characters.

@@ -1,33 +1,84 @@
-// The phone's renderers for the controls of packages that the app brings (editors, popups, signature pads).
+// The phone's renderers for the controls of packages that the app brings: DevExpress editors and
+// grid, Xamarin.CommunityToolkit popups and SignaturePad.
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Linq;
 using DevExpress.XamarinForms.DataGrid;
+using DevExpress.XamarinForms.Editors;
+using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 
 namespace Phone
 {
     public sealed partial class Phone
     {
-        static object OpenPopup => null;
+        BasePopup popup;
 
-        static bool Dismissed() => false;
+        object OpenPopup => popup;
+
+        void Show(BasePopup shown)
+        {
+            popup = shown;
+            shown.Dismissed += (sender, e) => popup = popup == sender ? null : popup;
+        }
+
+        /// <summary>Back closes an open popup as a tap outside it would.</summary>
+        bool Dismissed()
+        {
+            if (popup == null)
+                return false;
+            popup.LightDismiss();
+            return true;
+        }
 
         static string Describe(Element element, string name) => element switch
         {
+            ComboBoxEdit combo => $"combo{name}: {combo.DisplayText(combo.SelectedItem)}  {{{string.Join(" | ", (combo.ItemsSource ?? new object[0]).Cast<object>().Select(combo.DisplayText))}}}"
+                + (combo.LabelText == null ? "" : $"  ({combo.LabelText})"),
+            DateEdit date => $"date{name}: {date.Date:yyyy-MM-dd}",
+            TimeEdit time => $"time{name}: {time.Time:HH:mm}",
+            MultilineEdit text => $"entry{name}: {text.Text}" + (text.LabelText == null ? "" : $"  ({text.LabelText})"),
+            NumericEdit number => $"number{name}: {number.Value}",
             DataGridView grid => $"grid{name}: " + string.Join(" | ", grid.Columns.Where(c => c.IsVisible).Select(c => c.Caption))
                 + string.Concat(((grid.ItemsSource as IEnumerable) ?? new object[0]).Cast<object>().Select((item, i) => $"\n  [{i}] "
                     + string.Join(" | ", grid.Columns.Where(c => c.IsVisible).Select(c => item.GetType().GetProperty(c.FieldName)?.GetValue(item))))),
             _ => null,
         };
 
-        static void Typed(Element element, string text) => throw new ArgumentException("can't type into that");
+        static void Typed(Element element, string text)
+        {
+            switch (element)
+            {
+                case MultilineEdit multiline: multiline.Text = text; break;
+                case NumericEdit number: number.Value = decimal.Parse(text, CultureInfo.InvariantCulture); break;
+                default: throw new ArgumentException("can't type into that");
+            }
+        }
 
-        static void Picked(Element element, string item) => throw new ArgumentException("can't pick from that");
+        static void Picked(Element element, string item)
+        {
+            if (!(element is ComboBoxEdit combo))
+                throw new ArgumentException("can't pick from that");
+            var items = (combo.ItemsSource ?? new object[0]).Cast<object>().ToList();
+            var index = items.FindIndex(i => combo.DisplayText(i) == item);
+            combo.SelectedIndex = index >= 0 ? index : int.TryParse(item, out var i) && i < items.Count ? i
+                : throw new ArgumentException("the list has no " + item);
+        }
 
-        static void Dated(Element element, DateTime date) => throw new ArgumentException("that takes no date");
+        static void Dated(Element element, DateTime date)
+        {
+            if (!(element is DateEdit edit) || !edit.IsEnabled)
+                throw new ArgumentException("that takes no date");
+            edit.Date = date;
+        }
 
-        static void Timed(Element element, TimeSpan time) => throw new ArgumentException("that takes no time");
+        static void Timed(Element element, TimeSpan time)
+        {
+            if (!(element is TimeEdit edit))
+                throw new ArgumentException("that takes no time");
+            edit.Time = (edit.Time ?? DateTime.Today).Date + time;
+        }
 
         static void Sign(Element element) => throw new ArgumentException("that is no signature pad");
     }

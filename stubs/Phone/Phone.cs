@@ -116,6 +116,7 @@ namespace Phone
             });
             MessagingCenter.Subscribe<VisualElement, string>(this, VisualElementExtension.ToastSignalName, (element, message) =>
                 output.WriteLine("toast: " + message));
+            MessagingCenter.Subscribe<Xamarin.CommunityToolkit.UI.Views.BasePopup>(this, NavigationExtensions.PopupSignalName, Show);
         }
 
         public void Dispose()
@@ -123,6 +124,7 @@ namespace Phone
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
             MessagingCenter.Unsubscribe<VisualElement, string>(this, VisualElementExtension.ToastSignalName);
+            MessagingCenter.Unsubscribe<Xamarin.CommunityToolkit.UI.Views.BasePopup>(this, NavigationExtensions.PopupSignalName);
         }
 
         /// <summary>Forms.Init and LoadApplication, as MainActivity.OnCreate does them.</summary>
@@ -192,8 +194,16 @@ namespace Phone
                     Run(() => work.Item1(work.Item2));
                 if (ScreenChanged())
                     continue;
-                if (thread.Busy == 0 || Waiting)
+                if (thread.Busy == 0)
                     return;
+                // With a dialog or popup open, the work it started still runs until the phone goes quiet.
+                if (Waiting)
+                {
+                    if (!thread.TryTake(out var late, TimeSpan.FromMilliseconds(100)))
+                        return;
+                    Run(() => late.Item1(late.Item2));
+                    continue;
+                }
                 var left = deadline - DateTime.UtcNow;
                 if (left <= TimeSpan.Zero)
                 {
@@ -205,7 +215,7 @@ namespace Phone
             }
         }
 
-        bool Waiting => dialogs.Count > 0;
+        bool Waiting => dialogs.Count > 0 || OpenPopup != null;
 
         /// <summary>When another page comes on screen, it appears and the one before disappears.</summary>
         bool ScreenChanged()
@@ -294,7 +304,8 @@ namespace Phone
             if (element is VisualElement visual && !visual.IsVisible)
                 yield break;
             yield return element;
-            foreach (var child in ((IElementController)element).LogicalChildren)
+            IEnumerable<Element> children = element is Xamarin.CommunityToolkit.UI.Views.BasePopup popup ? new Element[] { popup.Content } : ((IElementController)element).LogicalChildren;
+            foreach (var child in children)
                 foreach (var e in Visible(child))
                     yield return e;
         }
@@ -363,7 +374,7 @@ namespace Phone
                 Switch s => $"switch{n}: {(s.IsToggled ? "on" : "off")}",
                 CheckBox c => $"check{n}: {(c.IsChecked ? "[x]" : "[ ]")}",
                 RadioButton r => $"radio{n}: {(r.IsChecked ? "(x)" : "( )")} {r.Content}",
-                Picker p => $"pick{n}: {p.SelectedItem}  {{{string.Join(" | ", p.Items)}}}",
+                Picker p => $"pick{n}: {(p.SelectedIndex < 0 ? "" : p.Items[p.SelectedIndex])}  {{{string.Join(" | ", p.Items)}}}",
                 DatePicker d => $"date{n}: {d.Date:yyyy-MM-dd}",
                 TimePicker t => $"time{n}: {t.Time:hh\\:mm}",
                 ListView v => $"list{n}:" + Rows(v.ItemsSource, v.ItemTemplate),
@@ -388,7 +399,8 @@ namespace Phone
                 var root = content is ViewCell vc ? vc.View : content as Element;
                 var texts = content is TextCell tc ? new[] { tc.Text, tc.Detail }
                     : root == null ? new[] { item?.ToString() }
-                    : Visible(root).Select(e => e is Label l ? l.FormattedText?.ToString() ?? l.Text : e is InputView v ? v.Text : null);
+                    : Visible(root).Select(e => e is Label l ? l.FormattedText?.ToString() ?? l.Text : e is InputView v ? v.Text
+                        : e is Switch s ? (s.IsToggled ? "on" : "off") : e is CheckBox c ? (c.IsChecked ? "[x]" : "[ ]") : null);
                 text.Append($"\n  [{i++}] " + string.Join(" | ", texts.Where(t => !string.IsNullOrEmpty(t))));
             }
             return text.ToString();
@@ -429,7 +441,8 @@ namespace Phone
         static void Pick(Element element, string item)
         {
             if (element is Picker picker)
-                picker.SelectedIndex = int.TryParse(item, out var i) ? i : picker.Items.IndexOf(item);
+                picker.SelectedIndex = picker.Items.Contains(item) ? picker.Items.IndexOf(item) : int.TryParse(item, out var i) && i < picker.Items.Count ? i
+                    : throw new ArgumentException("the list has no " + item);
             else
                 Picked(element, item);
         }

@@ -38,6 +38,14 @@ namespace TellaVik.Tests
             return db.Query<T>(sql, values);
         }
 
+        /// <summary>Replaces the rows of T's table in the app's SQLite, as a catalog download would.</summary>
+        public static void Replace<T>(params T[] rows)
+        {
+            using var db = new SQLite.SQLiteConnection(Path.Combine(Home, ".local", "share", "NornetraZenletixApp.db3"));
+            db.DeleteAll<T>();
+            db.InsertAll(rows);
+        }
+
         /// <summary>The user that LOGIN stores, as if this user had logged in.</summary>
         public static void LogIn(string codigo = "U01", string nombre = "Ana Mora", string cedula = "101110111", string password = "secreto")
         {
