@@ -1,7 +1,6 @@
 using System;
 using TellaVik.Clases;
 using TellaVik.Controls;
-using TellaVik.Helper;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
