@@ -1,4 +1,3 @@
-using DevExpress.XamarinForms.Grid;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,5 @@
 using DevExpress.XamarinForms.Editors;
 using System;
-using TellaVik.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

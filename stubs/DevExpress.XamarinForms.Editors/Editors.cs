@@ -26,8 +26,9 @@ namespace DevExpress.XamarinForms.Editors
 
     public class ComboBoxEdit : EditBase
     {
+        // New items keep the selected item (a page clears it itself); only its index follows the new list.
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(ComboBoxEdit),
-            propertyChanged: (combo, before, after) => ((ComboBoxEdit)combo).Select(((ComboBoxEdit)combo).SelectedItem));
+            propertyChanged: (combo, before, after) => ((ComboBoxEdit)combo).Reindex());
 
         public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(ComboBoxEdit), -1,
             BindingMode.TwoWay, propertyChanged: (combo, before, after) => ((ComboBoxEdit)combo).Select(((ComboBoxEdit)combo).Items.ElementAtOrDefault((int)after)));
@@ -72,6 +73,13 @@ namespace DevExpress.XamarinForms.Editors
             : item.GetType().GetProperty(DisplayMember)?.GetValue(item)?.ToString();
 
         bool selecting;
+
+        void Reindex()
+        {
+            selecting = true;
+            SelectedIndex = Items.IndexOf(SelectedItem);
+            selecting = false;
+        }
 
         // Index and item always agree; an item that isn't in the list is no selection.
         void Select(object item)

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using DevExpress.XamarinForms.DataGrid;
 using DevExpress.XamarinForms.Editors;
+using SignaturePad.Forms;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 
@@ -40,6 +41,7 @@ namespace Phone
             TimeEdit time => $"time{name}: {time.Time:HH:mm}",
             MultilineEdit text => $"entry{name}: {text.Text}" + (text.LabelText == null ? "" : $"  ({text.LabelText})"),
             NumericEdit number => $"number{name}: {number.Value}",
+            SignaturePadView pad => $"signature{name}: {(pad.IsBlank ? "blank" : "signed")}  ({pad.CaptionText})",
             DataGridView grid => $"grid{name}: " + string.Join(" | ", grid.Columns.Where(c => c.IsVisible).Select(c => c.Caption))
                 + string.Concat(((grid.ItemsSource as IEnumerable) ?? new object[0]).Cast<object>().Select((item, i) => $"\n  [{i}] "
                     + string.Join(" | ", grid.Columns.Where(c => c.IsVisible).Select(c => item.GetType().GetProperty(c.FieldName)?.GetValue(item))))),
@@ -80,6 +82,12 @@ namespace Phone
             edit.Time = (edit.Time ?? DateTime.Today).Date + time;
         }
 
-        static void Sign(Element element) => throw new ArgumentException("that is no signature pad");
+        /// <summary>A finger's stroke across the pad.</summary>
+        static void Sign(Element element)
+        {
+            if (!(element is SignaturePadView pad))
+                throw new ArgumentException("that is no signature pad");
+            pad.Strokes = pad.Strokes.Append(new[] { new Point(10, 60), new Point(40, 15), new Point(70, 60), new Point(100, 15), new Point(130, 60) }).ToList();
+        }
     }
 }

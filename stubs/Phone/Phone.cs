@@ -136,6 +136,7 @@ namespace Phone
             Device.Info = new PlatformServices.Screen();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(services);
+            DependencyService.RegisterSingleton<TellaVik.Services.IImpresora>(new Printer(output));
             var app = new TellaVik.App();
             app.SendStart();
         });
@@ -369,6 +370,7 @@ namespace Phone
                 Label l when !string.IsNullOrEmpty(l.Text) || l.FormattedText != null => $"label{n}: {(l.FormattedText?.ToString() ?? l.Text).Replace("\n", " / ")}",
                 Entry e => $"entry{n}: {(e.IsPassword && !string.IsNullOrEmpty(e.Text) ? "***" : e.Text)}" + (string.IsNullOrEmpty(e.Placeholder) ? "" : $"  ({e.Placeholder})"),
                 Editor e => $"entry{n}: {e.Text}" + (string.IsNullOrEmpty(e.Placeholder) ? "" : $"  ({e.Placeholder})"),
+                SearchBar e => $"entry{n}: {e.Text}" + (string.IsNullOrEmpty(e.Placeholder) ? "" : $"  ({e.Placeholder})"),
                 Button b => $"button{n}: {b.Text}" + (b.IsEnabled ? "" : " (disabled)"),
                 ImageButton i => $"button{n}: [{(i.Source as FileImageSource)?.File}]",
                 Switch s => $"switch{n}: {(s.IsToggled ? "on" : "off")}",
