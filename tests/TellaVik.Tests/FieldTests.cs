@@ -133,5 +133,57 @@ namespace TellaVik.Tests
                 new object[] { "Imagen servicio técnico", "Servicio_Tecnico", report[0] },
             }, attachments);
         }
+    
+        [Fact]
+        public void AdvisorVisitNeedsTheCustomerAndPriorityThenIsSent()
+        {
+            Harness.LogIn();
+            Harness.Sql("TOMZAPP", "DELETE FROM ZenletixApp_Visitas_Asesoras");
+            var log = new StringWriter();
+            using var phone = Harness.Start(log);
+            phone.Do("menu Visita Asesoras");
+            phone.Do("tap save.png");
+            Assert.Contains("alert Error: Ingresar nombre del cliente.", log.ToString());
+            phone.Do("answer OK");
+            phone.Do("type TxtNombre Soda La Esquina");
+            phone.Do("type TxtContacto Jorge Mora");
+            phone.Do("type TxtDireccion Frente a la escuela");
+            phone.Do("type TxtTelefono 22223333");
+            phone.Do("type TxtCorreo jorge@example.com");
+            phone.Do("type TxtCantidadTanque 2");
+            phone.Do("tap save.png");
+            Assert.Contains("alert Error: Prioridad.", log.ToString());
+            phone.Do("answer OK");
+            phone.Do("pick Prioridad Alta");
+            phone.Do("pick ComboCompetencia Petro");
+            phone.Do("check ChePatente");
+            phone.Do("tap save.png");
+            phone.Do("answer OK");
+
+            Assert.Equal(new object[] { "Soda La Esquina", "Jorge Mora", "Frente a la escuela", "22223333", 2, "Alta", "True", "False", "Petro", "U01" },
+                Harness.Sql("TOMZAPP", @"SELECT NombreCliente, Contacto, Direccion, Telefono, CantidadTanques, Prioridad, Patente, Funcionamiento, Competencia, UsuarioIntGrado
+                    FROM ZenletixApp_Visitas_Asesoras").Single());
+        }
+
+        [Fact]
+        public void NearMeListsTheCustomersInTheBoxAroundTheFix()
+        {
+            Harness.LogIn();
+            Harness.Replace(RutaNorte);
+            Harness.Replace(new Cls_CLIENTES { CODIGO = "C100", NOMBRE = "Panadería Sol", NOMBRE_COMERCIAL = "Sol", ID_VENDEDOR = "R1", COORDENADASGPS = "LAT: 9.9300|LONGI: -84.0800" },
+                new Cls_CLIENTES { CODIGO = "C200", NOMBRE = "Ferretería Luna", NOMBRE_COMERCIAL = "Luna", ID_VENDEDOR = "R1", COORDENADASGPS = "LAT: 9.9400|LONGI: -84.0800" },
+                new Cls_CLIENTES { CODIGO = "C400", NOMBRE = "Bazar Norte", NOMBRE_COMERCIAL = "Bazar", ID_VENDEDOR = "R1", COORDENADASGPS = "LAT: 9.9340|LONGI: -84.0830" });
+            using var phone = Harness.Start();
+            phone.Do("menu VISITAS TÉCNICA");
+            phone.Do("tap buscar.png");
+            Environment.SetEnvironmentVariable("PHONE_GPS", "9.9310,-84.0790");
+            try { phone.Do("tap ubicacion.png"); }
+            finally { Environment.SetEnvironmentVariable("PHONE_GPS", null); }
+            var screen = phone.Screen();
+            Assert.Contains("label TxtLista: Lista por GPS", screen);
+            Assert.Contains("Panadería Sol", screen);
+            Assert.Contains("Bazar Norte", screen);
+            Assert.DoesNotContain("Ferretería Luna", screen);
+        }
     }
 }
