@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TellaVik.Models;
 using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.Interfaces;
 using Xamarin.CommunityToolkit.UI.Views;
 using TellaVik.Controls;
 using TellaVik.Clases;
-using TellaVik.Clases.APIS_UTILIZADAS.Controlador;
-using TellaVik.Clases.APIS_UTILIZADAS.Clases_Completas;
-using TellaVik.Clases.APIS_UTILIZADAS.Clases_Simplificadas;
 using Plugin.DeviceInfo;
 
 namespace TellaVik.Views

@@ -277,7 +277,7 @@ namespace Phone
                 case "pick": Pick(Find(Arg(1)), Arg(2)); break;
                 case "date": SetDate(Find(Arg(1)), DateTime.ParseExact(Arg(2), "yyyy-MM-dd", null)); break;
                 case "time": SetTime(Find(Arg(1)), TimeSpan.ParseExact(Arg(2), "hh\\:mm", null)); break;
-                case "check": Check(Find(Arg(1))); break;
+                case "check": Check(Find(Arg(1)), words.Length > 2 ? int.Parse(words[2]) : -1); break;
                 case "sign": Sign(Find(Arg(1))); break;
                 case "row": Row(Find(Arg(1)), int.Parse(Arg(2))); break;
                 case "answer": Answer(string.Join(" ", words.Skip(1))); break;
@@ -394,10 +394,7 @@ namespace Phone
             var i = 0;
             foreach (var item in items ?? Array.Empty<object>())
             {
-                var cell = template is DataTemplateSelector selector ? selector.SelectTemplate(item, null) : template;
-                var content = cell?.CreateContent();
-                if (content is BindableObject bindable)
-                    bindable.BindingContext = item;
+                var content = Cell(template, item);
                 var root = content is ViewCell vc ? vc.View : content as Element;
                 var texts = content is TextCell tc ? new[] { tc.Text, tc.Detail }
                     : root == null ? new[] { item?.ToString() }
@@ -406,6 +403,15 @@ namespace Phone
                 text.Append($"\n  [{i++}] " + string.Join(" | ", texts.Where(t => !string.IsNullOrEmpty(t))));
             }
             return text.ToString();
+        }
+
+        /// <summary>The cell that the list's template makes for an item, bound to it.</summary>
+        static object Cell(DataTemplate template, object item)
+        {
+            var content = (template is DataTemplateSelector selector ? selector.SelectTemplate(item, null) : template)?.CreateContent();
+            if (content is BindableObject bindable)
+                bindable.BindingContext = item;
+            return content;
         }
 
         static IEnumerable<string> MenuTitles(Shell shell) =>
@@ -465,8 +471,15 @@ namespace Phone
                 Timed(element, time);
         }
 
-        static void Check(Element element)
+        /// <summary>Ticks a check box or switch; in a list, the first one of row N.</summary>
+        static void Check(Element element, int row)
         {
+            if (row >= 0 && element is ItemsView<Cell> list)
+            {
+                var cell = Cell(list.ItemTemplate, list.ItemsSource.Cast<object>().ElementAt(row));
+                element = Visible(cell is ViewCell vc ? vc.View : (Element)cell).FirstOrDefault(e => e is Switch || e is CheckBox)
+                    ?? throw new ArgumentException("that row has nothing to check");
+            }
             switch (element)
             {
                 case CheckBox box: box.IsChecked = !box.IsChecked; break;
