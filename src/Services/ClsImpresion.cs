@@ -22,6 +22,52 @@ namespace TellaVik.Services
             Imprime(tiquete, mensajeError);
         }
 
+        public static async void ImprimeRemesa(Entry mensajeError, int idRemesa, string tipo)
+        {
+            var tiquete = Encabezado("REMESA " + tipo.ToUpper() + " N° " + idRemesa);
+            int total = 0;
+            foreach (var detalle in await App.Database.GetRemesasDetallesAsync(idRemesa))
+            {
+                tiquete.AppendLine(detalle.TipoCilindro + " " + detalle.Capacidad + " " + detalle.StatusCilindro + ": " + detalle.CantidadCilindros);
+                total = total + detalle.CantidadCilindros;
+            }
+            tiquete.AppendLine("Total cilindros: " + total);
+            Imprime(tiquete, mensajeError);
+        }
+
+        /// <summary>La comparación por tipo y estado de cilindro.</summary>
+        public static void ImprimelistaRemesaComparativa(List<Cls_Remesas_Cilindros_Detalle> items, Entry mensajeError)
+        {
+            var tiquete = Encabezado("COMPARATIVA DE CILINDROS");
+            foreach (var detalle in items)
+            {
+                tiquete.AppendLine(detalle.TipoCilindro + " " + detalle.Capacidad + " " + detalle.StatusCilindro);
+                tiquete.AppendLine(Comparacion(detalle));
+            }
+            Imprime(tiquete, mensajeError);
+        }
+
+        /// <summary>La comparación por capacidad de envase.</summary>
+        public static void ImprimelistaRemesaComparativaEnvases(List<Cls_Remesas_Cilindros_Detalle> items, Entry mensajeError)
+        {
+            var tiquete = Encabezado("COMPARATIVA DE ENVASES");
+            foreach (var detalle in items)
+            {
+                tiquete.AppendLine(detalle.Capacidad + ": " + Comparacion(detalle));
+            }
+            Imprime(tiquete, mensajeError);
+        }
+
+        static string Comparacion(Cls_Remesas_Cilindros_Detalle detalle) =>
+            "Salida " + detalle.Salida + " Recarga " + detalle.Recarga + " Total " + detalle.Total + " Llegada " + detalle.Llegada + " Diferencia " + detalle.Diferencia;
+
+        public static void ImprimePrueba(Entry mensajeError)
+        {
+            var tiquete = Encabezado("PRUEBA DE IMPRESION");
+            tiquete.AppendLine("Impresora: " + App.UsuarioActualApp.IMPRESORA);
+            Imprime(tiquete, mensajeError);
+        }
+
         static StringBuilder Encabezado(string titulo)
         {
             var tiquete = new StringBuilder();

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace TellaVik.Services
 {
     /// <summary>
@@ -5,6 +7,9 @@ namespace TellaVik.Services
     /// </summary>
     public interface IImpresora
     {
+        /// <summary>Las impresoras que el teléfono conoce.</summary>
+        List<string> Impresoras();
+
         void Imprimir(string impresora, string tiquete);
     }
 }

@@ -2,7 +2,6 @@ using System;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DevExpress.XamarinForms.Grid;
 using TellaVik.Clases;
 namespace TellaVik.Views
 {

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 using System;
 using TellaVik.Clases;
-using TellaVik.Clases.General;
 using System.Collections.Generic;
 namespace TellaVik.Views
 {

@@ -36,7 +36,7 @@ namespace TellaVik.Views
             IsEnabled = false;
 
             // The hidden Entry "mensaje" is passed in; false is treated as no connection.
-            var response = await DB_SQL.Escribe_DESCARGA(mensaje);
+            var response = await DB_SQL.Escribe_Cargas_SQL(mensaje);
             if (response == false)
             {
                 await this.DisplayToastAsync("No hay Internet Verifique Conexión", 10000);

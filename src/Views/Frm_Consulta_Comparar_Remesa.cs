@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using Xamarin.Forms;
 using TellaVik.Services;
 using TellaVik.Clases;

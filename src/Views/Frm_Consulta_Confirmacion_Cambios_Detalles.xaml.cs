@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 using System.Data.Common;
 using DevExpress.XamarinForms.Editors;
 using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 
 namespace TellaVik.Views
 {

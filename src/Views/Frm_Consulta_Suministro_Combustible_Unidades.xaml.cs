@@ -2,8 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TellaVik.Clases;
-using TellaVik.Models;
-using Xamarin.CommunityToolkit.Views;
 using Xamarin.CommunityToolkit.Extensions;
 
 namespace TellaVik.Views

@@ -280,6 +280,7 @@ namespace Phone
                 case "check": Check(Find(Arg(1)), words.Length > 2 ? int.Parse(words[2]) : -1); break;
                 case "sign": Sign(Find(Arg(1))); break;
                 case "row": Row(Find(Arg(1)), int.Parse(Arg(2))); break;
+                case "swipe": Swipe(Find(Arg(1)), int.Parse(Arg(2).Split(' ')[0]), Arg(2).Split(' ', 2).Last()); break;
                 case "answer": Answer(string.Join(" ", words.Skip(1))); break;
                 case "back": Back(); break;
                 case "menu": Menu(string.Join(" ", words.Skip(1))); break;
@@ -502,6 +503,18 @@ namespace Phone
                 default:
                     throw new ArgumentException("that is not a list");
             }
+        }
+
+        /// <summary>Swipes row N of a list open and taps its swipe item TEXT.</summary>
+        static void Swipe(Element element, int row, string text)
+        {
+            if (!(element is ItemsView<Cell> list))
+                throw new ArgumentException("that is not a list");
+            var cell = Cell(list.ItemTemplate, list.ItemsSource.Cast<object>().ElementAt(row));
+            var item = Visible(cell is ViewCell vc ? vc.View : (Element)cell).OfType<SwipeView>()
+                .SelectMany(v => v.LeftItems.Concat(v.RightItems).Concat(v.TopItems).Concat(v.BottomItems)).OfType<SwipeItem>()
+                .FirstOrDefault(i => i.Text == text) ?? throw new ArgumentException("that row has no " + text);
+            item.OnInvoked();
         }
 
         void Answer(string button)

@@ -2,6 +2,7 @@
 // the printers it knows are those named in the setting PHONE_PRINTERS ("name,name"); a printed
 // ticket shows on the screen and is added to printed.txt in the app's home.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TellaVik.Services;
@@ -14,7 +15,9 @@ namespace Phone
 
         public Printer(TextWriter output) => this.output = output;
 
-        public static string[] Known => (Environment.GetEnvironmentVariable("PHONE_PRINTERS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+        public List<string> Impresoras() => Known.ToList();
+
+        static string[] Known => (Environment.GetEnvironmentVariable("PHONE_PRINTERS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
 
         public void Imprimir(string impresora, string tiquete)
         {

@@ -25,8 +25,8 @@ namespace SqlServer
             sql = Regex.Replace(sql, @"\bint\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)(\s+PRIMARY\s+KEY)?", "integer PRIMARY KEY AUTOINCREMENT", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\b(n?varchar\s*\()\s*max\s*\)", "${1}8000)", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\b(n?varchar\s*\(\s*\d+\s*\))", "$1 COLLATE NOCASE", RegexOptions.IgnoreCase);
-            // A datetime column takes only text that SQL Server converts: ISO 'yyyy-MM-dd HH:mm:ss' or us_english 'M/d/yyyy h:mm:ss tt'.
-            sql = Regex.Replace(sql, @"\b(\w+)\s+datetime\b(?=\s*[,)])", "$1 datetime CHECK ($1 IS NULL OR datetime($1) IS NOT NULL OR $1 LIKE '%/%/% %:%')", RegexOptions.IgnoreCase);
+            // A datetime column takes only text that SQL Server converts: ISO 'yyyy-MM-dd HH:mm:ss', us_english 'M/d/yyyy h:mm:ss tt', or '' (1900-01-01).
+            sql = Regex.Replace(sql, @"\b(\w+)\s+datetime\b(?=\s*[,)])", "$1 datetime CHECK ($1 IS NULL OR $1 = '' OR datetime($1) IS NOT NULL OR $1 LIKE '%/%/% %:%')", RegexOptions.IgnoreCase);
             for (Match top; (top = Regex.Match(sql, @"\bSELECT\s+TOP\s*\(?\s*(\d+)\s*\)?\s", RegexOptions.IgnoreCase)).Success;)
             {
                 var end = EndOfSelect(sql, top.Index + top.Length);
@@ -176,7 +176,7 @@ namespace SqlServer
                 Kind.Float => System.Convert.ToDouble(value, invariant),
                 Kind.Real => System.Convert.ToSingle(value, invariant),
                 Kind.Decimal => System.Convert.ToDecimal(value, invariant),
-                Kind.DateTime => DateTime.Parse((string)value, invariant),
+                Kind.DateTime => (string)value == "" ? new DateTime(1900, 1, 1) : DateTime.Parse((string)value, invariant),
                 Kind.Binary => value as byte[] ?? Encoding.UTF8.GetBytes(value.ToString()),
                 _ => value is double d ? d.ToString(invariant) : value is byte[] bytes ? Encoding.UTF8.GetString(bytes) : System.Convert.ToString(value, invariant),
             };

@@ -42,8 +42,9 @@ namespace TellaVik.Tests
         public static void Replace<T>(params T[] rows)
         {
             using var db = new SQLite.SQLiteConnection(Path.Combine(Home, ".local", "share", "NornetraZenletixApp.db3"));
-            db.DeleteAll<T>();
-            db.InsertAll(rows);
+            var type = typeof(T) == typeof(object) ? rows[0].GetType() : typeof(T);
+            db.DeleteAll(db.GetMapping(type));
+            db.InsertAll(rows, type);
         }
 
         /// <summary>The user that LOGIN stores, as if this user had logged in.</summary>

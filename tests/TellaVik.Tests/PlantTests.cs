@@ -155,6 +155,8 @@ namespace TellaVik.Tests
         [Fact]
         public void ChangeConfirmationApprovesEachCylinderAndMarksTheArrival()
         {
+            Harness.Replace<Cls__VALIDAR_CAMBIOS>();
+            Harness.Replace<Cls_VALIDAR_CAMBIOS_DETALLES>();
             Harness.Sql("TOMZAPP", @"DELETE FROM ZenletixApp_Remesa_Cilindros; DELETE FROM ZenletixApp_Remesa_Cilindros_Detalles; DELETE FROM ZenletixApp_VALIDAR_CAMBIOS;
                 DELETE FROM ZenletixApp_VALIDAR_CAMBIOS_DETALLES;
                 INSERT INTO ZenletixApp_Remesa_Cilindros (ID, UsuarioIntGrado, HoraFecha, Tipo, Ruta, Cambios, Produccion) VALUES (80, 'U02', '2026-12-12 17:00:00', 'Llegada', 'R1', 0, 0);
