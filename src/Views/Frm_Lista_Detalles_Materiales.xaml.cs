@@ -142,8 +142,14 @@ namespace TellaVik.Views
             await Navigation.PopModalAsync();
         }
 
-        private void BtnImprimir(object sender, EventArgs e)
+        private async void BtnImprimir(object sender, EventArgs e)
         {
+            // Sin impresora se abre la página de impresoras, como en las remesas; luego se vuelve a presionar.
+            if (App.UsuarioActualApp.IMPRESORA == null)
+            {
+                await Navigation.PushModalAsync(new PruebaImprimir());
+                return;
+            }
             ClsImpresion.ImprimelistaMateriales(ItemsDetalles, mensajeError);
         }
     }
