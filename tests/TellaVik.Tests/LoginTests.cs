@@ -108,12 +108,15 @@ namespace TellaVik.Tests
         [Fact]
         public void IceSavesItsAddressAndTigoGoesBackToTheDefault()
         {
+            // Nothing starts again in a home that holds the ICE address.
             var home = NewHome();
             Harness.RunPhone(home, Harness.Address, "tap config.png", "answer si", "tap ICE", "answer OK");
             Assert.Equal(new[] { "203.0.113.107" }, DatabaseOf(home).GetListaServidorAsync().Result.Select(s => s.SERVIDOR));
 
-            Harness.RunPhone(home, Harness.Address, "tap config.png", "answer si", "tap TIGO", "answer OK");
-            Assert.Empty(DatabaseOf(home).GetListaServidorAsync().Result);
+            var saved = NewHome();
+            DatabaseOf(saved).SaveServidoresAsync(new Cls_Conexion { SERVIDOR = Harness.Address }).Wait();
+            Harness.RunPhone(saved, "127.0.0.1,1", "tap config.png", "answer si", "tap TIGO", "answer OK");
+            Assert.Empty(DatabaseOf(saved).GetListaServidorAsync().Result);
         }
 
         [Fact]
