@@ -8,6 +8,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Data.Sqlite;
 
@@ -44,7 +45,8 @@ namespace SqlServer
                 TcpClient client;
                 try { client = await listener.AcceptTcpClientAsync(); }
                 catch (Exception) { return; }
-                _ = Task.Run(() => Serve(client));
+                // A session lasts as long as the client's pooled connection: a thread of its own, not the pool's.
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
 
