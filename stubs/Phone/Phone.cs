@@ -197,22 +197,18 @@ namespace Phone
                     continue;
                 if (thread.Busy == 0)
                     return;
-                // With a dialog or popup open, the work it started still runs until the phone goes quiet.
-                if (Waiting)
-                {
-                    if (!thread.TryTake(out var late, TimeSpan.FromMilliseconds(100)))
-                        return;
-                    Run(() => late.Item1(late.Item2));
-                    continue;
-                }
                 var left = deadline - DateTime.UtcNow;
                 if (left <= TimeSpan.Zero)
                 {
                     output.WriteLine("(the app is still busy)");
                     return;
                 }
-                if (thread.TryTake(out var next, left < TimeSpan.FromMilliseconds(50) ? left : TimeSpan.FromMilliseconds(50)))
+                // With a dialog or popup open, the work it started still runs until the phone goes quiet.
+                var wait = TimeSpan.FromMilliseconds(Waiting ? 100 : 50);
+                if (thread.TryTake(out var next, left < wait ? left : wait))
                     Run(() => next.Item1(next.Item2));
+                else if (Waiting)
+                    return;
             }
         }
 
