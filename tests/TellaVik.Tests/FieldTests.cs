@@ -93,8 +93,9 @@ namespace TellaVik.Tests
             phone.Do("menu SERVICIO TÉCNICO");
             phone.Do("tap buscar.png");
             phone.Do("answer OK");
-            phone.Do("pick ComboRuta Ruta Norte");
-            phone.Do("tap refrescar.png");
+            phone.Do("type BuscaCliente pan");
+            phone.Do("tap B.Cliente");
+            Assert.DoesNotContain("Ferretería Luna", phone.Screen());
             phone.Do("row lsvDetalle 0");
             phone.Do("pick ComboSerie T-500");
             Assert.Contains("entry capacidad: 500", phone.Screen());
