@@ -53,32 +53,32 @@ namespace Phone
             switch (element)
             {
                 case MultilineEdit multiline: multiline.Text = text; break;
-                case NumericEdit number: number.Value = decimal.Parse(text, CultureInfo.InvariantCulture); break;
-                default: throw new ArgumentException("can't type into that");
+                case NumericEdit number: number.Value = Read(text, t => decimal.Parse(t, CultureInfo.InvariantCulture)); break;
+                default: throw new CommandException("can't type into that");
             }
         }
 
         static void Picked(Element element, string item)
         {
             if (!(element is ComboBoxEdit combo))
-                throw new ArgumentException("can't pick from that");
+                throw new CommandException("can't pick from that");
             var items = (combo.ItemsSource ?? new object[0]).Cast<object>().ToList();
             var index = items.FindIndex(i => combo.DisplayText(i) == item);
             combo.SelectedIndex = index >= 0 ? index : int.TryParse(item, out var i) && i < items.Count ? i
-                : throw new ArgumentException("the list has no " + item);
+                : throw new CommandException("the list has no " + item);
         }
 
         static void Dated(Element element, DateTime date)
         {
             if (!(element is DateEdit edit) || !edit.IsEnabled)
-                throw new ArgumentException("that takes no date");
+                throw new CommandException("that takes no date");
             edit.Date = date;
         }
 
         static void Timed(Element element, TimeSpan time)
         {
             if (!(element is TimeEdit edit))
-                throw new ArgumentException("that takes no time");
+                throw new CommandException("that takes no time");
             edit.Time = (edit.Time ?? DateTime.Today).Date + time;
         }
 
@@ -86,7 +86,7 @@ namespace Phone
         static void Sign(Element element)
         {
             if (!(element is SignaturePadView pad))
-                throw new ArgumentException("that is no signature pad");
+                throw new CommandException("that is no signature pad");
             pad.Strokes = pad.Strokes.Append(new[] { new Point(10, 60), new Point(40, 15), new Point(70, 60), new Point(100, 15), new Point(130, 60) }).ToList();
         }
     }

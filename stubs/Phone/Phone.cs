@@ -177,7 +177,7 @@ namespace Phone
         void Run(Action action)
         {
             try { action(); }
-            catch (ArgumentException) { throw; }
+            catch (CommandException) { throw; }
             catch (Exception e)
             {
                 crash ??= e;
@@ -264,23 +264,27 @@ namespace Phone
             var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
                 return;
-            string Arg(int i) => words.Length > i ? words[i] : throw new ArgumentException($"{words[0]}: missing argument");
+            string Arg(int i) => words.Length > i ? words[i] : throw new CommandException($"{words[0]}: missing argument");
             switch (words[0])
             {
                 case "show": Show(output); break;
                 case "type": Type(Find(Arg(1)), words.Length > 2 ? words[2] : ""); break;
                 case "tap": Tap(Find(string.Join(" ", words.Skip(1)))); break;
                 case "pick": Pick(Find(Arg(1)), Arg(2)); break;
-                case "date": SetDate(Find(Arg(1)), DateTime.ParseExact(Arg(2), "yyyy-MM-dd", null)); break;
-                case "time": SetTime(Find(Arg(1)), TimeSpan.ParseExact(Arg(2), "hh\\:mm", null)); break;
-                case "check": Check(Find(Arg(1)), words.Length > 2 ? int.Parse(words[2]) : -1); break;
+                case "date": SetDate(Find(Arg(1)), Read(Arg(2), t => DateTime.ParseExact(t, "yyyy-MM-dd", null))); break;
+                case "time": SetTime(Find(Arg(1)), Read(Arg(2), t => TimeSpan.ParseExact(t, "hh\\:mm", null))); break;
+                case "check":
+                    // `check LIST N` ticks row N of a list; otherwise all the words name the element.
+                    var row = words.Length > 2 && int.TryParse(words[2], out var n) ? n : -1;
+                    Check(Find(row >= 0 ? Arg(1) : string.Join(" ", words.Skip(1))), row);
+                    break;
                 case "sign": Sign(Find(Arg(1))); break;
-                case "row": Row(Find(Arg(1)), int.Parse(Arg(2))); break;
-                case "swipe": Swipe(Find(Arg(1)), int.Parse(Arg(2).Split(' ')[0]), Arg(2).Split(' ', 2).Last()); break;
+                case "row": Row(Find(Arg(1)), Read(Arg(2), int.Parse)); break;
+                case "swipe": Swipe(Find(Arg(1)), Read(Arg(2).Split(' ')[0], int.Parse), Arg(2).Split(' ', 2).Last()); break;
                 case "answer": Answer(string.Join(" ", words.Skip(1))); break;
                 case "back": Back(); break;
                 case "menu": Menu(string.Join(" ", words.Skip(1))); break;
-                default: throw new ArgumentException("unknown command " + words[0]);
+                default: throw new CommandException("unknown command " + words[0]);
             }
         }
 
@@ -312,7 +316,7 @@ namespace Phone
 
         Element Find(string key)
         {
-            var root = Root ?? throw new ArgumentException("nothing on screen");
+            var root = Root ?? throw new CommandException("nothing on screen");
             var names = Names(root is Page ? root : CurrentPage());
             foreach (var pair in Names(root))
                 names[pair.Key] = pair.Value;
@@ -327,7 +331,8 @@ namespace Phone
                 ?? all.Where(e => e is Button b && b.Text == key).Skip(skip).FirstOrDefault()
                 ?? all.Where(e => e is ImageButton i && i.Source is FileImageSource f && f.File == key).Skip(skip).FirstOrDefault()
                 ?? all.Where(e => e is Label l && l.Text == key && l.GestureRecognizers.Count > 0).Skip(skip).FirstOrDefault()
-                ?? throw new ArgumentException("nothing on screen called " + key);
+                ?? all.Where(e => e is RadioButton r && r.Content as string == key).Skip(skip).FirstOrDefault()
+                ?? throw new CommandException("nothing on screen called " + key);
         }
 
         void Show(TextWriter text)
@@ -411,6 +416,18 @@ namespace Phone
             return content;
         }
 
+        /// <summary>A value typed with a command; one that doesn't read is the phone's error, not the app's.</summary>
+        static T Read<T>(string text, Func<string, T> parse)
+        {
+            try { return parse(text); }
+            catch (Exception e) when (e is FormatException || e is OverflowException) { throw new CommandException("can't read " + text); }
+        }
+
+        /// <summary>Item N of a list.</summary>
+        static object Item(IEnumerable items, int row) =>
+            row >= 0 && row < (items ?? Array.Empty<object>()).Cast<object>().Count() ? items.Cast<object>().ElementAt(row)
+                : throw new CommandException("the list has no row " + row);
+
         static IEnumerable<string> MenuTitles(Shell shell) =>
             shell.Items.SelectMany(item => item.Items.SelectMany(section => section.Items.Select(content =>
                 content.Title ?? section.Title ?? item.Title)));
@@ -439,7 +456,7 @@ namespace Phone
                         tap.SendTapped(view);
                     break;
                 default:
-                    throw new ArgumentException("can't tap that");
+                    throw new CommandException("can't tap that");
             }
         }
 
@@ -447,7 +464,7 @@ namespace Phone
         {
             if (element is Picker picker)
                 picker.SelectedIndex = picker.Items.Contains(item) ? picker.Items.IndexOf(item) : int.TryParse(item, out var i) && i < picker.Items.Count ? i
-                    : throw new ArgumentException("the list has no " + item);
+                    : throw new CommandException("the list has no " + item);
             else
                 Picked(element, item);
         }
@@ -473,16 +490,16 @@ namespace Phone
         {
             if (row >= 0 && element is ItemsView<Cell> list)
             {
-                var cell = Cell(list.ItemTemplate, list.ItemsSource.Cast<object>().ElementAt(row));
+                var cell = Cell(list.ItemTemplate, Item(list.ItemsSource, row));
                 element = Visible(cell is ViewCell vc ? vc.View : (Element)cell).FirstOrDefault(e => e is Switch || e is CheckBox)
-                    ?? throw new ArgumentException("that row has nothing to check");
+                    ?? throw new CommandException("that row has nothing to check");
             }
             switch (element)
             {
                 case CheckBox box: box.IsChecked = !box.IsChecked; break;
                 case Switch toggle: toggle.IsToggled = !toggle.IsToggled; break;
                 case RadioButton radio: radio.IsChecked = true; break;
-                default: throw new ArgumentException("can't check that");
+                default: throw new CommandException("can't check that");
             }
         }
 
@@ -491,13 +508,14 @@ namespace Phone
             switch (element)
             {
                 case ListView list:
+                    Item(list.ItemsSource, index);
                     list.NotifyRowTapped(index, null);
                     break;
                 case CollectionView view:
-                    view.SelectedItem = view.ItemsSource.Cast<object>().ElementAt(index);
+                    view.SelectedItem = Item(view.ItemsSource, index);
                     break;
                 default:
-                    throw new ArgumentException("that is not a list");
+                    throw new CommandException("that is not a list");
             }
         }
 
@@ -505,17 +523,17 @@ namespace Phone
         static void Swipe(Element element, int row, string text)
         {
             if (!(element is ItemsView<Cell> list))
-                throw new ArgumentException("that is not a list");
-            var cell = Cell(list.ItemTemplate, list.ItemsSource.Cast<object>().ElementAt(row));
+                throw new CommandException("that is not a list");
+            var cell = Cell(list.ItemTemplate, Item(list.ItemsSource, row));
             var item = Visible(cell is ViewCell vc ? vc.View : (Element)cell).OfType<SwipeView>()
                 .SelectMany(v => v.LeftItems.Concat(v.RightItems).Concat(v.TopItems).Concat(v.BottomItems)).OfType<SwipeItem>()
-                .FirstOrDefault(i => i.Text == text) ?? throw new ArgumentException("that row has no " + text);
+                .FirstOrDefault(i => i.Text == text) ?? throw new CommandException("that row has no " + text);
             item.OnInvoked();
         }
 
         void Answer(string button)
         {
-            var dialog = dialogs.LastOrDefault() ?? throw new ArgumentException("no dialog is open");
+            var dialog = dialogs.LastOrDefault() ?? throw new CommandException("no dialog is open");
             switch (dialog)
             {
                 case AlertArguments alert when button == alert.Accept || button == alert.Cancel:
@@ -527,7 +545,7 @@ namespace Phone
                     sheet.SetResult(button);
                     break;
                 default:
-                    throw new ArgumentException("the dialog has no button " + button);
+                    throw new CommandException("the dialog has no button " + button);
             }
         }
 
@@ -548,7 +566,7 @@ namespace Phone
 
         static void Menu(string title)
         {
-            var shell = Application.Current.MainPage as Shell ?? throw new ArgumentException("this screen has no menu");
+            var shell = Application.Current.MainPage as Shell ?? throw new CommandException("this screen has no menu");
             foreach (var item in shell.Items)
                 foreach (var section in item.Items)
                     foreach (var content in section.Items)
@@ -559,8 +577,14 @@ namespace Phone
                             section.CurrentItem = content;
                             return;
                         }
-            throw new ArgumentException("the menu has no " + title);
+            throw new CommandException("the menu has no " + title);
         }
+    }
+
+    /// <summary>A typed command that the phone can't carry out: no element by that name, a value it can't read.</summary>
+    public sealed class CommandException : Exception
+    {
+        public CommandException(string message) : base(message) { }
     }
 
     public sealed class PhoneCrashException : Exception
@@ -581,8 +605,7 @@ namespace Phone
                 while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
                 {
                     try { phone.Do(line); }
-                    catch (ArgumentException e) { Console.WriteLine("?? " + e.Message); }
-                    catch (FormatException e) { Console.WriteLine("?? " + e.Message); }
+                    catch (CommandException e) { Console.WriteLine("?? " + e.Message); }
                 }
                 return 0;
             }

@@ -136,6 +136,35 @@ namespace TellaVik.Tests
         }
     
         [Fact]
+        public void ServiceReportSectionsOpenFromTheirRadioButtons()
+        {
+            Harness.LogIn();
+            ServerCustomers();
+            Harness.Replace(new Cls_Tipo_Reporte { Codigo = 25, NOMBRE = "Instalación" }, new Cls_Tipo_Reporte { Codigo = 181, NOMBRE = "Retiro de tanque" });
+            Harness.Sql("TOMZAPP", "DELETE FROM ZenletixApp_VISITAS_TECNICAS");
+            Harness.Replace(new Cls_CLIENTES { CODIGO = "C100", NOMBRE = "Panadería Sol", ID_VENDEDOR = "R1" });
+            using var phone = Harness.Start();
+            void Report(string type, params string[] section)
+            {
+                phone.Do("menu SERVICIO TÉCNICO");
+                phone.Do("tap buscar.png");
+                phone.Do("type BuscaCliente pan");
+                phone.Do("tap B.Cliente");
+                phone.Do("row lsvDetalle 0");
+                foreach (var line in new[] { "type TxtContacto María", "type TxtTelefono 8888", "type TxtCorreo m@example.com", "type TxtDireccion Centro",
+                    "type TxtObservaciones Bien", "pick ComboReporte " + type, "check " + type }.Concat(section))
+                    phone.Do(line);
+                phone.Do("tap save.png");
+                phone.Do("answer OK");
+            }
+            Report("Instalación", "check Che112", "check Che113");
+            Report("Retiro de tanque", "type TxtPorcentajeGas 35");
+
+            var reports = Harness.Sql("TOMZAPP", "SELECT ID_TIPO_VISITA, ID_TIPOS_DETALLES, PorcentajeGas FROM ZenletixApp_VISITAS_TECNICAS ORDER BY ID");
+            Assert.Equal(new[] { new object[] { "25", "113,112,", 0m }, new object[] { "181", "", 35m } }, reports);
+        }
+
+        [Fact]
         public void AdvisorVisitNeedsTheCustomerAndPriorityThenIsSent()
         {
             Harness.LogIn();
