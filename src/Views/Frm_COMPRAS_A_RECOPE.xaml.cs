@@ -161,7 +161,7 @@ namespace TellaVik.Views
 
             if (string.IsNullOrEmpty(TxtNumeroFactura.Text))
             {
-                await DisplayAlert("Alert", "Debe ingresar el precio.", "OK");
+                await DisplayAlert("Alert", "Debe ingresar el número de factura.", "OK");
                 IsEnabled = true;
                 return;
             }

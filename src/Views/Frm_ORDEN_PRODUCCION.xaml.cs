@@ -94,7 +94,7 @@ namespace TellaVik.Views
             }
 
 
-            if (TxtLitros.Text == "")
+            if (string.IsNullOrEmpty(TxtLitros.Text))
             {
                 await DisplayAlert("Alert", "Debe ingresar la cantidad de litros.", "OK");
                 this.IsEnabled = true;

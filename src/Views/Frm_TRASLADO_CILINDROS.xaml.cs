@@ -122,7 +122,7 @@ namespace TellaVik.Views
                 IsEnabled = true;
                 return;
             }
-            if (TxtLitros.Text == "")
+            if (string.IsNullOrEmpty(TxtLitros.Text))
             {
                 await DisplayAlert("Alert", "Debe ingresar la cantidad de litros.", "OK");
                 IsEnabled = true;

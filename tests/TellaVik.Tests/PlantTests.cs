@@ -47,17 +47,20 @@ namespace TellaVik.Tests
             phone.Do("tap buscar.png");
             phone.Do("tap refrescar.png");
             phone.Do("row lsvDetalle 0");
-            phone.Do("type TxtNumeroFactura F-001");
-            phone.Do("tap save.png");
-            Assert.Contains("alert Alert: Numero de factura ya existe en el sistema", log.ToString());
-            phone.Do("answer OK");
-            phone.Do("type TxtNumeroFactura F-002");
             phone.Do("pick ComboFlota C-11");
             phone.Do("pick ComboCisterna Cisterna 1");
             phone.Do("pick ComboBodegaDestino Bodega A");
             phone.Do("type TxtKilos 10000");
             phone.Do("type TxtDensidad 540");
             phone.Do("type TxtPrecioTotal 3500000");
+            phone.Do("tap save.png");
+            Assert.Contains("alert Alert: Debe ingresar el número de factura.", log.ToString());
+            phone.Do("answer OK");
+            phone.Do("type TxtNumeroFactura F-001");
+            phone.Do("tap save.png");
+            Assert.Contains("alert Alert: Numero de factura ya existe en el sistema", log.ToString());
+            phone.Do("answer OK");
+            phone.Do("type TxtNumeroFactura F-002");
             var screen = phone.Screen();
             Assert.Contains("entry TxtLitros: 18518.519", screen);
             Assert.Contains("entry TxtPrecio_x_Kilo: 350", screen);
@@ -133,6 +136,18 @@ namespace TellaVik.Tests
                 new object[] { "Cambios", 1, 11.5 }, new object[] { "Cambios", 2, 0.0 }, new object[] { "Normal", 4, 46.0 }, new object[] { "Normal", 10, 115.0 },
             }, Harness.Sql("TOMZAPP", "SELECT TipoCilindro, CantidadCilindros, Equivalencia FROM ZenletixApp_ORDEN_PRODUCCION_DETALLES WHERE IdNubeEncabezado = @p0 AND StatusCilindro = 'Lleno' ORDER BY TipoCilindro, CantidadCilindros", order[0]));
             Assert.Equal(true, Harness.Sql("TOMZAPP", "SELECT Produccion FROM ZenletixApp_Remesa_Cilindros WHERE ID = 70").Single()[0]);
+        }
+
+        [Theory]
+        [InlineData("ORDEN DE PRODUCCIÓN", "ComboCisternaOrigen Tanque Planta")]
+        [InlineData("TRASLADO DE CILINDROS", "ComboOrigen Carreta A - Carreta")]
+        public void SavingWithNoLinesAsksForTheLitres(string page, string origin)
+        {
+            var log = new StringWriter();
+            using var phone = AtThePlant(page, log);
+            phone.Do("pick " + origin);
+            phone.Do("tap save.png");
+            Assert.Contains("alert Alert: Debe ingresar la cantidad de litros. [OK]", log.ToString());
         }
 
         [Fact]
