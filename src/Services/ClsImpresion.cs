@@ -38,6 +38,8 @@ namespace TellaVik.Services
         /// <summary>La comparación por tipo y estado de cilindro.</summary>
         public static void ImprimelistaRemesaComparativa(List<Cls_Remesas_Cilindros_Detalle> items, Entry mensajeError)
         {
+            if (SinComparacion(items, mensajeError))
+                return;
             var tiquete = Encabezado("COMPARATIVA DE CILINDROS");
             foreach (var detalle in items)
             {
@@ -50,12 +52,23 @@ namespace TellaVik.Services
         /// <summary>La comparación por capacidad de envase.</summary>
         public static void ImprimelistaRemesaComparativaEnvases(List<Cls_Remesas_Cilindros_Detalle> items, Entry mensajeError)
         {
+            if (SinComparacion(items, mensajeError))
+                return;
             var tiquete = Encabezado("COMPARATIVA DE ENVASES");
             foreach (var detalle in items)
             {
                 tiquete.AppendLine(detalle.Capacidad + ": " + Comparacion(detalle));
             }
             Imprime(tiquete, mensajeError);
+        }
+
+        /// <summary>Sin haber escogido una comparación la lista aún no existe: no se imprime nada.</summary>
+        static bool SinComparacion(List<Cls_Remesas_Cilindros_Detalle> items, Entry mensajeError)
+        {
+            if (items != null)
+                return false;
+            mensajeError.Text = "error Debe escoger una comparación.";
+            return true;
         }
 
         static string Comparacion(Cls_Remesas_Cilindros_Detalle detalle) =>

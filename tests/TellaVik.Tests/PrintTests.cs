@@ -66,8 +66,10 @@ namespace TellaVik.Tests
             phone.Do("tap Consultar");
             phone.Do("swipe lsvDetalle 0 Comparar");
             phone.Do("answer si");
-            phone.Do("tap Compara Envases");
             ChoosePrinterThenTap(phone, "Imp Comparativa");
+            Assert.DoesNotContain("COMPARATIVA", log.ToString());
+            phone.Do("tap Compara Envases");
+            phone.Do("tap Imp Comparativa");
             Assert.Contains("COMPARATIVA DE ENVASES", log.ToString());
             Assert.Contains("Q25: Salida 40 Recarga 0 Total 40 Llegada 38 Diferencia -2", log.ToString());
 
