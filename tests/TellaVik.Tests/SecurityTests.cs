@@ -62,6 +62,12 @@ namespace TellaVik.Tests
 
             phone.Do("menu SEGURIDAD");
             phone.Do("tap Actualizar Contraseña");
+            phone.Do("type txtContrasenaActual secreto");
+            phone.Do("tap Guardar");
+            Assert.Contains("alert Alert: Debe ingresar la contraseña nueva.", phone.Screen());
+            phone.Do("answer OK");
+            Assert.Equal("secreto", Password());
+
             phone.Do("type txtContrasenaActual equivocada");
             phone.Do("type txtContrasenaNueva nueva123");
             phone.Do("tap Guardar");
