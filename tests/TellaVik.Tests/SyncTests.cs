@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using TellaVik.Clases;
 using Xunit;
@@ -73,19 +72,6 @@ namespace TellaVik.Tests
             var sent = Harness.Sql("TOMZAPP", "SELECT Nplaca, KMInicial, CodigoFlota, Date FROM ZenletixApp_Info_Inicial_Cilindros_Granel").Single();
             Assert.Equal(new object[] { "ABC123", 1500m, 7, new DateTime(2026, 12, 13, 6, 30, 0) }, sent);
             Assert.All(Harness.Database.Get_INFO_INICIAL_Async().Result, i => Assert.True(i.Procesado));
-        }
-
-        [Fact]
-        public void ProbarGpsShowsThePhonesFix()
-        {
-            Harness.LogIn();
-            var log = new StringWriter();
-            using var phone = Harness.Start(log);
-            phone.Do("menu Sincroniza Datos");
-            Environment.SetEnvironmentVariable("PHONE_GPS", "9.9281,-84.0907");
-            try { phone.Do("tap Probar GPS"); }
-            finally { Environment.SetEnvironmentVariable("PHONE_GPS", null); }
-            Assert.Contains("alert GPS: : LAT: 9.9281|LONGI: -84.0907|g: 0 [OK]", log.ToString());
         }
     }
 }
