@@ -35,11 +35,11 @@ CREATE TABLE ZenletixApp_Registro_cambios (ID int IDENTITY(1,1) PRIMARY KEY, IdR
 CREATE TABLE ZenletixApp_Registro_cambios_Detalles (IdNubeEncabezado int, TipoCilindro nvarchar(50), StatusCilindro nvarchar(20), Capacidad nvarchar(20), CantidadCilindros int);
 CREATE TABLE ZenletixApp_ORDEN_PRODUCCION (ID int IDENTITY(1,1) PRIMARY KEY, UsuarioIntGrado nvarchar(20), Encargado nvarchar(100), Fecha datetime, IdDispositivo nvarchar(50),
   Observaciones nvarchar(max), NombreOrigen nvarchar(100), CodigoOrigen int, PorcentajeFinalOrigen decimal(18,2), Cantidad_Litros float, DestinoFinal nvarchar(50),
-  Ruta nvarchar(20), CodigoCarreta int, NombreCarreta nvarchar(100), Importado nvarchar(10));
+  Ruta nvarchar(20), CodigoCarreta int, NombreCarreta nvarchar(100), Importado nvarchar(100));
 CREATE TABLE ZenletixApp_ORDEN_PRODUCCION_DETALLES (IdNubeEncabezado int, TipoCilindro nvarchar(50), Capacidad nvarchar(20), StatusCilindro nvarchar(20), CantidadCilindros int, Equivalencia float);
 CREATE TABLE ZenletixApp_TRASLADOS_DE_CILINDROS (ID int IDENTITY(1,1) PRIMARY KEY, UsuarioIntGrado nvarchar(20), Encargado nvarchar(100), Fecha datetime, IdDispositivo nvarchar(50),
   CodigoOrigen int, Origen nvarchar(100), Ruta nvarchar(20), DestinoFinal nvarchar(50), CodigoDestino int, Destino nvarchar(100), Cantidad_Litros float,
-  Observaciones nvarchar(max), Importado nvarchar(10));
+  Observaciones nvarchar(max), Importado nvarchar(100));
 CREATE TABLE ZenletixApp_TRASLADOS_DE_CILINDROS_DETALLES (IdNubeEncabezado int, TipoCilindro nvarchar(50), Capacidad nvarchar(20), StatusCilindro nvarchar(20), CantidadCilindros int, Equivalencia float);
 CREATE TABLE ZenletixApp_CORTES_CILINDROS (ID int IDENTITY(1,1) PRIMARY KEY, UsuarioIntGrado nvarchar(20), Encargado nvarchar(100), Fecha datetime, IdDispositivo nvarchar(50),
   CodigoBodega int, Bodega nvarchar(100), Observaciones nvarchar(max));
