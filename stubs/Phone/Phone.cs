@@ -424,9 +424,11 @@ namespace Phone
         }
 
         /// <summary>Item N of a list.</summary>
-        static object Item(IEnumerable items, int row) =>
-            row >= 0 && row < (items ?? Array.Empty<object>()).Cast<object>().Count() ? items.Cast<object>().ElementAt(row)
-                : throw new CommandException("the list has no row " + row);
+        static object Item(IEnumerable items, int row)
+        {
+            var list = (items ?? Array.Empty<object>()).Cast<object>().ToList();
+            return row >= 0 && row < list.Count ? list[row] : throw new CommandException("the list has no row " + row);
+        }
 
         static IEnumerable<string> MenuTitles(Shell shell) =>
             shell.Items.SelectMany(item => item.Items.SelectMany(section => section.Items.Select(content =>
