@@ -185,7 +185,7 @@ namespace Phone
             }
         }
 
-        /// <summary>Runs the main thread's work until nothing is left and no handler runs, or until a dialog waits for the user.</summary>
+        /// <summary>Runs the main thread's work until no handler runs but those awaiting an open dialog or popup, or until its deadline.</summary>
         void Settle()
         {
             var deadline = DateTime.UtcNow + Patience;
@@ -195,7 +195,7 @@ namespace Phone
                     Run(() => work.Item1(work.Item2));
                 if (ScreenChanged())
                     continue;
-                if (thread.Busy == 0)
+                if (thread.Busy <= Open)
                     return;
                 var left = deadline - DateTime.UtcNow;
                 if (left <= TimeSpan.Zero)
@@ -203,16 +203,14 @@ namespace Phone
                     output.WriteLine("(the app is still busy)");
                     return;
                 }
-                // With a dialog or popup open, the work it started still runs until the phone goes quiet.
-                var wait = TimeSpan.FromMilliseconds(Waiting ? 100 : 50);
+                // Each open dialog and popup holds the one handler that awaits it; what runs beside those is waited for.
+                var wait = TimeSpan.FromMilliseconds(50);
                 if (thread.TryTake(out var next, left < wait ? left : wait))
                     Run(() => next.Item1(next.Item2));
-                else if (Waiting)
-                    return;
             }
         }
 
-        bool Waiting => dialogs.Count > 0 || OpenPopup != null;
+        int Open => dialogs.Count + (OpenPopup != null ? 1 : 0);
 
         /// <summary>When another page comes on screen, it appears and the one before disappears.</summary>
         bool ScreenChanged()
