@@ -1,5 +1,6 @@
 using SQLite;
 using System;
+using System.Globalization;
 
 namespace TellaVik.Clases
 {
@@ -75,12 +76,12 @@ namespace TellaVik.Clases
             get
             {
                 // A null value, a missing part or text that is not a number is caught and gives 0.
-                // double.Parse reads the number in the device's current culture.
+                // The number is read with a point as decimal separator, whatever the device's culture.
                 try
                 {
                     if (COORDENADASGPS == "" || COORDENADASGPS == "0")
                         return 0;
-                    return double.Parse(COORDENADASGPS.Split('|')[0].Replace("LAT: ", ""));
+                    return double.Parse(COORDENADASGPS.Split('|')[0].Replace("LAT: ", ""), CultureInfo.InvariantCulture);
                 }
                 catch
                 {
@@ -100,7 +101,7 @@ namespace TellaVik.Clases
                 {
                     if (COORDENADASGPS == "" || COORDENADASGPS == "0")
                         return 0;
-                    return double.Parse(COORDENADASGPS.Split('|')[1].Replace("LONGI: ", ""));
+                    return double.Parse(COORDENADASGPS.Split('|')[1].Replace("LONGI: ", ""), CultureInfo.InvariantCulture);
                 }
                 catch
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
@@ -51,7 +52,7 @@ namespace TellaVik.Clases
                                 NOMBRERUTA = reader.GetString(1),
                                 CODIGOCEDI = reader.GetString(2),
                                 NOMBRECEDI = reader.GetString(3),
-                                tipo_fact = reader.GetInt32(4),
+                                tipo_fact = reader.IsDBNull(4) ? 0 : reader.GetInt32(4),
                             };
                             await App.Database.SaveRUTASAsync(ruta);
                             listaRuta.Add(ruta);
@@ -231,7 +232,7 @@ namespace TellaVik.Clases
                             {
                                 CODIGO = (string)reader["CODIGO"],
                                 NOMBRE = (string)reader["NOMBRE"],
-                                PASSWORD = (string)reader["PASSWORD"],
+                                PASSWORD = Services.FnGlobales.ResumenClave((string)reader["CEDULA"], (string)reader["PASSWORD"]),
                                 CORREO = (string)reader["CORREO"],
                                 CEDULA = (string)reader["CEDULA"],
 
@@ -283,7 +284,7 @@ namespace TellaVik.Clases
 
         private static string EJECUTAR(string comandoSQL, params object[] valores)
         {
-            var con = new SqlConnection(cadenaConexion);
+            using var con = new SqlConnection(cadenaConexion);
             var cmd = new SqlCommand();
             try
             {
@@ -304,7 +305,7 @@ namespace TellaVik.Clases
         }
         private static string EJECUTAR_TOMZAPP(string comandoSQL, params object[] valores)
         {
-            var con = new SqlConnection(cadenaConexionZenletixApp);
+            using var con = new SqlConnection(cadenaConexionZenletixApp);
             var cmd = new SqlCommand();
             try
             {
@@ -328,7 +329,7 @@ namespace TellaVik.Clases
         {
             int id = -1; // Valor por defecto en caso de error
 
-            var con = new SqlConnection(cadenaConexionZenletixApp);
+            using var con = new SqlConnection(cadenaConexionZenletixApp);
             var cmd = new SqlCommand();
 
             try
@@ -363,7 +364,7 @@ namespace TellaVik.Clases
         }
         private static string EJECUTARLLENASQLITE(string comandoSQL, params object[] valores)
         {
-            var con = new SqlConnection(cadenaConexion);
+            using var con = new SqlConnection(cadenaConexion);
             var cmd = new SqlCommand();
             try
             {
@@ -936,7 +937,7 @@ namespace TellaVik.Clases
                 {
                     string sqlinsert = "insert into ZenletixApp_Info_Inicial_Cilindros_Granel(ID,Nplaca, KMInicial, AYUDANTE, AYUDANTE2,Lect_Inicial,P_Inicial,TIPO,Ruta,UsuarioIntGrado, Date, Version,CodigoFlota)" +
                     "values(";
-                    sqlinsert = sqlinsert + Registro.ID.ToString() + ",@p0," + Registro.KMInicial.ToString() + ",@p1,@p2," + Registro.Lect_Inicial.ToString() + "," + Registro.P_Inicial.ToString() +
+                    sqlinsert = sqlinsert + Registro.ID.ToString() + ",@p0," + Registro.KMInicial.ToString(CultureInfo.InvariantCulture) + ",@p1,@p2," + Registro.Lect_Inicial.ToString(CultureInfo.InvariantCulture) + "," + Registro.P_Inicial.ToString(CultureInfo.InvariantCulture) +
                         ",@p3,@p4,@p5,@p6,@p7," + Registro.CodigoPlaca.ToString() + ");SELECT SCOPE_IDENTITY();";
 
 
@@ -976,9 +977,9 @@ namespace TellaVik.Clases
 
                     string sqlinsert = "insert into ZenletixApp_Visitas_ERP(UsuarioIntGrado,NombreCliente, IdCliente, Contacto,Telefono,Email,Direccion,ConsumoCilindrosSemanal,Cilindros_Libras,Fecha,ID_Caracteristicas_Lugar,ID_Trabajo_Realizar,duracion_Aproximada,ID_Tanque,Serie_Tanque,Capacidad_Tanque,IdDispositivo,GPS,Observaciones,EstadoActualInstalacion,Requerimientos,HorarioTrabajo,ConsumoBTU,TipoEquipos)" +
                     "values(";
-                    sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3,@p4,@p5,@p6," + Registro.ConsumoCilindrosSemanal.ToString() + "," +
-                        Registro.Cilindros_Libras.ToString() + ",@p7,@p8,@p9,@p10," + Registro.ID_Tanque.ToString()+
-                        ",@p11," + Registro.Capacidad_Tanque.ToString() + ",@p12,@p13,@p14,@p15,@p16,@p17,@p18,@p19);SELECT SCOPE_IDENTITY();";
+                    sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3,@p4,@p5,@p6," + Registro.ConsumoCilindrosSemanal.ToString(CultureInfo.InvariantCulture) + "," +
+                        Registro.Cilindros_Libras.ToString(CultureInfo.InvariantCulture) + ",@p7,@p8,@p9,@p10," + Registro.ID_Tanque.ToString()+
+                        ",@p11," + Registro.Capacidad_Tanque.ToString(CultureInfo.InvariantCulture) + ",@p12,@p13,@p14,@p15,@p16,@p17,@p18,@p19);SELECT SCOPE_IDENTITY();";
 
                     int IDNube = EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.NombreCliente, Registro.IdCliente, Registro.Contacto,
                         Registro.Telefono, Registro.Email, Registro.Direccion, Registro.Fecha.ToString("yyyy-MM-dd HH:mm:ss"), Registro.ID_Caracteristicas_Lugar,
@@ -1018,6 +1019,11 @@ namespace TellaVik.Clases
                         if (SeProcesoTodo)
                         {
                             await App.Database.PoneProcesadoVisitaErpAsync(Registro.ID);
+                        }
+                        else
+                        {
+                            // Falló un detalle: se borra lo enviado, para que el próximo envío no lo repita.
+                            EJECUTAR_TOMZAPP("delete from ZenletixApp_Visitas_Materiales_ERP where IdNubeVisita = @p0; delete from ZenletixApp_Visitas_ERP where ID = @p0", IDNube);
                         }
 
                     }
@@ -1062,7 +1068,7 @@ namespace TellaVik.Clases
                                 string sqlinsertDetalle = "insert into ZenletixApp_Descargas_Graneleras_VRS_Facturacion_Detalles(IdNubeEncabezado, CantidadLitros, FechaHoraDescarga,UsuarioIntGrado ,Fecha ,Observaciones)" +
                               "values(";
                                 sqlinsertDetalle = sqlinsertDetalle + IDNube.ToString() + ","
-                                    + Detalles.CantidadLitros.ToString() + ",@p0,@p1,@p2,@p3)";
+                                    + Detalles.CantidadLitros.ToString(CultureInfo.InvariantCulture) + ",@p0,@p1,@p2,@p3)";
 
                                 mensaje.Text = EJECUTAR_TOMZAPP(sqlinsertDetalle, Detalles.FechaHoraDescarga.ToString("yyyy-MM-dd HH:mm:ss"), Detalles.UsuarioIntGrado,
                                     Detalles.Fecha.ToString("yyyy-MM-dd HH:mm:ss"), Detalles.Observaciones);
@@ -1079,6 +1085,11 @@ namespace TellaVik.Clases
                         if (SeProcesoTodo)
                         {
                             await App.Database.PoneProcesadoDescargasAsync(Registro.ID);
+                        }
+                        else
+                        {
+                            // Falló un detalle: se borra lo enviado, para que el próximo envío no lo repita.
+                            EJECUTAR_TOMZAPP("delete from ZenletixApp_Descargas_Graneleras_VRS_Facturacion_Detalles where IdNubeEncabezado = @p0; delete from ZenletixApp_Descargas_Graneleras_VRS_Facturacion where ID = @p0", IDNube);
                         }
 
                     }
@@ -1664,7 +1675,7 @@ namespace TellaVik.Clases
                   string sqlinsert = "insert into ZenletixApp_ORDEN_PRODUCCION(UsuarioIntGrado,Encargado, Fecha, IdDispositivo, Observaciones," +
                     "NombreOrigen,CodigoOrigen,PorcentajeFinalOrigen,Cantidad_Litros,DestinoFinal,Ruta,CodigoCarreta,NombreCarreta)" +
                     "values(";
-                    sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3,@p4,@p5," + Registro.CodigoOrigen.ToString() + ", " + Registro.PorcentajeFinalOrigen.ToString() + ", " +Registro.Cantidad_Litros.ToString() +
+                    sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3,@p4,@p5," + Registro.CodigoOrigen.ToString() + ", " + Registro.PorcentajeFinalOrigen.ToString(CultureInfo.InvariantCulture) + ", " +Registro.Cantidad_Litros.ToString(CultureInfo.InvariantCulture) +
                     ",@p6,@p7," + Registro.CodigoCarreta.ToString() + ",@p8);SELECT SCOPE_IDENTITY();";
 
                     int IDNube = EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.Encargado, Registro.HoraFecha, Registro.IdDispositivo,
@@ -1685,7 +1696,7 @@ namespace TellaVik.Clases
 
                                 string sqlinsertDetalle = "insert into ZenletixApp_ORDEN_PRODUCCION_DETALLES(IdNubeEncabezado, TipoCilindro, Capacidad,StatusCilindro ,CantidadCilindros,Equivalencia)" +
                               "values(";
-                                sqlinsertDetalle = sqlinsertDetalle + IDNube.ToString() + ",@p0,@p1,@p2," + cilindros.CantidadCilindros.ToString() +"," + cilindros.Equivalencia.ToString() +")";
+                                sqlinsertDetalle = sqlinsertDetalle + IDNube.ToString() + ",@p0,@p1,@p2," + cilindros.CantidadCilindros.ToString() +"," + cilindros.Equivalencia.ToString(CultureInfo.InvariantCulture) +")";
 
                                 mensaje.Text = EJECUTAR_TOMZAPP(sqlinsertDetalle, cilindros.TipoCilindro, cilindros.Capacidad, cilindros.StatusCilindro);
 
@@ -1701,6 +1712,11 @@ namespace TellaVik.Clases
                         if (SeProcesoTodo)
                         {
                             await App.Database.PoneProcesadoOrdenProduccionAsync(Registro.ID);
+                        }
+                        else
+                        {
+                            // Falló un detalle: se borra lo enviado, para que el próximo envío no lo repita.
+                            EJECUTAR_TOMZAPP("delete from ZenletixApp_ORDEN_PRODUCCION_DETALLES where IdNubeEncabezado = @p0; delete from ZenletixApp_ORDEN_PRODUCCION where ID = @p0", IDNube);
                         }
 
                     }
@@ -1762,6 +1778,11 @@ namespace TellaVik.Clases
                         {
                             await App.Database.PoneProcesadoRemesasAsync(Registro.ID);
                         }
+                        else
+                        {
+                            // Falló un detalle: se borra lo enviado, para que el próximo envío no lo repita.
+                            EJECUTAR_TOMZAPP("delete from ZenletixApp_Remesa_Cilindros_Detalles where IdNubeEncabezado = @p0; delete from ZenletixApp_Remesa_Cilindros where ID = @p0", IDNube);
+                        }
 
                     }
 
@@ -1787,7 +1808,7 @@ namespace TellaVik.Clases
                     
                     sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3," +
                         Registro.CodigoOrigen.ToString() + ",@p4,@p5, @p6," +
-                        Registro.CodigoDestino.ToString() + ",@p7," + Registro.Cantidad_Litros.ToString() + ",@p8);SELECT SCOPE_IDENTITY();";
+                        Registro.CodigoDestino.ToString() + ",@p7," + Registro.Cantidad_Litros.ToString(CultureInfo.InvariantCulture) + ",@p8);SELECT SCOPE_IDENTITY();";
 
                     int IDNube = EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.Encargado, Registro.HoraFecha, Registro.IdDispositivo,
                         Registro.NombreOrigen, Registro.Ruta, Registro.DestinoFinal, Registro.NombreDestino, Registro.Observaciones);
@@ -1806,7 +1827,7 @@ namespace TellaVik.Clases
 
                                 string sqlinsertDetalle = "insert into ZenletixApp_TRASLADOS_DE_CILINDROS_DETALLES(IdNubeEncabezado, TipoCilindro, Capacidad,StatusCilindro ,CantidadCilindros,Equivalencia)" +
                               "values(";
-                                sqlinsertDetalle = sqlinsertDetalle + IDNube.ToString() + ",@p0,@p1,@p2," + cilindros.CantidadCilindros.ToString() + ", " + cilindros.Equivalencia.ToString() +")";
+                                sqlinsertDetalle = sqlinsertDetalle + IDNube.ToString() + ",@p0,@p1,@p2," + cilindros.CantidadCilindros.ToString() + ", " + cilindros.Equivalencia.ToString(CultureInfo.InvariantCulture) +")";
 
                                 mensaje.Text = EJECUTAR_TOMZAPP(sqlinsertDetalle, cilindros.TipoCilindro, cilindros.Capacidad, cilindros.StatusCilindro);
 
@@ -1822,6 +1843,11 @@ namespace TellaVik.Clases
                         if (SeProcesoTodo)
                         {
                             await App.Database.PoneProcesadoTrasladosCilindrosAsync(Registro.ID);
+                        }
+                        else
+                        {
+                            // Falló un detalle: se borra lo enviado, para que el próximo envío no lo repita.
+                            EJECUTAR_TOMZAPP("delete from ZenletixApp_TRASLADOS_DE_CILINDROS_DETALLES where IdNubeEncabezado = @p0; delete from ZenletixApp_TRASLADOS_DE_CILINDROS where ID = @p0", IDNube);
                         }
 
                     }
@@ -1866,7 +1892,7 @@ namespace TellaVik.Clases
 
                                 string sqlinsertDetalle = "insert into ZenletixApp_CORTES_CILINDROS_DETALLES(IdNubeEncabezado, TipoCilindro, Capacidad,StatusCilindro ,CantidadCilindros,Equivalencia)" +
                               "values(";
-                                sqlinsertDetalle = sqlinsertDetalle + IDNube.ToString() + ",@p0,@p1,@p2," + cilindros.CantidadCilindros.ToString() + ", " + cilindros.Equivalencia.ToString() + ")";
+                                sqlinsertDetalle = sqlinsertDetalle + IDNube.ToString() + ",@p0,@p1,@p2," + cilindros.CantidadCilindros.ToString() + ", " + cilindros.Equivalencia.ToString(CultureInfo.InvariantCulture) + ")";
 
                                 mensaje.Text = EJECUTAR_TOMZAPP(sqlinsertDetalle, cilindros.TipoCilindro, cilindros.Capacidad, cilindros.StatusCilindro);
 
@@ -1882,6 +1908,11 @@ namespace TellaVik.Clases
                         if (SeProcesoTodo)
                         {
                             await App.Database.PoneProcesadoCortesCilindrosAsync(Registro.ID);
+                        }
+                        else
+                        {
+                            // Falló un detalle: se borra lo enviado, para que el próximo envío no lo repita.
+                            EJECUTAR_TOMZAPP("delete from ZenletixApp_CORTES_CILINDROS_DETALLES where IdNubeEncabezado = @p0; delete from ZenletixApp_CORTES_CILINDROS where ID = @p0", IDNube);
                         }
 
                     }
@@ -1907,7 +1938,7 @@ namespace TellaVik.Clases
                     sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3," + Registro.IdNubeEncabezadoRemesa.ToString() + ");SELECT SCOPE_IDENTITY();";
 
 
-                    if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.Fecha.ToString(), Registro.IdDispositivo, Registro.Observaciones) != -1) // si se inserta bien primero en base nube se pone en BD local Prosesado   PROCESADO = 0
+                    if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.Fecha.ToString("yyyy-MM-dd HH:mm:ss"), Registro.IdDispositivo, Registro.Observaciones) != -1) // si se inserta bien primero en base nube se pone en BD local Prosesado   PROCESADO = 0
                     {
                         Actualiza_Cambios_Remesa_True(Registro.IdNubeEncabezadoRemesa);
                         SeProcesoTodo = true;
@@ -1938,6 +1969,11 @@ namespace TellaVik.Clases
                         if (SeProcesoTodo)
                         {
                             await App.Database.PoneProcesadoValidarCambioAsync(Registro.ID);
+                        }
+                        else
+                        {
+                            // Falló un detalle: se borra lo enviado, para que el próximo envío no lo repita.
+                            EJECUTAR_TOMZAPP("delete from ZenletixApp_VALIDAR_CAMBIOS_DETALLES where IdNubeEncabezadoRemesa = @p0; delete from ZenletixApp_VALIDAR_CAMBIOS where IdNubeEncabezadoRemesa = @p0", Registro.IdNubeEncabezadoRemesa);
                         }
 
                     }
@@ -1999,8 +2035,8 @@ namespace TellaVik.Clases
                         "Nplaca,CodigoPlaca,Cisterna,CodigoCisterna,NumeroFactura,Cantidad_Kilos,Precio_X_Kilo,Cantidad_Litros,Precio_Total,Densidad,BodegaDestino)" +
                       "values(";
                     sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3,@p4,@p5," + Registro.CodigoPlaca.ToString() + ",@p6," + Registro.CodigoCisterna.ToString() + ",@p7," +
-                        Registro.Cantidad_Kilos.ToString() + "," + Registro.Precio_X_Kilo.ToString() + "," + Registro.Cantidad_Litros.ToString() +
-                        "," + Registro.Precio_Total.ToString() + "," + Registro.Densidad.ToString() + "," + Registro.BodegaDestino.ToString() + ");SELECT SCOPE_IDENTITY();";
+                        Registro.Cantidad_Kilos.ToString(CultureInfo.InvariantCulture) + "," + Registro.Precio_X_Kilo.ToString(CultureInfo.InvariantCulture) + "," + Registro.Cantidad_Litros.ToString(CultureInfo.InvariantCulture) +
+                        "," + Registro.Precio_Total.ToString(CultureInfo.InvariantCulture) + "," + Registro.Densidad.ToString(CultureInfo.InvariantCulture) + "," + Registro.BodegaDestino.ToString() + ");SELECT SCOPE_IDENTITY();";
 
 
                     if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.Chofer, Registro.HoraFecha, Registro.IdDispositivo,
@@ -2030,8 +2066,8 @@ namespace TellaVik.Clases
                         "CodigoOrigen,CodigoDestino,NumeroFacturaCompra,Cantidad_Litros,PorcentajeFinalOrigen,PorcentajeFinalDestino,PorcentajeInicialDestino,Tipo,Nplaca,CodigoPlaca)" +
                       "values(";
                     sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3,@p4," + Registro.CodigoOrigen.ToString() + "," + Registro.CodigoDestino.ToString() + ",@p5," +
-                        Registro.Cantidad_Litros.ToString() + "," + Registro.PorcentajeFinalOrigen.ToString() + "," + Registro.PorcentajeFinalDestino.ToString() + "," + 
-                        Registro.PorcentajeInicialDestino.ToString() + ",@p6,@p7," + Registro.CodigoFlota.ToString() + ");SELECT SCOPE_IDENTITY();";
+                        Registro.Cantidad_Litros.ToString(CultureInfo.InvariantCulture) + "," + Registro.PorcentajeFinalOrigen.ToString(CultureInfo.InvariantCulture) + "," + Registro.PorcentajeFinalDestino.ToString(CultureInfo.InvariantCulture) + "," + 
+                        Registro.PorcentajeInicialDestino.ToString(CultureInfo.InvariantCulture) + ",@p6,@p7," + Registro.CodigoFlota.ToString() + ");SELECT SCOPE_IDENTITY();";
 
 
                     if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.Encargado, Registro.HoraFecha, Registro.IdDispositivo,
@@ -2060,8 +2096,8 @@ namespace TellaVik.Clases
                         "CodigoDestino,Cantidad_Litros,PorcentajeFinalDestino,Suma_Resta,PorcentajeInicialDestino)" +
                       "values(";
                     sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3,@p4," + Registro.CodigoDestino.ToString() + "," +
-                        Registro.Cantidad_Litros.ToString() + "," + Registro.PorcentajeFinalDestino.ToString() + ",@p5," +
-                        Registro.PorcentajeInicialDestino.ToString() + ");SELECT SCOPE_IDENTITY();";
+                        Registro.Cantidad_Litros.ToString(CultureInfo.InvariantCulture) + "," + Registro.PorcentajeFinalDestino.ToString(CultureInfo.InvariantCulture) + ",@p5," +
+                        Registro.PorcentajeInicialDestino.ToString(CultureInfo.InvariantCulture) + ");SELECT SCOPE_IDENTITY();";
 
 
                     if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.Encargado, Registro.HoraFecha, Registro.IdDispositivo,
@@ -2090,7 +2126,7 @@ namespace TellaVik.Clases
                         "CodigoTanque,Porcentaje)" +
                       "values(";
                     sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3,@p4," + Registro.CodigoTanque.ToString() + "," +
-                        Registro.Porcentaje.ToString() + ");SELECT SCOPE_IDENTITY();"; 
+                        Registro.Porcentaje.ToString(CultureInfo.InvariantCulture) + ");SELECT SCOPE_IDENTITY();"; 
 
 
 
@@ -2118,8 +2154,8 @@ namespace TellaVik.Clases
 
                     string sqlinsert = "insert into ZenletixApp_Cargas_Graneleras_VRS_Facturacion(UsuarioIntGrado,Nplaca, CodigoPlaca,GPS,FechaHora,PorcentajeEntrada,PorcentajeSalida,ConsecutivoMariaEntrada,ConsecutivoMariaSalida,PersonaCargo,Tipo,Observaciones)" +
                     "values(";
-                    sqlinsert = sqlinsert + "@p0,@p1," + Registro.CodigoPlaca.ToString() + ",@p2,@p3," + Registro.PorcentajeEntrada.ToString() + "," + Registro.PorcentajeSalida.ToString() +
-                        "," + Registro.ConsecutivoMariaEntrada.ToString() + "," + Registro.ConsecutivoMariaSalida.ToString() + ",@p4,@p5, @p6);SELECT SCOPE_IDENTITY();";
+                    sqlinsert = sqlinsert + "@p0,@p1," + Registro.CodigoPlaca.ToString() + ",@p2,@p3," + Registro.PorcentajeEntrada.ToString(CultureInfo.InvariantCulture) + "," + Registro.PorcentajeSalida.ToString(CultureInfo.InvariantCulture) +
+                        "," + Registro.ConsecutivoMariaEntrada.ToString(CultureInfo.InvariantCulture) + "," + Registro.ConsecutivoMariaSalida.ToString(CultureInfo.InvariantCulture) + ",@p4,@p5, @p6);SELECT SCOPE_IDENTITY();";
 
 
                     if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.Nplaca, Registro.GPS, Registro.FechaHora.ToString("yyyy-MM-dd HH:mm:ss"),
@@ -2175,9 +2211,9 @@ namespace TellaVik.Clases
 
                     string sqlinsert = "insert into ZenletixApp_Visitas_ERP(UsuarioIntGrado,NombreCliente, IdCliente, Contacto,Telefono,Email,Direccion,ConsumoCilindrosSemanal,Cilindros_Libras,Fecha,ID_Caracteristicas_Lugar,ID_Trabajo_Realizar,duracion_Aproximada,ID_Tanque,Serie_Tanque,Capacidad_Tanque,IdDispositivo,GPS,Observaciones)" +
                     "values(";
-                    sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3,@p4,@p5,@p6," + Registro.ConsumoCilindrosSemanal.ToString() + "," +
-                        Registro.Cilindros_Libras.ToString() + ",@p7,@p8,@p9,@p10," + Registro.ID_Tanque.ToString() +
-                        ",@p11," + Registro.Capacidad_Tanque.ToString() + ",@p12,@p13,@p14);SELECT SCOPE_IDENTITY();";
+                    sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3,@p4,@p5,@p6," + Registro.ConsumoCilindrosSemanal.ToString(CultureInfo.InvariantCulture) + "," +
+                        Registro.Cilindros_Libras.ToString(CultureInfo.InvariantCulture) + ",@p7,@p8,@p9,@p10," + Registro.ID_Tanque.ToString() +
+                        ",@p11," + Registro.Capacidad_Tanque.ToString(CultureInfo.InvariantCulture) + ",@p12,@p13,@p14);SELECT SCOPE_IDENTITY();";
 
 
                     if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.UsuarioIntGrado, Registro.NombreCliente, Registro.IdCliente, Registro.Contacto,
@@ -2224,7 +2260,7 @@ namespace TellaVik.Clases
                         "BOLETAVISITANO,BOLETAGRUANO, ID_TIPO_VISITA,ID_TIPOS_DETALLES,OBSERVACIONES,FECHA_HORA_LLEGADA,FECHA_HORA_SALIDA,ID_USUARIO,PorcentajeGas)" +
                     "values(";
                     sqlinsert = sqlinsert + "@p0,@p1,@p2,@p3,@p4,@p5," + Registro.Id_Tanque.ToString() + ",@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15,"
-                        + Registro.PorcentajeGas.ToString()  + ");SELECT SCOPE_IDENTITY();";
+                        + Registro.PorcentajeGas.ToString(CultureInfo.InvariantCulture)  + ");SELECT SCOPE_IDENTITY();";
 
 
                     ID_Reporte = EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.CodigoCliente, Registro.NombreCliente, Registro.Contacto, Registro.Direccion,
@@ -2278,7 +2314,7 @@ namespace TellaVik.Clases
                 {
 
                     string sqlinsert = "insert into ZenletixApp_TRABAJOS_REALIZAR(ID_COMPANIA, FECHA, KILOMETRAJE, ID_TRABAJO,ID_FLOTA,COMENTARIO,ID_SOLICITO, IDENTIFICACION_SOLICITO,RUTA, CEDI)values(";
-                    sqlinsert = sqlinsert + Registro.ID_Compania.ToString() + ",@p0," + Registro.Kilomentraje.ToString() + "," + Registro.ID_Trabajo.ToString() + "," + Registro.ID_Flota.ToString() +
+                    sqlinsert = sqlinsert + Registro.ID_Compania.ToString(CultureInfo.InvariantCulture) + ",@p0," + Registro.Kilomentraje.ToString(CultureInfo.InvariantCulture) + "," + Registro.ID_Trabajo.ToString() + "," + Registro.ID_Flota.ToString() +
                                ",@p1,@p2,@p3,@p4,@p5);SELECT SCOPE_IDENTITY();";
 
                     if (EJECUTAR_TOMZAPPScalar(sqlinsert, Registro.FECHA.ToString("yyyy-MM-dd HH:mm:ss"), Registro.Comentario, Registro.IDUSUARIOINTEGRADO,
@@ -2649,8 +2685,8 @@ namespace TellaVik.Clases
 
                     string sqlinsert = "insert into ZenletixApp_Suministro_Combustible_Unidades(UsuarioIntGrado, Proveedor, FechaHora, CantidadLitros,TipoCombustible,Observaciones,Nplaca,CodigoPlaca,GPS,Kilometraje,Maria,Dispensador, Chofer, Ruta)" +
                       "values(";
-                    sqlinsert = sqlinsert + "@p0,@p1, @p2," + Registro.CantidadLitros.ToString()   + ",@p3,@p4,@p5," + Registro.CodigoPlaca.ToString() + ",@p6," +
-                        Registro.Kilometraje.ToString() + "," + Registro.Maria.ToString() + ", @p7, @p8,@p9 );SELECT SCOPE_IDENTITY();";
+                    sqlinsert = sqlinsert + "@p0,@p1, @p2," + Registro.CantidadLitros.ToString(CultureInfo.InvariantCulture)   + ",@p3,@p4,@p5," + Registro.CodigoPlaca.ToString() + ",@p6," +
+                        Registro.Kilometraje.ToString(CultureInfo.InvariantCulture) + "," + Registro.Maria.ToString(CultureInfo.InvariantCulture) + ", @p7, @p8,@p9 );SELECT SCOPE_IDENTITY();";
 
 
 
@@ -2667,9 +2703,10 @@ namespace TellaVik.Clases
             return true;
         }
 
-        public static void Getusuario(string varCedula, string VarPASS)
+        public static bool Getusuario(string varCedula, string VarPASS)
         {
             string sqlselect;
+            bool existe;
 
             sqlselect = "select * FROM SEG_USUARIOS where CEDULA= @p0  and PASSWORD =@p1";
 
@@ -2679,10 +2716,11 @@ namespace TellaVik.Clases
                 using (SqlCommand comando = new SqlCommand(sqlselect, con))
                 {
                     AgregaParametros(comando, varCedula, VarPASS);
-                    comando.ExecuteNonQuery();
+                    existe = comando.ExecuteScalar() != null;
                 }
                 con.Close();
             }
+            return existe;
         }
 
 

@@ -1508,10 +1508,10 @@ namespace TellaVik.Data
         public Task<List<Cls_USUARIOS>> DevuelveUsuarioValido(string VarCEDULA, string VarPassword)
         {
             string sentencia;
-            // Login matches both fields exactly. An empty list means the credentials were
-            // rejected.
+            // Login matches the cédula and the stored digest of the password. An empty list means
+            // the credentials were rejected.
             sentencia = "SELECT * FROM Cls_USUARIOS where CEDULA = ? and PASSWORD = ?";
-            return _database.QueryAsync<Cls_USUARIOS>(sentencia, VarCEDULA, VarPassword);
+            return _database.QueryAsync<Cls_USUARIOS>(sentencia, VarCEDULA, Services.FnGlobales.ResumenClave(VarCEDULA, VarPassword));
         }
 
 

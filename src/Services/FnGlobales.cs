@@ -1,4 +1,6 @@
 using System;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 
@@ -28,6 +30,15 @@ namespace TellaVik.Services
                 gps.LONGITUD = location.Longitude;
             }
             return gps;
+        }
+
+        /// <summary>
+        /// Lo que el teléfono guarda de una contraseña: su derivación PBKDF2 con la cédula como sal, nunca el texto.
+        /// </summary>
+        public static string ResumenClave(string cedula, string clave)
+        {
+            using (var pbkdf2 = new Rfc2898DeriveBytes(clave ?? "", Encoding.UTF8.GetBytes("TellaVik" + cedula), 10000))
+                return Convert.ToBase64String(pbkdf2.GetBytes(32));
         }
     }
 }

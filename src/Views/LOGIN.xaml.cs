@@ -108,7 +108,7 @@ namespace TellaVik.Views
                     Detalle.IDUSUARIOINTEGRADO = resultado[0].CODIGO;
                     Detalle.nombre = resultado[0].NOMBRE;
                     Detalle.CEDULA = txtusuario.Text;
-                    Detalle.PASSWORD = txtcontrasena.Text;
+                    Detalle.PASSWORD = Services.FnGlobales.ResumenClave(txtusuario.Text, txtcontrasena.Text);
                     Detalle.ID = 0;
                     Detalle.IDDispositivo = titleDeviceId.Text;
                     Detalle.Compania = "00";

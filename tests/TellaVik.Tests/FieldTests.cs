@@ -207,9 +207,9 @@ namespace TellaVik.Tests
             phone.Do("menu VISITAS TÉCNICA");
             phone.Do("tap buscar.png");
             Environment.SetEnvironmentVariable("PHONE_GPS", "9.9310,-84.0790");
-            try { phone.Do("tap ubicacion.png"); }
+            var screen = "";
+            try { Harness.WithDecimalComma(() => { phone.Do("tap ubicacion.png"); screen = phone.Screen(); }); }
             finally { Environment.SetEnvironmentVariable("PHONE_GPS", null); }
-            var screen = phone.Screen();
             Assert.Contains("label TxtLista: Lista por GPS", screen);
             Assert.Contains("Panadería Sol", screen);
             Assert.Contains("Bazar Norte", screen);

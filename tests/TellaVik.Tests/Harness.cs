@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -52,6 +53,15 @@ namespace TellaVik.Tests
         {
             Database.DeleteTodas_USUARIO_SQLITE_Async(null).Wait();
             Database.Insert_USUARIO_SQLITE_Async(new Clases.Cls_USUARIO_SQLITE { ID = 0, IDUSUARIOINTEGRADO = codigo, nombre = nombre, CEDULA = cedula, PASSWORD = password, Compania = "00" }).Wait();
+        }
+
+        /// <summary>Runs the action as on a phone whose culture writes decimals with a comma (es-CR).</summary>
+        public static void WithDecimalComma(Action action)
+        {
+            var (culture, threads) = (CultureInfo.CurrentCulture, CultureInfo.DefaultThreadCurrentCulture);
+            CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("es-CR");
+            try { action(); }
+            finally { (CultureInfo.CurrentCulture, CultureInfo.DefaultThreadCurrentCulture) = (culture, threads); }
         }
 
         public static string Address => "127.0.0.1," + Server.Port;

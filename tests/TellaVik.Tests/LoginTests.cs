@@ -64,6 +64,7 @@ namespace TellaVik.Tests
             phone.Do("tap Ingresar");
             Assert.Contains("Bienvenido: Ana Mora / Cédula: 101110111 / Versión: 1.0.0", phone.Screen());
             Assert.Equal("U01", Harness.Database.Get_USUARIO_SQLITE_Async(0).Result.IDUSUARIOINTEGRADO);
+            Assert.Empty(Harness.Local<Cls_USUARIOS>("SELECT CEDULA, PASSWORD FROM Cls_USUARIOS WHERE PASSWORD = 'secreto' UNION ALL SELECT CEDULA, PASSWORD FROM Cls_USUARIO_SQLITE WHERE PASSWORD = 'secreto'"));
         }
 
         [Fact]

@@ -73,5 +73,34 @@ namespace TellaVik.Tests
             Assert.Equal(new object[] { "ABC123", 1500m, 7, new DateTime(2026, 12, 13, 6, 30, 0) }, sent);
             Assert.All(Harness.Database.Get_INFO_INICIAL_Async().Result, i => Assert.True(i.Procesado));
         }
+
+        [Fact]
+        public void EnviarDatosOnADecimalCommaPhoneSendsNumbersAndDatesAndNeverRepeatsAHalfSentOrder()
+        {
+            Harness.Sql("TOMZAPP", @"DELETE FROM ZenletixApp_ORDEN_PRODUCCION; DELETE FROM ZenletixApp_ORDEN_PRODUCCION_DETALLES; DELETE FROM ZenletixApp_Compras_RECOPE;
+                DELETE FROM ZenletixApp_VALIDAR_CAMBIOS; DELETE FROM ZenletixApp_VALIDAR_CAMBIOS_DETALLES; DROP TRIGGER IF EXISTS Falla;
+                CREATE TRIGGER Falla BEFORE INSERT ON ZenletixApp_ORDEN_PRODUCCION_DETALLES WHEN NEW.TipoCilindro = 'Falla' BEGIN SELECT RAISE(ABORT, 'falla'); END");
+            Harness.LogIn();
+            var orden = new Cls_ORDEN_PRODUCCION { UsuarioIntGrado = "U01", HoraFecha = "2026-12-13 07:00:00", CodigoOrigen = 3, Cantidad_Litros = 57.5f, PorcentajeFinalOrigen = 40.5f };
+            Harness.Replace(orden);
+            Harness.Replace(new Cls_Orden_Produccion_Detalles { CodigoOrden = orden.ID, TipoCilindro = "Normal", Capacidad = "Q25", StatusCilindro = "Lleno", CantidadCilindros = 5, Equivalencia = 57.5 },
+                new Cls_Orden_Produccion_Detalles { CodigoOrden = orden.ID, TipoCilindro = "Falla", Capacidad = "Q25", StatusCilindro = "Lleno", CantidadCilindros = 1, Equivalencia = 11.5 });
+            Harness.Replace(new Cls_Compras_RECOPE { NumeroFactura = "F-100", HoraFecha = "2026-12-13 08:00:00", Cantidad_Kilos = 1000.5f, Precio_X_Kilo = 350.25f, Densidad = 0.54f });
+            Harness.Replace(new Cls__VALIDAR_CAMBIOS { IdNubeEncabezadoRemesa = 70, Fecha = new DateTime(2026, 12, 13, 16, 45, 0) });
+            Harness.Replace(new Cls_VALIDAR_CAMBIOS_DETALLES { IdNubeEncabezadoRemesa = 70, TipoCilindro = "Cambios", Capacidad = "Q25", CantidadCilindros = 2, ValidarCambio = true });
+            using var phone = Harness.Start();
+            phone.Do("menu Sincroniza Datos");
+            void Send() => Harness.WithDecimalComma(() => { phone.Do("tap Enviar Datos"); phone.Do("answer si"); });
+            Send();
+
+            Assert.Empty(Harness.Sql("TOMZAPP", "SELECT ID FROM ZenletixApp_ORDEN_PRODUCCION UNION ALL SELECT IdNubeEncabezado FROM ZenletixApp_ORDEN_PRODUCCION_DETALLES"));
+            Assert.Equal(new object[] { 1000.5m, 350.25m, 0.54m }, Harness.Sql("TOMZAPP", "SELECT Cantidad_Kilos, Precio_X_Kilo, Densidad FROM ZenletixApp_Compras_RECOPE").Single());
+            Assert.Equal(new DateTime(2026, 12, 13, 16, 45, 0), Harness.Sql("TOMZAPP", "SELECT Fecha FROM ZenletixApp_VALIDAR_CAMBIOS WHERE IdNubeEncabezadoRemesa = 70").Single()[0]);
+            Harness.Sql("TOMZAPP", "DROP TRIGGER Falla");
+            Send();
+            var order = Harness.Sql("TOMZAPP", "SELECT ID, Cantidad_Litros, PorcentajeFinalOrigen FROM ZenletixApp_ORDEN_PRODUCCION").Single();
+            Assert.Equal(new object[] { 57.5, 40.5m }, order.Skip(1));
+            Assert.Equal(new object[] { 11.5, 57.5 }, Harness.Sql("TOMZAPP", "SELECT Equivalencia FROM ZenletixApp_ORDEN_PRODUCCION_DETALLES WHERE IdNubeEncabezado = @p0 ORDER BY Equivalencia", order[0]).Select(r => r[0]));
+        }
     }
 }
