@@ -108,7 +108,7 @@ namespace TellaVik.Data
             await _database.DropTableAsync<Cls_Compras_RECOPE>();
             await _database.DropTableAsync<Cls_lista_Bodegas>();
             await _database.DropTableAsync<Cls_TRASLADOS_A_TANQUES>();
-            await _database.DropTableAsync<Cls_Suministro_Combustible_Unidades>();
+            await _database.DropTableAsync<Cls_Corte_De_Tanques>();
             await _database.DropTableAsync<Cls_ORDEN_PRODUCCION>();
             await _database.DropTableAsync<Cls_Orden_Produccion_Detalles>();
             await _database.DropTableAsync<Cls__INFO_INICIAL_REMESAS>();
@@ -288,24 +288,24 @@ namespace TellaVik.Data
 
 
         /// <summary>
-        /// Refreshes one catalog row by primary key. The delete is issued first, so the insert does
+        /// Refreshes one catalog row by primary key. The delete is finished first, so the insert does
         /// not clash with an existing row that has the same key.
         /// </summary>
         public Task<int> SincronizaTrabajosAsync(Cls_Tipo_Trabajo trabajo)
         {
-            _database.DeleteAsync(trabajo);
+            _database.DeleteAsync(trabajo).Wait();
             return _database.InsertAsync(trabajo);
         }
 
         public Task<int> SincronizaCombustiblesAsync(Cls_Tipo_Combustible combustible)
         {
-            _database.DeleteAsync(combustible);
+            _database.DeleteAsync(combustible).Wait();
             return _database.InsertAsync(combustible);
         }
 
         public Task<int> SincronizaMateriales(Cls_Materiales materiales)
         {
-            _database.DeleteAsync(materiales);
+            _database.DeleteAsync(materiales).Wait();
             return _database.InsertAsync(materiales);
         }
 
@@ -1181,13 +1181,13 @@ namespace TellaVik.Data
 
         public Task<int> SincronizaFLOTASAsync(Cls_FLOTA FLOTA)
         {
-            _database.DeleteAsync(FLOTA);
+            _database.DeleteAsync(FLOTA).Wait();
             return _database.InsertAsync(FLOTA);
         }
 
         public Task<int> SincronizaBodegasAsync(Cls_lista_Bodegas DETALLES)
         {
-            _database.DeleteAsync(DETALLES);
+            _database.DeleteAsync(DETALLES).Wait();
             return _database.InsertAsync(DETALLES);
         }
 
@@ -1199,7 +1199,7 @@ namespace TellaVik.Data
 
         public Task<int> SincronizaFLOTASAsync(Cls_FLOTA_TODAS FLOTA)
         {
-            _database.DeleteAsync(FLOTA);
+            _database.DeleteAsync(FLOTA).Wait();
             return _database.InsertAsync(FLOTA);
         }
 
@@ -1319,7 +1319,7 @@ namespace TellaVik.Data
 
         public Task<int> SincronizaListaBodegasDestinoRemesasAsync(Cls_BODEGA_DESTINO_REMESA Detalle)
         {
-            _database.DeleteAsync(Detalle);
+            _database.DeleteAsync(Detalle).Wait();
             return _database.InsertAsync(Detalle);
         }
 
@@ -1330,42 +1330,42 @@ namespace TellaVik.Data
 
         public Task<int> SincronizaListaCapacidadesAsync(Cls_CAPACIDAD_CILINDROS Detalle)
         {
-            _database.DeleteAsync(Detalle);
+            _database.DeleteAsync(Detalle).Wait();
             return _database.InsertAsync(Detalle);
         }
 
         public Task<int> SincronizaListaTiposRemesasAsync(Cls_TIPO_CILINDRO_REMESA Detalle)
         {
-            _database.DeleteAsync(Detalle);
+            _database.DeleteAsync(Detalle).Wait();
             return _database.InsertAsync(Detalle);
         }
 
         public Task<int> SincronizaListaTiposReportesAsync(Cls_Tipo_Reporte Detalle)
         {
-            _database.DeleteAsync(Detalle);
+            _database.DeleteAsync(Detalle).Wait();
             return _database.InsertAsync(Detalle);
         }
 
         public Task<int> SincronizaListaINFO_INICIAL_REMESASAsync(Cls__INFO_INICIAL_REMESAS Detalle)
         {
-            _database.DeleteAsync(Detalle);
+            _database.DeleteAsync(Detalle).Wait();
             return _database.InsertAsync(Detalle);
         }
         public Task<int> SincronizaListaTipoCargaGraneleraAsync(CLS_Tipo_CargaGranelera Detalle)
         {
-            _database.DeleteAsync(Detalle);
+            _database.DeleteAsync(Detalle).Wait();
             return _database.InsertAsync(Detalle);
         }
 
         public Task<int> SincronizaListaCombustibleAsync(Cls_Tipo_Combustible Detalle)
         {
-            _database.DeleteAsync(Detalle);
+            _database.DeleteAsync(Detalle).Wait();
             return _database.InsertAsync(Detalle);
         }
 
         public Task<int> SincronizaListaProveedoresAsync(Cls_Proveedores Detalle)
         {
-            _database.DeleteAsync(Detalle);
+            _database.DeleteAsync(Detalle).Wait();
             return _database.InsertAsync(Detalle);
         }
 
@@ -1424,7 +1424,7 @@ namespace TellaVik.Data
 
         public Task<int> SincronizaRUTASAsync(Cls_RUTAS ruta)
         {
-            _database.DeleteAsync(ruta);
+            _database.DeleteAsync(ruta).Wait();
             return _database.InsertAsync(ruta);
         }
 
@@ -1491,7 +1491,7 @@ namespace TellaVik.Data
 
         public Task<int> SincronizaUSUARIOSAsync(Cls_USUARIOS usuario)
         {
-            _database.DeleteAsync(usuario);
+            _database.DeleteAsync(usuario).Wait();
             return _database.InsertAsync(usuario);
         }
 
@@ -1616,15 +1616,8 @@ namespace TellaVik.Data
 
         public Task<int> Update_USUARIO_SQLITE_Async(Cls_USUARIO_SQLITE usuario)
         {
-            // IDs other than 1 are updated, and ID 1 is inserted.
-            if (usuario.ID != 1)
-            {
-                return _database.UpdateAsync(usuario);
-            }
-            else
-            {
-                return _database.InsertAsync(usuario);
-            }
+            // The row is written under its ID: replaced when it is stored, inserted when it is not.
+            return _database.InsertOrReplaceAsync(usuario);
         }
 
         public Task<int> Delete_USUARIO_SQLITE_Async(Cls_USUARIO_SQLITE usuario)
@@ -1634,7 +1627,7 @@ namespace TellaVik.Data
 
         public Task<int> Sincroniza_USUARIO_SQLITE_Async(Cls_USUARIO_SQLITE usuario)
         {
-            _database.DeleteAsync(usuario);
+            _database.DeleteAsync(usuario).Wait();
             return _database.InsertAsync(usuario);
         }
 
@@ -1692,7 +1685,7 @@ namespace TellaVik.Data
 
         public Task<int> SincronizaCEDISAsync(Cls_CEDIS cedi)
         {
-            _database.DeleteAsync(cedi);
+            _database.DeleteAsync(cedi).Wait();
             return _database.InsertAsync(cedi);
         }
 
@@ -1847,13 +1840,13 @@ namespace TellaVik.Data
 
         public Task<int> SincronizaCLIENTESAsync(Cls_CLIENTES cliente)
         {
-            _database.DeleteAsync(cliente);
+            _database.DeleteAsync(cliente).Wait();
             return _database.InsertAsync(cliente);
         }
 
         public Task<int> SincronizaChoferesAsync(Cls_Choferes Chofer)
         {
-            _database.DeleteAsync(Chofer);
+            _database.DeleteAsync(Chofer).Wait();
             return _database.InsertAsync(Chofer);
         }
 
@@ -1891,7 +1884,7 @@ namespace TellaVik.Data
 
         public Task<int> SincronizaListaTanquesAsync(Cls_Registra_Tanque motivos)
         {
-            _database.DeleteAsync(motivos);
+            _database.DeleteAsync(motivos).Wait();
             return _database.InsertAsync(motivos);
         }
     }
