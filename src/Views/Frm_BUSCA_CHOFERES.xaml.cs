@@ -97,10 +97,11 @@ namespace TellaVik.Views
                 cargando.IsVisible = false;
                 IsEnabled = true;
             }
-            catch
+            catch (Exception ex)
             {
                 cargando.IsVisible = false;
                 IsEnabled = true;
+                await DisplayAlert("Alert", "Error al cargar los choferes: " + ex.Message, "OK");
             }
         }
 

@@ -292,9 +292,9 @@ namespace TellaVik.Views
                 cargando.IsVisible = false;
                 IsEnabled = true;
             }
-            catch
+            catch (Exception ex)
             {
-                await DisplayAlert("Alert", "Debe seleccionar la Ruta", "OK");
+                await DisplayAlert("Alert", Seleccionado == null ? "Debe seleccionar la Ruta" : "Error al cargar los clientes: " + ex.Message, "OK");
                 cargando.IsVisible = false;
                 IsEnabled = true;
             }
@@ -359,21 +359,28 @@ namespace TellaVik.Views
             IsEnabled = false;
             cargando.IsVisible = true;
 
-            // Clearing all local tanks means the table is empty when a searched customer is
-            // picked, so lsvDetalle_ItemSelected then downloads that customer's tanks.
-            await App.Database.DeleteTodasTanquesAsync();
+            try
+            {
+                // Clearing all local tanks means the table is empty when a searched customer is
+                // picked, so lsvDetalle_ItemSelected then downloads that customer's tanks.
+                await App.Database.DeleteTodasTanquesAsync();
 
-            await DB_SQL.EscribeClientesPorCodigoNombre(mensaje, BuscaCliente.Text);
+                await DB_SQL.EscribeClientesPorCodigoNombre(mensaje, BuscaCliente.Text);
 
-            DateTime dt = DateTime.Now;
+                DateTime dt = DateTime.Now;
 
 
-            var clientes = await App.Database.GetCLIENTESAsync();
+                var clientes = await App.Database.GetCLIENTESAsync();
 
-            list = await App.Database.GetCLIENTESAsync();
+                list = await App.Database.GetCLIENTESAsync();
 
-            lsvDetalle.ItemsSource = list;
-            TxtLista.Text = "Lista completa por Ruta";
+                lsvDetalle.ItemsSource = list;
+                TxtLista.Text = "Lista completa por Ruta";
+            }
+            catch
+            {
+                await DisplayAlert("Alert", "Error al buscar los clientes, verificar internet", "OK");
+            }
 
             cargando.IsVisible = false;
             IsEnabled = true;

@@ -50,6 +50,11 @@ namespace TellaVik.Views
         #region Acción al presionar el botón de guardar
         private async void BTNGUARDA(object sender, EventArgs e)
         {
+            /// deshabilita el botón de guardar inmeditamente para evitar doble click, antes de la
+            /// espera de la consulta de factura repetida
+            ///
+            IsEnabled = false;
+
             // The duplicate check runs first, on the invoice text exactly as typed, before any
             // other field is validated.
             List<Cls_Compras_RECOPE> RepetidoCompras = await App.Database.DevuelveComprasRecopeRepetida(TxtNumeroFactura.Text);
@@ -60,10 +65,6 @@ namespace TellaVik.Views
                 IsEnabled = true;
                 return;
             }
-
-            /// deshabilita el botón de guardar inmeditamente para evitar doble click
-            ///
-            IsEnabled = false;
 
             Cls_Compras_RECOPE ComprasRecope = new Cls_Compras_RECOPE();
             ComprasRecope.UsuarioIntGrado = App.UsuarioActualApp.IDUSUARIOINTEGRADO;
@@ -143,21 +144,21 @@ namespace TellaVik.Views
                 return;
             }
 
-            if (string.IsNullOrEmpty(TxtKilos.Text))
+            if (!float.TryParse(TxtKilos.Text, out float kilos))
             {
                 await DisplayAlert("Alert", "Debe ingresar la cantidad en Kilos.", "OK");
                 IsEnabled = true;
                 return;
             }
-            ComprasRecope.Cantidad_Kilos = float.Parse(TxtKilos.Text);
+            ComprasRecope.Cantidad_Kilos = kilos;
 
-            if (string.IsNullOrEmpty(TxtPrecio_x_Kilo.Text))
+            if (!float.TryParse(TxtPrecio_x_Kilo.Text, out float precioKilo))
             {
                 await DisplayAlert("Alert", "Debe ingresar el precio por Kilo.", "OK");
                 IsEnabled = true;
                 return;
             }
-            ComprasRecope.Precio_X_Kilo = float.Parse(TxtPrecio_x_Kilo.Text);
+            ComprasRecope.Precio_X_Kilo = precioKilo;
 
             if (string.IsNullOrEmpty(TxtNumeroFactura.Text))
             {
@@ -168,19 +169,25 @@ namespace TellaVik.Views
             ComprasRecope.NumeroFactura = TxtNumeroFactura.Text;
 
 
-            if (string.IsNullOrEmpty(TxtDensidad.Text))
+            if (!float.TryParse(TxtDensidad.Text, out float densidad))
             {
                 await DisplayAlert("Alert", "Debe ingresar la densidad.", "OK");
                 IsEnabled = true;
                 return;
             }
-            ComprasRecope.Densidad = float.Parse(TxtDensidad.Text);
+            ComprasRecope.Densidad = densidad;
 
            
             // Litres and total are read from the fields filled by the change handlers, so they
-            // reflect the last successful calculation.
+            // reflect the last successful calculation; a total left empty gets its alert.
             ComprasRecope.Cantidad_Litros = float.Parse(TxtLitros.Text);
-            ComprasRecope.Precio_Total = float.Parse(TxtPrecioTotal.Text);
+            if (!float.TryParse(TxtPrecioTotal.Text, out float precioTotal))
+            {
+                await DisplayAlert("Alert", "Debe ingresar el precio total.", "OK");
+                IsEnabled = true;
+                return;
+            }
+            ComprasRecope.Precio_Total = precioTotal;
 
             ComprasRecope.Observaciones = TxtObservaciones.Text;
 

@@ -24,7 +24,7 @@ namespace TellaVik.Views
 
         private async void OnSaveButtonClicked(object sender, EventArgs e)
         {
-            if (txtServidor.Text == null)
+            if (string.IsNullOrWhiteSpace(txtServidor.Text))
             {
                 await DisplayAlert("Alert", "Debe ingresar la IP del servidor secundario.", "OK");
                 return;

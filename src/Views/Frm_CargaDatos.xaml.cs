@@ -232,9 +232,9 @@ namespace TellaVik.Views
                     }
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    await DisplayAlert("Error", "Error al obtener la ubicación: " + ex.Message, "OK");
                 }
 
 

@@ -59,13 +59,13 @@ namespace TellaVik.Views
                 await DisplayAlert("Alert", "Seleccionar Tipo", "OK");
                 return;
             }
-            if (string.IsNullOrWhiteSpace(PorcentajeEntrada.Text)) { await DisplayAlert("Alert", "Ingresar porcentaje entrada.", "OK"); return;}
-            // float.Parse uses the current culture, so the decimal separator the user types must
-            // match the device locale or this throws.
-            Detalle.PorcentajeEntrada = float.Parse(PorcentajeEntrada.Text);
+            // The number is read in the current culture; empty text, or text that is not a number
+            // there, gets the alert.
+            if (!float.TryParse(PorcentajeEntrada.Text, out float entrada)) { await DisplayAlert("Alert", "Ingresar porcentaje entrada.", "OK"); return;}
+            Detalle.PorcentajeEntrada = entrada;
 
-            if (string.IsNullOrWhiteSpace(MariaEntrada.Text)) { await DisplayAlert("Alert", "Ingresar Consecutivo María Ingreso.", "OK"); return; }
-            Detalle.ConsecutivoMariaEntrada = float.Parse(MariaEntrada.Text);
+            if (!float.TryParse(MariaEntrada.Text, out float maria)) { await DisplayAlert("Alert", "Ingresar Consecutivo María Ingreso.", "OK"); return; }
+            Detalle.ConsecutivoMariaEntrada = maria;
 
             Detalle.Observaciones = TxtObservaciones.Text;
             Detalle.PersonaCargo = TxtNombre.Text;

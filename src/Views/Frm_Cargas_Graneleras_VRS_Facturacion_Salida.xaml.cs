@@ -123,39 +123,38 @@ namespace TellaVik.Views
 
             Detalle.NumeroFacturaCompra = TxtNumeroFactura.Text;
 
-            if (string.IsNullOrEmpty(TxtLitros.Text))
+            if (!float.TryParse(TxtLitros.Text, out float litros))
             {
                 await DisplayAlert("Alert", "Debe ingresar la cantidad de litros.", "OK");
                 IsEnabled = true;
                 return;
             }
-            // float.Parse uses the current culture and throws on text it cannot read. Nothing here
-            // catches that, so the button would stay disabled.
-            Detalle.Cantidad_Litros = float.Parse(TxtLitros.Text);
+            // Read in the current culture; text it cannot read gets the same alert as an empty box.
+            Detalle.Cantidad_Litros = litros;
 
-            if (string.IsNullOrEmpty(TxtPorcentajeOrigen.Text))
+            if (!float.TryParse(TxtPorcentajeOrigen.Text, out float origen))
             {
                 await DisplayAlert("Alert", "Debe ingresar el % de origen.", "OK");
                 IsEnabled = true;
                 return;
             }
-            Detalle.PorcentajeFinalOrigen = float.Parse(TxtPorcentajeOrigen.Text);
+            Detalle.PorcentajeFinalOrigen = origen;
 
-            if (string.IsNullOrEmpty(TxtPorcentajeInicial.Text))
+            if (!float.TryParse(TxtPorcentajeInicial.Text, out float inicial))
             {
                 await DisplayAlert("Alert", "Debe ingresar el % inicial destino.", "OK");
                 IsEnabled = true;
                 return;
             }
-            Detalle.PorcentajeInicialDestino = float.Parse(TxtPorcentajeInicial.Text);
+            Detalle.PorcentajeInicialDestino = inicial;
 
-            if (string.IsNullOrEmpty(TxtPorcentajeDestino.Text))
+            if (!float.TryParse(TxtPorcentajeDestino.Text, out float final))
             {
                 await DisplayAlert("Alert", "Debe ingresar el % final destino.", "OK");
                 IsEnabled = true;
                 return;
             }
-            Detalle.PorcentajeFinalDestino = float.Parse(TxtPorcentajeDestino.Text);
+            Detalle.PorcentajeFinalDestino = final;
 
             Detalle.Observaciones = TxtObservaciones.Text;
 
@@ -163,7 +162,8 @@ namespace TellaVik.Views
             // Luego es enviada al SQL
             Cls_Cargas_Graneleras_VRS_Facturacion DetalleCarga = new Cls_Cargas_Graneleras_VRS_Facturacion();
             DetalleCarga.UsuarioIntGrado = App.UsuarioActualApp.IDUSUARIOINTEGRADO;
-            DetalleCarga.FechaHora = dateFecha2.Date.Value;
+            // The date from dateFecha2 with the time of day from HORA2, as in HoraFecha above.
+            DetalleCarga.FechaHora = dateFecha2.Date.Value.Date + HORA2.Time.Value.TimeOfDay;
             DetalleCarga.Procesado = false;
 
             // Bodega_Cisterna_Destino and Tipo_Bodega are non-null here, because the earlier

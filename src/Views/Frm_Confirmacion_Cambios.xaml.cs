@@ -162,6 +162,12 @@ namespace TellaVik.Views
                 allChecked.IdNubeEncabezadoRemesa = IDREMESA;
                 allChecked.Ruta = Cls_ID.Ruta;
             }
+            else
+            {
+                await DisplayAlert("Alert", "Seleccionar Remesa", "OK");
+                this.IsEnabled = true;
+                return;
+            }
 
             // GUARDAR ENCABEZADO DE CAMBIOS VALIDADOS
 
@@ -195,15 +201,17 @@ namespace TellaVik.Views
             try
             {
                 // Details are written one at a time; if one write throws, the rest are skipped and
-                // the error is swallowed, while the header saved above stays.
+                // the user is told, while the header saved above stays.
                 foreach (Cls_VALIDAR_CAMBIOS_DETALLES Cambios in ItemsDetallesCambiosValidos)
                 {
                     await App.Database.SaveDetallesValidarCambiosAsync(Cambios);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                await DisplayAlert("Alert", "Error al guardar los detalles: " + ex.Message, "OK");
+                this.IsEnabled = true;
+                return;
             }
 
 

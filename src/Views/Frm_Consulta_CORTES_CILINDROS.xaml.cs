@@ -28,7 +28,7 @@ namespace TellaVik.Views
             // sender.
             if (!await DB_SQL.Escribe_Cortes_Cilindros(mensaje))
             {
-                // On failure the spinner is left visible; only the success branch hides it.
+                cargando.IsVisible = false;
                 await this.DisplayToastAsync("No hay Internet Verifique Conexión", 10000);
                 IsEnabled = true;
 

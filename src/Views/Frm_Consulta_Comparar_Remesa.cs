@@ -178,7 +178,7 @@ namespace TellaVik.Views
                 // loaded.
                 CantidadQ25();
             }
-            catch { }
+            catch (Exception ex) { await DisplayAlert("Alert", "Error al comparar: " + ex.Message, "OK"); }
         }
 
         private async void btnComparaCilindros(object sender, EventArgs e)
@@ -270,7 +270,7 @@ namespace TellaVik.Views
                 CantidadQ25();
 
             }
-            catch { }
+            catch (Exception ex) { await DisplayAlert("Alert", "Error al comparar: " + ex.Message, "OK"); }
         }
 
         /// <summary>

@@ -33,6 +33,7 @@ namespace TellaVik.Views
 
             if (!intenetWatchdog)
             {
+                cargando.IsVisible = false;
                 await this.DisplayToastAsync("No hay Internet Verifique Conexión", 10000);
                 this.IsEnabled = true;
                 return;

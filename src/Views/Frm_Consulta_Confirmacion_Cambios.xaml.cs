@@ -53,8 +53,9 @@ namespace TellaVik.Views
 
         private void lsvDetalle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            // The selected item is cast with as, so a deselection or any other item type passes
-            // null to NavegarDetalle.
+            // A deselection arrives as null and is ignored.
+            if (e.SelectedItem == null)
+                return;
             NavegarDetalle(e.SelectedItem as Cls__VALIDAR_CAMBIOS);
         }
 

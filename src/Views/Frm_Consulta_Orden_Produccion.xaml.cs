@@ -47,7 +47,9 @@ namespace TellaVik.Views
 
         private void lsvDetalle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            // SelectedItem is null when the selection is cleared, so detalle can be null here.
+            // SelectedItem is null when the selection is cleared, which must not navigate.
+            if (e.SelectedItem == null)
+                return;
             NavegarDetalle(e.SelectedItem as Cls_ORDEN_PRODUCCION);
         }
 

@@ -81,6 +81,8 @@ namespace TellaVik.Views
 
         async void lsvDetalle_ItemSelected( object sender, SelectedItemChangedEventArgs e )
         {
+            if (e.SelectedItem == null)
+                return;
             NavegarDetalle( e.SelectedItem as Cls_Remesas_Cilindros );
         }
         private void NavegarDetalle( Cls_Remesas_Cilindros detalle )

@@ -79,6 +79,8 @@ namespace TellaVik.Views
                 }
                 if (l.Capacidad == "Q25R")
                 {
+                    cambiosq25 = 0;
+                    revisionq25 = 0;
                     if (l.TipoCilindro == "Revisión")
                     {
                         revisionq25 = revisionq25 + l.CantidadCilindros;
@@ -89,9 +91,9 @@ namespace TellaVik.Views
                         cambiosq25 = cambiosq25 + l.CantidadCilindros;
                         accesorios = accesorios + l.CantidadCilindros;
                     }
-                    // cambiosq25 and revisionq25 are running totals over all earlier Q25R lines,
-                    // not this line's share. Example: a Cambios line of 3 then a plain line of 5
-                    // adds 3+3-3=3, then 5-3=2, so accesorios is 5.
+                    // cambiosq25 and revisionq25 are this line's share, so each Q25R line counts
+                    // once. Example: a Cambios line of 3 then a plain line of 5 adds 3+3-3=3,
+                    // then 5, so accesorios is 8.
                     accesorios = accesorios + l.CantidadCilindros - cambiosq25 - revisionq25;
                 }
             }

@@ -31,7 +31,7 @@ namespace TellaVik.Views
 
             if (estadoConexion == false)
             {
-
+                cargando.IsVisible = false;
                 await this.DisplayToastAsync("No hay Internet Verifique Conexión", 10000);
                 IsEnabled = true;
             }

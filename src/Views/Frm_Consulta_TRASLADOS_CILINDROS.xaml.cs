@@ -59,7 +59,9 @@ namespace TellaVik.Views
         private void lsvDetalle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             var detalle = e.SelectedItem as Cls_TRASLADO_DE_CILINDROS;
-            // A deselect also raises this event with a null item, which is passed on unchanged.
+            // A deselect also raises this event with a null item, which is ignored.
+            if (detalle == null)
+                return;
             NavegarDetalle(detalle);
         }
 

@@ -31,6 +31,7 @@ namespace TellaVik.Views
             // uploaded, so the list is left unchanged.
             if (await DB_SQL.Escribe_Visita_Asesora_SQL(mensaje) == false)
             {
+                cargando.IsVisible = false;
                 await this.DisplayToastAsync("No hay Internet Verifique Conexión", 10000);
                 IsEnabled = true;
                 return;

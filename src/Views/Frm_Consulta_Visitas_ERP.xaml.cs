@@ -43,24 +43,26 @@ namespace TellaVik.Views
             {
                 cargando.IsVisible = false;
                 await this.DisplayToastAsync($"No hay Internet Verifique Conexión", 10000);
-                IsEnabled = true;
             }
             else {
                 cargando.IsVisible = false;
                 // After a successful send, the list is reloaded for the adjusted current date, not
                 // for the date shown in the picker.
-                lsvDetalle.ItemsSource = await App.Database.DevuelveUltimoVistasERP(App.Database.GetAdjustedDateTime());
-                IsEnabled = true; }
-            // Attachments are sent whether or not the visit write succeeded.
+                lsvDetalle.ItemsSource = await App.Database.DevuelveUltimoVistasERP(App.Database.GetAdjustedDateTime()); }
+            // Attachments are sent whether or not the visit write succeeded; the page is enabled
+            // again only once they are done.
             result = await DB_SQL.Escribe_Adjuntos_SQL(mensaje);
             if (result == false)
             {
                 await this.DisplayToastAsync($"No hay Internet Verifique Conexión", 10000);
-                IsEnabled = true;
             }
+            IsEnabled = true;
         }
         private async void lsvDetalle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            // A cleared selection arrives as null and asks nothing.
+            if (e.SelectedItem == null)
+                return;
             // The accept button ("Materiales") returns true and the cancel button ("Imagenes")
             // returns false.
             bool answer = await DisplayAlert("Alert", "¿Que desea visualizar?", "Materiales", "Imagenes");

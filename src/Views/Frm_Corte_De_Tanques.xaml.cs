@@ -77,7 +77,7 @@ namespace TellaVik.Views
 
 
             //Verificamos que no este vacio   el porcentaje  
-            if (string.IsNullOrEmpty(txtPorcentaje.Text))
+            if (!float.TryParse(txtPorcentaje.Text, out float porcentaje))
             {
                 await DisplayAlert("Alert", "Debe ingresar el porcentaje.", "OK");
                 IsEnabled = true;
@@ -85,9 +85,9 @@ namespace TellaVik.Views
             }
             else
             {
-                // float.Parse follows the device's current culture, so the accepted decimal
+                // float.TryParse follows the device's current culture, so the accepted decimal
                 // separator depends on the tablet's language settings.
-                Datos.Porcentaje = float.Parse(txtPorcentaje.Text);
+                Datos.Porcentaje = porcentaje;
             }
 
 

@@ -62,10 +62,9 @@ namespace TellaVik.Views
                 Cls_Archivos_Adjuntos oDatos = e.SelectedItem as Cls_Archivos_Adjuntos;
                 var ID = oDatos.ID;
                 byte[] img = oDatos.Imagen;
-                // The stream is created once and returned by every factory call, so a reload reads
-                // from its current position.
-                System.IO.Stream ms = new System.IO.MemoryStream(img);
-                Imagenes.Source = ImageSource.FromStream(() => { return ms; });
+                // Every factory call gets a new stream over the bytes, so a reload reads the image
+                // from its start.
+                Imagenes.Source = ImageSource.FromStream(() => { return new System.IO.MemoryStream(img); });
             }
         }
     }

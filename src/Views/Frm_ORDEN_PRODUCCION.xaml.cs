@@ -94,13 +94,13 @@ namespace TellaVik.Views
             }
 
 
-            if (string.IsNullOrEmpty(TxtLitros.Text))
+            if (!float.TryParse(TxtLitros.Text, out float litros))
             {
                 await DisplayAlert("Alert", "Debe ingresar la cantidad de litros.", "OK");
                 this.IsEnabled = true;
                 return;
             }
-            Detalle.Cantidad_Litros = float.Parse(TxtLitros.Text);
+            Detalle.Cantidad_Litros = litros;
 
 
             var tipoD = DestinoFinal.SelectedItem;
@@ -156,7 +156,12 @@ namespace TellaVik.Views
                     await App.Database.SaveDetallesOrdenProduccionAsync(d);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Alert", "Error al guardar los detalles: " + ex.Message, "OK");
+                this.IsEnabled = true;
+                return;
+            }
 
 
             // The order is already stored locally at this point. A failed send only shows a toast,

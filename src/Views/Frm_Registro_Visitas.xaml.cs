@@ -113,22 +113,33 @@ namespace TellaVik.Views
             if (string.IsNullOrEmpty(capacidad.Text)) { Detalle.Capacidad_Tanque = 0; }
             else
             {
-                // Decimal.Parse uses the current culture and throws on non-numeric text, which
-                // aborts the save with the form still disabled.
-                Detalle.Capacidad_Tanque = Decimal.Parse(capacidad.Text);
+                // Read in the current culture; non-numeric text is refused with an alert.
+                if (!Decimal.TryParse(capacidad.Text, out decimal litros))
+                {
+                    await DisplayAlert("Alert", "Debe ingresar la capacidad del tanque.", "OK");
+                    this.IsEnabled = true;
+                    return;
+                }
+                Detalle.Capacidad_Tanque = litros;
             }
 
             Detalle.ConsumoBTU = TxtConsumoBTU.Text;
             Detalle.TipoEquipos = TxtTipoEquipos.Text;
 
-            // Only an empty string maps to zero here; a null Text falls through to Decimal.Parse.
+            // Only an empty string maps to zero here; other text that is not a number gets an alert.
             if (TxtCilindrosDe.Text == "")
             {
                 Detalle.Cilindros_Libras =0;
             }
             else
             {
-                Detalle.Cilindros_Libras = Decimal.Parse(TxtCilindrosDe.Text);
+                if (!Decimal.TryParse(TxtCilindrosDe.Text, out decimal libras))
+                {
+                    await DisplayAlert("Alert", "Debe ingresar los cilindros de (libras).", "OK");
+                    this.IsEnabled = true;
+                    return;
+                }
+                Detalle.Cilindros_Libras = libras;
             }
             var selectedIndex = ComboSerie.SelectedValue;
             Cls_Registra_Tanque item3 = new Cls_Registra_Tanque();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TellaVik.Clases;
@@ -169,9 +170,11 @@ namespace TellaVik.Views
                     await App.Database.SaveDetallesRemesasAsync(itemdetalle);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                await DisplayAlert("Alert", "Error al guardar los detalles: " + ex.Message, "OK");
+                IsEnabled = true;
+                return;
             }
            
             // ENVIA REMESA A SERVIDOR 
@@ -189,9 +192,9 @@ namespace TellaVik.Views
             //CREAR PARAMETROS REMESAS
             if(EntradaSalida.SelectedIndex == 1)
             {
-                // This call is not awaited (async void). The success alert and the switch to
-                // AppShell go ahead while the Inicial record may still be downloading and saving.
-                BTNGUARDA_PARAMETROS_REMESA();
+                // Awaited, so the success alert and the switch to AppShell come only after the
+                // Inicial record is downloaded, saved and sent.
+                await BTNGUARDA_PARAMETROS_REMESA();
             }
             await DisplayAlert("Alert", "El registro se guardo correctamente", "OK");
             IsEnabled = true;
@@ -204,7 +207,7 @@ namespace TellaVik.Views
         /// This method creates a second header of type "Inicial" for a Salida. It downloads the
         /// route's initial stock into SQLite and stores each line as a detail of that header.
         /// </summary>
-        public async void BTNGUARDA_PARAMETROS_REMESA()
+        public async Task BTNGUARDA_PARAMETROS_REMESA()
         {
            
 
@@ -336,9 +339,11 @@ namespace TellaVik.Views
 
                 //FIN DETALLE
             }
-            catch
+            catch (Exception ex)
             {
-
+                await DisplayAlert("Alert", "Error al guardar los detalles: " + ex.Message, "OK");
+                cargando.IsVisible = false;
+                return;
             }
 
                 // ENVIA REMESA A SERVIDOR 

@@ -47,6 +47,7 @@ namespace TellaVik.Views
         private async void BtnGuardaFoto(object sender, EventArgs e)
         {
             //Abre Foto
+            Application.Current.ModalPopping -= HandleModalPoppingFotos;
             Application.Current.ModalPopping += HandleModalPoppingFotos;
 
             // The current photos are handed in so the picker opens with those already attached.

@@ -417,14 +417,15 @@ namespace TellaVik.Views
 
 
             // Only types 181, 182, 183 and 203 record a gas percentage; the other types leave
-            // PorcentajeGas at its default. An empty field stores 0, and float.Parse reads the
-            // text using the current culture's number format.
+            // PorcentajeGas at its default. An empty field stores 0; other text is read in the
+            // current culture's number format, and text that is not a number gets an alert.
             if (tipo.Codigo == 181)
             {
                 Detalle.ID_Tipo_Visita = "181";
-                if ((TxtPorcentajeGas.Text != null))
+                if (!string.IsNullOrEmpty(TxtPorcentajeGas.Text))
                 {
-                    Detalle.PorcentajeGas = float.Parse(TxtPorcentajeGas.Text);
+                    if (!float.TryParse(TxtPorcentajeGas.Text, out float gas)) { await DisplayAlert("Alert", "Ingresar porcentaje de gas", "OK"); this.IsEnabled = true; return; }
+                    Detalle.PorcentajeGas = gas;
 
                 }
                 else
@@ -436,9 +437,10 @@ namespace TellaVik.Views
             if (tipo.Codigo == 182)
             {
                 Detalle.ID_Tipo_Visita = "182";
-                if ((TxtPorcentajeGas.Text != null))
+                if (!string.IsNullOrEmpty(TxtPorcentajeGas.Text))
                 {
-                    Detalle.PorcentajeGas = float.Parse(TxtPorcentajeGas.Text);
+                    if (!float.TryParse(TxtPorcentajeGas.Text, out float gas)) { await DisplayAlert("Alert", "Ingresar porcentaje de gas", "OK"); this.IsEnabled = true; return; }
+                    Detalle.PorcentajeGas = gas;
 
                 }
                 else
@@ -450,9 +452,10 @@ namespace TellaVik.Views
             if (tipo.Codigo == 183)
             {
                 Detalle.ID_Tipo_Visita = "183";
-                if ((TxtPorcentajeGas.Text != null))
+                if (!string.IsNullOrEmpty(TxtPorcentajeGas.Text))
                 {
-                    Detalle.PorcentajeGas = float.Parse(TxtPorcentajeGas.Text);
+                    if (!float.TryParse(TxtPorcentajeGas.Text, out float gas)) { await DisplayAlert("Alert", "Ingresar porcentaje de gas", "OK"); this.IsEnabled = true; return; }
+                    Detalle.PorcentajeGas = gas;
 
                 }
                 else
@@ -465,9 +468,10 @@ namespace TellaVik.Views
             if (tipo.Codigo == 203)
             {
                 Detalle.ID_Tipo_Visita = "203";
-                if ((TxtPorcentajeGas.Text != null))
+                if (!string.IsNullOrEmpty(TxtPorcentajeGas.Text))
                 {
-                    Detalle.PorcentajeGas = float.Parse(TxtPorcentajeGas.Text);
+                    if (!float.TryParse(TxtPorcentajeGas.Text, out float gas)) { await DisplayAlert("Alert", "Ingresar porcentaje de gas", "OK"); this.IsEnabled = true; return; }
+                    Detalle.PorcentajeGas = gas;
 
                 }
                 else
@@ -647,12 +651,14 @@ namespace TellaVik.Views
 
 
         /// <summary>
-        /// This runs every time the page appears, including after a modal closes. It reloads the
-        /// report types and resets both times to the adjusted current time.
+        /// This runs every time the page appears, including after a modal closes. Only the first
+        /// time does it load the report types and set both times to the adjusted current time, so
+        /// what was entered before a modal opened is kept.
         /// </summary>
         protected override async void OnAppearing()
         {
-
+            if (ComboReporte.ItemsSource != null)
+                return;
 
             ComboReporte.ItemsSource = await App.Database.GetTipoReportesAsync();
             FechaIngreso.Time = App.Database.GetAdjustedDateTime();

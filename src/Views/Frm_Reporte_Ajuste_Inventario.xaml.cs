@@ -32,7 +32,7 @@ namespace TellaVik.Views
             ct.IdDispositivo = CrossDeviceInfo.Current.Id;
 
             #region Datos Generales
-            if (TxtEncargado.Text == "")
+            if (string.IsNullOrWhiteSpace(TxtEncargado.Text))
             {
                 await DisplayAlert("Alert", "Debe ingresar al Encargado.", "OK");
                 this.IsEnabled = true;
@@ -66,29 +66,29 @@ namespace TellaVik.Views
                 return;
             }
 
-            if(string.IsNullOrWhiteSpace(TxtPorcentajeInicial.Text))
+            if (!float.TryParse(TxtPorcentajeInicial.Text, out float inicial))
             {
                 await DisplayAlert("Alert", "Debe ingresar el % inicial destino.", "OK");
                 this.IsEnabled = true;
                 return;
             }
-            ct.PorcentajeInicialDestino = float.Parse(TxtPorcentajeInicial.Text);
+            ct.PorcentajeInicialDestino = inicial;
 
-            if(string.IsNullOrWhiteSpace(TxtPorcentajeDestino.Text))
+            if (!float.TryParse(TxtPorcentajeDestino.Text, out float final))
             {
                 await DisplayAlert("Alert", "Debe ingresar el % final destino.", "OK");
                 this.IsEnabled = true;
                 return;
             }
-            ct.PorcentajeFinalDestino = float.Parse(TxtPorcentajeDestino.Text);
+            ct.PorcentajeFinalDestino = final;
 
-            if(string.IsNullOrWhiteSpace(TxtLitros.Text))
+            if (!float.TryParse(TxtLitros.Text, out float litros))
             {
                 await DisplayAlert("Alert", "Debe ingresar la cantidad de litros.", "OK");
                 this.IsEnabled = true;
                 return;
             }
-            ct.Cantidad_Litros = float.Parse(TxtLitros.Text);
+            ct.Cantidad_Litros = litros;
 
             ct.Observaciones = TxtObservaciones.Text;
 

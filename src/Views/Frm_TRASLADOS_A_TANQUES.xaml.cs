@@ -87,7 +87,7 @@ namespace TellaVik.Views
 
             datos.NumeroFacturaCompra = TxtNumeroFactura.Text;
 
-            if (string.IsNullOrEmpty(TxtLitros.Text))
+            if (!float.TryParse(TxtLitros.Text, out float litros))
             {
                 await DisplayAlert("Alert", "Debe ingresar la cantidad de litros.", "OK");
                 IsEnabled = true;
@@ -95,33 +95,33 @@ namespace TellaVik.Views
             }
             // The litres box stays editable, so the saved value is whatever it shows, computed or
             // typed over.
-            datos.Cantidad_Litros = (float.Parse(TxtLitros.Text));
+            datos.Cantidad_Litros = litros;
 
 
-            if (string.IsNullOrEmpty(TxtPorcentajeOrigen.Text))
+            if (!float.TryParse(TxtPorcentajeOrigen.Text, out float origen))
             {
                 await DisplayAlert("Alert", "Debe ingresar el % de origen.", "OK");
                 IsEnabled = true;
                 return;
             }
-            datos.PorcentajeFinalOrigen = (float.Parse(TxtPorcentajeOrigen.Text));
+            datos.PorcentajeFinalOrigen = origen;
 
 
-            if (string.IsNullOrEmpty(TxtPorcentajeInicial.Text))
+            if (!float.TryParse(TxtPorcentajeInicial.Text, out float inicial))
             {
                 await DisplayAlert("Alert", "Debe ingresar el % inicial destino.", "OK");
                 IsEnabled = true;
                 return;
             }
-            datos.PorcentajeInicialDestino = (float.Parse(TxtPorcentajeInicial.Text));
+            datos.PorcentajeInicialDestino = inicial;
 
-            if (string.IsNullOrEmpty(TxtPorcentajeDestino.Text))
+            if (!float.TryParse(TxtPorcentajeDestino.Text, out float final))
             {
                 await DisplayAlert("Alert", "Debe ingresar el % final destino.", "OK");
                 IsEnabled = true;
                 return;
             }
-            datos.PorcentajeFinalDestino = (float.Parse(TxtPorcentajeDestino.Text));
+            datos.PorcentajeFinalDestino = final;
 
             datos.Observaciones = TxtObservaciones.Text;
 

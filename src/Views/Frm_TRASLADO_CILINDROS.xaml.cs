@@ -27,6 +27,9 @@ namespace TellaVik.Views
 
         protected override async void OnAppearing()
         {
+            // Only the first appearance fills the form; returning from the import modal keeps it.
+            if (ComboOrigen.ItemsSource != null)
+                return;
             ComboCarreta.ItemsSource = await App.Database.Get_Bodegas_Carretas_Async();
             ComboOrigen.ItemsSource = await App.Database.Get_Bodegas_Carretas_Async();
             dateFecha2.Date = App.Database.GetAdjustedDateTime();
@@ -190,7 +193,12 @@ namespace TellaVik.Views
                     await App.Database.SaveDetallesTrasladoCilindrosAsync(it);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Alert", "Error al guardar los detalles: " + ex.Message, "OK");
+                this.IsEnabled = true;
+                return;
+            }
 
             // Enviar traslado a la base de datos sql
             if (await TellaVik.Clases.DB_SQL.Escribe_Traslados_Cilindros(mensaje) == false)

@@ -26,37 +26,37 @@ namespace TellaVik.Views
             IsEnabled = false;
             Cls_Visita_Asesoras Detalle = new Cls_Visita_Asesoras();
             Detalle.UsuarioIntGrado = App.UsuarioActualApp.IDUSUARIOINTEGRADO;
-            // Required fields are checked only for null, so an entry that was typed in and then
-            // cleared may hold an empty string and still pass.
-            if (TxtNombre.Text == null)
+            // Required fields must hold text: an entry never typed in (null) or typed in and then
+            // cleared ("") is refused.
+            if (string.IsNullOrEmpty(TxtNombre.Text))
             {
                 await this.DisplayAlert("Error", "Ingresar nombre del cliente.", "OK");
                 IsEnabled = true;
                 return;
             }
             Detalle.NombreCliente=TxtNombre.Text;
-            if (TxtContacto.Text == null)
+            if (string.IsNullOrEmpty(TxtContacto.Text))
             {
                 await this.DisplayAlert("Error", "Ingresar contacto.", "OK");
                 IsEnabled = true;
                 return;
             }
             Detalle.Contacto=TxtContacto.Text;
-            if (TxtDireccion.Text == null)
+            if (string.IsNullOrEmpty(TxtDireccion.Text))
             {
                 await this.DisplayAlert("Error", "Ingresar dirección.", "OK");
                 IsEnabled = true;
                 return;
             }
             Detalle.Direccion=TxtDireccion.Text;
-            if (TxtTelefono.Text == null)
+            if (string.IsNullOrEmpty(TxtTelefono.Text))
             {
                 await this.DisplayAlert("Error", "Ingresar número telefónico.", "OK");
                 IsEnabled = true;
                 return;
             }
             Detalle.Telefono=TxtTelefono.Text;
-            if (TxtCorreo.Text == null)
+            if (string.IsNullOrEmpty(TxtCorreo.Text))
             {
                 await this.DisplayAlert("Error", "Ingresar correo electrónico .", "OK");
                 IsEnabled = true;
@@ -77,9 +77,14 @@ namespace TellaVik.Views
             }
             else
             {
-                // Int32.Parse throws on non-digit or out-of-range text, and no handler here
-                // catches it, so the save stops with the page left disabled.
-                Detalle.CantidadTanques = Int32.Parse(TxtCantidadTanque.Text);
+                // Non-digit or out-of-range text is refused with an alert.
+                if (!Int32.TryParse(TxtCantidadTanque.Text, out int cantidad))
+                {
+                    await this.DisplayAlert("Error", "Ingresar cantidad de tanques.", "OK");
+                    IsEnabled = true;
+                    return;
+                }
+                Detalle.CantidadTanques = cantidad;
             }
             if (Prioridad.SelectedValue == null)
             {

@@ -72,9 +72,11 @@ namespace TellaVik.Views
                 {
                     try
                     {
+                        if (await DB_SQL.EscribeUSUARIOSLite(mensaje) == false)
+                        {
+                            await this.DisplayToastAsync("No hay Internet Verifique Conexión", 1000 * 10);
+                        }
                         cargando.IsVisible = false;
-
-                        await DB_SQL.EscribeUSUARIOSLite(mensaje);
                     }
                     catch
                     {

@@ -84,8 +84,8 @@ namespace TellaVik.Views
             // is read only after this save.
             await App.Database.Save_Descargas_Async(Detalle);
 
-            // A failure while saving an entry is swallowed, so the remaining entries are skipped
-            // and the header stays stored without them.
+            // A failure while saving an entry skips the remaining entries and is shown; the header
+            // stays stored without them and nothing is sent.
             try
             {
                 foreach (Cls_Descargas_Graneleras_VRS_Facturacion_Detalles deta in ItemsDetalles)
@@ -95,9 +95,10 @@ namespace TellaVik.Views
                     await App.Database.SaveDetallesDescargasAsync(deta);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                await DisplayAlert("Alert", "Error al guardar los detalles: " + ex.Message, "OK");
+                return;
             }
 
             // The server write receives the hidden "mensaje" entry. A false result only shows the
@@ -140,15 +141,21 @@ namespace TellaVik.Views
             // The date and time pickers are combined into one value, for example 05/03 plus 14:30
             // gives 05/03 14:30.
             deta.FechaHoraDescarga = dateFecha2.Date + HORA2.Time;
-            // An empty box is stored as 0 litres. Other text goes to float.Parse, which throws on
-            // anything that is not a number.
+            // An empty box is stored as 0 litres. Other text that is not a number is refused with
+            // an alert, and the list is shown again as it was.
             if (TxtLitros.Text == "")
             {
                 deta.CantidadLitros = 0;
             }
             else
             {
-                deta.CantidadLitros = float.Parse(TxtLitros.Text);
+                if (!float.TryParse(TxtLitros.Text, out float litros))
+                {
+                    lsvDetalle.ItemsSource = ItemsDetalles;
+                    await DisplayAlert("Alert", "Debe ingresar la cantidad de litros.", "OK");
+                    return;
+                }
+                deta.CantidadLitros = litros;
             }
 
             deta.Observaciones = TxtObservaciones.Text;

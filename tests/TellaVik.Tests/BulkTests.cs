@@ -28,6 +28,10 @@ namespace TellaVik.Tests
             phone.Do("type TxtObservaciones Cliente A");
             phone.Do("tap Guardar Descarga");
             phone.Do("time HORA2 09:15");
+            phone.Do("type TxtLitros .");
+            phone.Do("tap Guardar Descarga");
+            Assert.Contains("Debe ingresar la cantidad de litros.", phone.Screen());
+            phone.Do("answer OK");
             phone.Do("type TxtLitros 800");
             phone.Do("tap Guardar Descarga");
             phone.Do("tap save.png");
@@ -58,6 +62,7 @@ namespace TellaVik.Tests
             phone.Do("pick ComboTipo Entrada Trasiego");
             phone.Do("date dateFecha2 2026-12-11");
             phone.Do("time HORA2 14:05");
+            phone.Do("type PorcentajeEntrada .");
             phone.Do("tap save.png");
             Assert.Contains("alert Alert: Ingresar porcentaje entrada.", log.ToString());
             phone.Do("answer OK");
@@ -89,6 +94,8 @@ namespace TellaVik.Tests
             phone.Do("type TxtPorcentajeOrigen 40");
             phone.Do("type TxtPorcentajeInicial 30");
             phone.Do("type TxtPorcentajeDestino 75");
+            phone.Do("date dateFecha2 2026-12-11");
+            phone.Do("time HORA2 14:05");
             Assert.Contains("entry TxtLitros: 9000", phone.Screen());
             phone.Do("tap save.png");
             phone.Do("answer OK");
@@ -96,8 +103,8 @@ namespace TellaVik.Tests
             Assert.Equal(new object[] { "Pedro Rojas", 3, 5, 9000m, 40m, 30m, 75m, "Salida", "GRA808", 8 },
                 Harness.Sql("TOMZAPP", @"SELECT Encargado, CodigoOrigen, CodigoDestino, Cantidad_Litros, PorcentajeFinalOrigen, PorcentajeInicialDestino, PorcentajeFinalDestino,
                     Tipo, Nplaca, CodigoPlaca FROM ZenletixApp_TRASLADOS_A_TANQUES").Single());
-            Assert.Equal(new object[] { "GRA808", 8, "Salida", 30m, 75m, 4410m, "Pedro Rojas" },
-                Harness.Sql("TOMZAPP", "SELECT Nplaca, CodigoPlaca, Tipo, PorcentajeEntrada, PorcentajeSalida, ConsecutivoMariaEntrada, PersonaCargo FROM ZenletixApp_Cargas_Graneleras_VRS_Facturacion").Single());
+            Assert.Equal(new object[] { "GRA808", 8, "Salida", 30m, 75m, 4410m, "Pedro Rojas", new DateTime(2026, 12, 11, 14, 5, 0) },
+                Harness.Sql("TOMZAPP", "SELECT Nplaca, CodigoPlaca, Tipo, PorcentajeEntrada, PorcentajeSalida, ConsecutivoMariaEntrada, PersonaCargo, FechaHora FROM ZenletixApp_Cargas_Graneleras_VRS_Facturacion").Single());
         }
     }
 }

@@ -47,6 +47,10 @@ namespace TellaVik.Tests
             phone.Do("type TxtTelefono 88887777");
             phone.Do("type TxtCorreo maria@example.com");
             phone.Do("type TxtDireccion Del parque 100 m norte");
+            phone.Do("type capacidad .");
+            phone.Do("tap save.png");
+            Assert.Contains("Debe ingresar la capacidad del tanque.", phone.Screen());
+            phone.Do("answer OK");
             phone.Do("type capacidad 500");
             phone.Do("check CheDistaciasMinimas");
             phone.Do("check CheLugarApto");
@@ -91,9 +95,16 @@ namespace TellaVik.Tests
             File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 9, 9 });
             using var phone = Harness.Start();
             phone.Do("menu SERVICIO TÉCNICO");
+            phone.Do("time FechaIngreso 08:00");
+            phone.Do("time FechaSalida 09:30");
             phone.Do("tap buscar.png");
             phone.Do("answer OK");
             phone.Do("type BuscaCliente pan");
+            Harness.Sql("INTGRADO", "ALTER TABLE CTG_CLIENTES RENAME TO CTG_CLIENTES_FUERA");
+            try { phone.Do("tap B.Cliente"); }
+            finally { Harness.Sql("INTGRADO", "ALTER TABLE CTG_CLIENTES_FUERA RENAME TO CTG_CLIENTES"); }
+            Assert.Contains("Error al buscar los clientes, verificar internet", phone.Screen());
+            phone.Do("answer OK");
             phone.Do("tap B.Cliente");
             Assert.DoesNotContain("Ferretería Luna", phone.Screen());
             phone.Do("row lsvDetalle 0");
@@ -117,8 +128,6 @@ namespace TellaVik.Tests
             try { phone.Do("tap Seleccionar de la Galeria"); }
             finally { Environment.SetEnvironmentVariable("PHONE_PHOTO", null); }
             phone.Do("tap Listo");
-            phone.Do("time FechaIngreso 08:00");
-            phone.Do("time FechaSalida 09:30");
             phone.Do("tap save.png");
             phone.Do("answer OK");
 
@@ -158,7 +167,7 @@ namespace TellaVik.Tests
                 phone.Do("answer OK");
             }
             Report("Instalación", "check Che112", "check Che113");
-            Report("Retiro de tanque", "type TxtPorcentajeGas 35");
+            Report("Retiro de tanque", "type TxtPorcentajeGas .", "tap save.png", "answer OK", "type TxtPorcentajeGas 35");
 
             var reports = Harness.Sql("TOMZAPP", "SELECT ID_TIPO_VISITA, ID_TIPOS_DETALLES, PorcentajeGas FROM ZenletixApp_VISITAS_TECNICAS ORDER BY ID");
             Assert.Equal(new[] { new object[] { "25", "113,112,", 0m }, new object[] { "181", "", 35m } }, reports);
@@ -180,6 +189,10 @@ namespace TellaVik.Tests
             phone.Do("type TxtDireccion Frente a la escuela");
             phone.Do("type TxtTelefono 22223333");
             phone.Do("type TxtCorreo jorge@example.com");
+            phone.Do("type TxtCantidadTanque dos");
+            phone.Do("tap save.png");
+            Assert.Contains("alert Error: Ingresar cantidad de tanques.", log.ToString());
+            phone.Do("answer OK");
             phone.Do("type TxtCantidadTanque 2");
             phone.Do("tap save.png");
             Assert.Contains("alert Error: Prioridad.", log.ToString());

@@ -74,7 +74,9 @@ namespace TellaVik.Tests
                 new Cls_Descargas_Graneleras_VRS_Facturacion_Detalles { ID_Encabezado = Id(h) + 1, CantidadLitros = 1, Observaciones = "Otro" } }, null, "1200.5", "Cliente A"),
             Detail("CONSULTA REMESAS", new Cls_Remesas_Cilindros { Tipo = "Salida", Fecha = Day, Procesado = true }, h => new object[] {
                 new Cls_Remesas_Cilindros_Detalle { CodigoRemesa = Id(h), TipoCilindro = "Normal", Capacidad = "Q25", StatusCilindro = "Lleno", CantidadCilindros = 12 },
-                new Cls_Remesas_Cilindros_Detalle { CodigoRemesa = Id(h) + 1, TipoCilindro = "Otro", Capacidad = "Q25", StatusCilindro = "Lleno", CantidadCilindros = 1 } }, null, "Normal", "Q25", "12"),
+                new Cls_Remesas_Cilindros_Detalle { CodigoRemesa = Id(h), TipoCilindro = "Cambios", Capacidad = "Q25R", StatusCilindro = "Vacío", CantidadCilindros = 3 },
+                new Cls_Remesas_Cilindros_Detalle { CodigoRemesa = Id(h), TipoCilindro = "Normal", Capacidad = "Q25R", StatusCilindro = "Vacío", CantidadCilindros = 5 },
+                new Cls_Remesas_Cilindros_Detalle { CodigoRemesa = Id(h) + 1, TipoCilindro = "Otro", Capacidad = "Q25", StatusCilindro = "Lleno", CantidadCilindros = 1 } }, null, "Normal", "Q25", "12", "Accesorios: 8.00"),
             Detail("CONSULTA ORDEN DE PRODUCCIÓN", new Cls_ORDEN_PRODUCCION { Fecha = Day, Procesado = true }, h => new object[] {
                 new Cls_Orden_Produccion_Detalles { CodigoOrden = Id(h), TipoCilindro = "Normal", Capacidad = "Q25", StatusCilindro = "Lleno", CantidadCilindros = 14 },
                 new Cls_Orden_Produccion_Detalles { CodigoOrden = Id(h) + 1, TipoCilindro = "Otro" } }, null, "Normal", "14"),

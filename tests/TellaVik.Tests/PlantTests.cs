@@ -64,6 +64,16 @@ namespace TellaVik.Tests
             var screen = phone.Screen();
             Assert.Contains("entry TxtLitros: 18518.519", screen);
             Assert.Contains("entry TxtPrecio_x_Kilo: 350", screen);
+            phone.Do("type TxtPrecioTotal");
+            phone.Do("tap save.png");
+            Assert.Contains("alert Alert: Debe ingresar el precio total.", log.ToString());
+            phone.Do("answer OK");
+            phone.Do("type TxtPrecioTotal 3500000");
+            phone.Do("type TxtKilos .");
+            phone.Do("tap save.png");
+            Assert.Contains("alert Alert: Debe ingresar la cantidad en Kilos.", log.ToString());
+            phone.Do("answer OK");
+            phone.Do("type TxtKilos 10000");
             phone.Do("tap save.png");
             phone.Do("answer OK");
 
@@ -84,6 +94,11 @@ namespace TellaVik.Tests
             phone.Do("type TxtPorcentajeInicial 10");
             phone.Do("type TxtPorcentajeDestino 85");
             Assert.Contains("entry TxtLitros: 15000", phone.Screen());
+            phone.Do("type TxtLitros .");
+            phone.Do("tap save.png");
+            Assert.Contains("Debe ingresar la cantidad de litros.", phone.Screen());
+            phone.Do("answer OK");
+            phone.Do("type TxtLitros 15000");
             phone.Do("tap save.png");
             phone.Do("answer OK");
 
@@ -98,6 +113,10 @@ namespace TellaVik.Tests
             using var phone = AtThePlant("CORTES DE TANQUES");
             phone.Do("type TxtEncargado Pedro Rojas");
             phone.Do("pick ComboCisterna Tanque Planta");
+            phone.Do("type txtPorcentaje .");
+            phone.Do("tap save.png");
+            Assert.Contains("Debe ingresar el porcentaje.", phone.Screen());
+            phone.Do("answer OK");
             phone.Do("type txtPorcentaje 47.5");
             phone.Do("tap save.png");
             phone.Do("answer OK");
@@ -158,6 +177,10 @@ namespace TellaVik.Tests
             phone.Do("type TxtEncargado Pedro Rojas");
             phone.Do("pick ComboCisternaDestino Tanque Planta");
             phone.Do("pick SumaResta Resta");
+            phone.Do("type TxtPorcentajeInicial .");
+            phone.Do("tap save.png");
+            Assert.Contains("Debe ingresar el % inicial destino.", phone.Screen());
+            phone.Do("answer OK");
             phone.Do("type TxtPorcentajeInicial 50");
             phone.Do("type TxtPorcentajeDestino 45");
             phone.Do("tap save.png");
@@ -178,6 +201,10 @@ namespace TellaVik.Tests
                 INSERT INTO ZenletixApp_Remesa_Cilindros_Detalles (IdNubeEncabezado, TipoCilindro, Capacidad, StatusCilindro, CantidadCilindros)
                     VALUES (80, 'Cambios', 'Q25', 'Vacío', 2), (80, 'Normal', 'Q25', 'Vacío', 9)");
             using var phone = AtThePlant("CONFIRMACIÓN DE CAMBIOS");
+            phone.Do("tap save.png");
+            Assert.Contains("Seleccionar Remesa", phone.Screen());
+            phone.Do("answer OK");
+            Assert.Empty(Harness.Local<Cls__VALIDAR_CAMBIOS>("SELECT * FROM Cls__VALIDAR_CAMBIOS"));
             phone.Do("type TxtRuta R1");
             phone.Do("tap Consultar cambios pendientes");
             phone.Do("pick ComboRemesascambios 0");
