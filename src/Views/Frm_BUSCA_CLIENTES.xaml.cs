@@ -260,9 +260,7 @@ namespace TellaVik.Views
 
             var seleccio = ComboRuta.SelectedValue;
 
-            Cls_RUTAS Seleccionado = new Cls_RUTAS();
-
-            Seleccionado = (Cls_RUTAS)ComboRuta.SelectedItem;
+            Cls_RUTAS Seleccionado = (Cls_RUTAS)ComboRuta.SelectedItem;
 
 
             try

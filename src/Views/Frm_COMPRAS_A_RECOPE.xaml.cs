@@ -101,8 +101,7 @@ namespace TellaVik.Views
             // Every new purchase is stored with Procesado set to false.
             ComprasRecope.Procesado = false;
 
-            Cls_FLOTA_TODAS FlotaSeleccionado = new Cls_FLOTA_TODAS();
-            FlotaSeleccionado = (Cls_FLOTA_TODAS)ComboFlota.SelectedItem;
+            Cls_FLOTA_TODAS FlotaSeleccionado = (Cls_FLOTA_TODAS)ComboFlota.SelectedItem;
             if (FlotaSeleccionado != null)
             {
                 ComprasRecope.Nplaca = FlotaSeleccionado.PLACA;
@@ -116,8 +115,7 @@ namespace TellaVik.Views
             }
 
 
-            Cls_lista_Bodegas CisternaSeleccionado = new Cls_lista_Bodegas();
-            CisternaSeleccionado = (Cls_lista_Bodegas)ComboCisterna.SelectedItem;
+            Cls_lista_Bodegas CisternaSeleccionado = (Cls_lista_Bodegas)ComboCisterna.SelectedItem;
             if (CisternaSeleccionado != null)
             {
                 ComprasRecope.Cisterna = CisternaSeleccionado.Nombre;
@@ -131,8 +129,7 @@ namespace TellaVik.Views
             }
 
 
-            Cls_BODEGA_DESTINO_REMESA BodegaSeleccionado = new Cls_BODEGA_DESTINO_REMESA();
-            BodegaSeleccionado = (Cls_BODEGA_DESTINO_REMESA)ComboBodegaDestino.SelectedItem;
+            Cls_BODEGA_DESTINO_REMESA BodegaSeleccionado = (Cls_BODEGA_DESTINO_REMESA)ComboBodegaDestino.SelectedItem;
             if (BodegaSeleccionado != null)
             {
                 ComprasRecope.BodegaDestino = BodegaSeleccionado.Codigo;

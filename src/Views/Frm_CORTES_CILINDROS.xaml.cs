@@ -56,11 +56,10 @@ namespace TellaVik.Views
                 // view.
                 lsvDetalle.ItemsSource = null;
                 var nueva = new Cls_Remesas_Cilindros_Detalle();
-                var prueba = new Cls_Remesas_Cilindros_Detalle();
 
                 // If the popup closes without a result, reading its fields throws. The empty catch
                 // swallows that, so no row is added and the list is still rebound below.
-                prueba = (Cls_Remesas_Cilindros_Detalle)await Navigation.ShowPopupAsync(new PopUp_Agregar_Remesa());
+                var prueba = (Cls_Remesas_Cilindros_Detalle)await Navigation.ShowPopupAsync(new PopUp_Agregar_Remesa());
 
 
                 nueva.CantidadCilindros = prueba.CantidadCilindros;
@@ -130,8 +129,7 @@ namespace TellaVik.Views
 
 
 
-            Cls_lista_Bodegas Bodega = new Cls_lista_Bodegas();
-            Bodega = (Cls_lista_Bodegas)ComboBodegas.SelectedItem;
+            Cls_lista_Bodegas Bodega = (Cls_lista_Bodegas)ComboBodegas.SelectedItem;
             if (Bodega != null)
             {
                 Detalle.Bodega = Bodega.Nombre;

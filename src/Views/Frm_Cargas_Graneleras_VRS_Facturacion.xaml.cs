@@ -31,9 +31,7 @@ namespace TellaVik.Views
             Detalle.FechaHora = dateFecha2.Date + HORA2.Time;
             Detalle.Procesado = false;
 
-            Cls_FLOTA_TODAS Search_Data;
-            Search_Data = new Cls_FLOTA_TODAS();
-            Search_Data = (Cls_FLOTA_TODAS)ComboFlota.SelectedItem;
+            Cls_FLOTA_TODAS Search_Data = (Cls_FLOTA_TODAS)ComboFlota.SelectedItem;
 
             if (Search_Data != null)
             {
@@ -46,9 +44,7 @@ namespace TellaVik.Views
                 return;
             }
 
-            CLS_Tipo_CargaGranelera Search_Data2;
-            Search_Data2 = new CLS_Tipo_CargaGranelera();
-            Search_Data2 = (CLS_Tipo_CargaGranelera)ComboTipo.SelectedItem;
+            CLS_Tipo_CargaGranelera Search_Data2 = (CLS_Tipo_CargaGranelera)ComboTipo.SelectedItem;
 
             if (Search_Data2 != null)
             {

@@ -74,9 +74,7 @@ namespace TellaVik.Views
             Detalle.Fecha = dateFecha2.Date.Value;
             Detalle.Procesado = false;
 
-            Cls_lista_Bodegas_Flotas Bodega_Cisterna_Destino = new Cls_lista_Bodegas_Flotas();
-
-            Bodega_Cisterna_Destino = (Cls_lista_Bodegas_Flotas)ComboCisternaDestino.SelectedItem;
+            Cls_lista_Bodegas_Flotas Bodega_Cisterna_Destino = (Cls_lista_Bodegas_Flotas)ComboCisternaDestino.SelectedItem;
             if (Bodega_Cisterna_Destino != null)
             {
                 Detalle.NombreDestino = Bodega_Cisterna_Destino.Nombre;
@@ -92,8 +90,7 @@ namespace TellaVik.Views
 
             }
 
-            CLS_Tipo_CargaGranelera Tipo_Bodega = new CLS_Tipo_CargaGranelera();
-            Tipo_Bodega = (CLS_Tipo_CargaGranelera)ComboTipo.SelectedItem;
+            CLS_Tipo_CargaGranelera Tipo_Bodega = (CLS_Tipo_CargaGranelera)ComboTipo.SelectedItem;
             if (Tipo_Bodega != null)
             {
                 Detalle.Tipo = Tipo_Bodega.NOMBRE;
@@ -105,8 +102,7 @@ namespace TellaVik.Views
                 return;
 
             }
-            Cls_lista_Bodegas Bodega_Cisterna_Origen = new Cls_lista_Bodegas();
-            Bodega_Cisterna_Origen = (Cls_lista_Bodegas)ComboCisternaOrigen.SelectedItem;
+            Cls_lista_Bodegas Bodega_Cisterna_Origen = (Cls_lista_Bodegas)ComboCisternaOrigen.SelectedItem;
             if (Bodega_Cisterna_Origen != null)
             {
                 Detalle.NombreOrigen = Bodega_Cisterna_Origen.Nombre;
@@ -264,8 +260,7 @@ namespace TellaVik.Views
             try
             {
                 double capacidad = 0;
-                Cls_lista_Bodegas_Flotas bodega = new Cls_lista_Bodegas_Flotas();
-                bodega = (Cls_lista_Bodegas_Flotas)ComboCisternaDestino.SelectedItem;
+                Cls_lista_Bodegas_Flotas bodega = (Cls_lista_Bodegas_Flotas)ComboCisternaDestino.SelectedItem;
                 if (bodega != null)
                 {
                     capacidad = bodega.Capacidad;
@@ -300,8 +295,7 @@ namespace TellaVik.Views
         private void ComboSelectedIndexChanged(object sender, EventArgs e)
         {
 
-            Cls_lista_Bodegas_Flotas bodega = new Cls_lista_Bodegas_Flotas();
-            bodega = (Cls_lista_Bodegas_Flotas)ComboCisternaDestino.SelectedItem;
+            Cls_lista_Bodegas_Flotas bodega = (Cls_lista_Bodegas_Flotas)ComboCisternaDestino.SelectedItem;
             if (bodega != null)
             {
                 TxtBodega.Text = bodega.NombreTipo;

@@ -68,9 +68,8 @@ namespace TellaVik.Views
 
         async void SelectRemesaCambios(System.Object sender, System.EventArgs e)
         {
-            Cls_Remesas_Cilindros Cls_ID = new Cls_Remesas_Cilindros();
             // SelectedItem is null when the combo is cleared, which empties the list below.
-            Cls_ID = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
+            Cls_Remesas_Cilindros Cls_ID = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
 
             if (Cls_ID != null)
             {
@@ -153,9 +152,7 @@ namespace TellaVik.Views
 
             };
 
-            Cls_Remesas_Cilindros Cls_ID = new Cls_Remesas_Cilindros();
-
-            Cls_ID = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
+            Cls_Remesas_Cilindros Cls_ID = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
             if (Cls_ID != null)
             {
                 int IDREMESA = Cls_ID.ID;

@@ -61,8 +61,7 @@ namespace TellaVik.Views
 
 
             //Agregamos nombre Cisterna y Codigo a la variable Codigo cisterna 
-            Cls_lista_Bodegas Theuser = new Cls_lista_Bodegas();
-            Theuser = (Cls_lista_Bodegas)ComboCisterna.SelectedItem;
+            Cls_lista_Bodegas Theuser = (Cls_lista_Bodegas)ComboCisterna.SelectedItem;
             if (Theuser != null)
             {
                 Datos.NombreTanque = Theuser.Nombre;

@@ -71,16 +71,14 @@ namespace TellaVik.Views
             Detalle.Procesado = false;
 
 
-            Cls_Remesas_Cilindros r = new Cls_Remesas_Cilindros();
-            r = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
+            Cls_Remesas_Cilindros r = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
             if (r != null)
             {
                 Detalle.IdNubeEncabezadoRemesa = r.ID;
             }
 
 
-            Cls_lista_Bodegas c = new Cls_lista_Bodegas();
-            c = (Cls_lista_Bodegas)ComboCisternaOrigen.SelectedItem;
+            Cls_lista_Bodegas c = (Cls_lista_Bodegas)ComboCisternaOrigen.SelectedItem;
             if (c != null)
             {
                 Detalle.NombreOrigen = c.Nombre;
@@ -120,8 +118,7 @@ namespace TellaVik.Views
             }
             if (tipoD.ToString() == "Carreta/Piso")
             {
-                Cls_lista_Bodegas cc = new Cls_lista_Bodegas();
-                cc = (Cls_lista_Bodegas)ComboCarreta.SelectedItem;
+                Cls_lista_Bodegas cc = (Cls_lista_Bodegas)ComboCarreta.SelectedItem;
                 if (cc != null)
                 {
                     Detalle.NombreCarreta = cc.Nombre;
@@ -190,11 +187,10 @@ namespace TellaVik.Views
                 lsvDetalle.ItemsSource = null;
 
                 Cls_Orden_Produccion_Detalles nueva = new Cls_Orden_Produccion_Detalles();
-                Cls_Orden_Produccion_Detalles p = new Cls_Orden_Produccion_Detalles();
 
 
                 //Agregar cilindros con popup
-                p = (Cls_Orden_Produccion_Detalles) await Navigation.ShowPopupAsync(new PopUp_Agregar_Cilindros_Detalles());
+                Cls_Orden_Produccion_Detalles p = (Cls_Orden_Produccion_Detalles) await Navigation.ShowPopupAsync(new PopUp_Agregar_Cilindros_Detalles());
 
                 nueva.CantidadCilindros = p.CantidadCilindros;
                 nueva.TipoCilindro = p.TipoCilindro;
@@ -293,8 +289,7 @@ namespace TellaVik.Views
         private async void SelectRemesaCambios(object sender, EventArgs e)
         {
 
-            Cls_Remesas_Cilindros r = new Cls_Remesas_Cilindros();
-            r = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
+            Cls_Remesas_Cilindros r = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
             if (r != null)
             {
                 int IdRemesa = r.ID;

@@ -142,9 +142,8 @@ namespace TellaVik.Views
                 Detalle.Cilindros_Libras = libras;
             }
             var selectedIndex = ComboSerie.SelectedValue;
-            Cls_Registra_Tanque item3 = new Cls_Registra_Tanque();
             // A selected tank overrides the typed capacity with its own CapacidadLitros.
-            item3 = (Cls_Registra_Tanque)ComboSerie.SelectedItem;
+            Cls_Registra_Tanque item3 = (Cls_Registra_Tanque)ComboSerie.SelectedItem;
             if (item3 != null)
             {
                 
@@ -413,8 +412,7 @@ namespace TellaVik.Views
         private void IngresaCapacidad(object sender, EventArgs e)
         {
             
-            Cls_Registra_Tanque item3 = new Cls_Registra_Tanque();
-            item3 = (Cls_Registra_Tanque)ComboSerie.SelectedItem;
+            Cls_Registra_Tanque item3 = (Cls_Registra_Tanque)ComboSerie.SelectedItem;
             if (item3 != null)
             {
 

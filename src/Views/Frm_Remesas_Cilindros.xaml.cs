@@ -69,8 +69,7 @@ namespace TellaVik.Views
 
 
 
-            Cls_FLOTA ItemFlota = new Cls_FLOTA();
-            ItemFlota = (Cls_FLOTA)ComboFlota.SelectedItem;
+            Cls_FLOTA ItemFlota = (Cls_FLOTA)ComboFlota.SelectedItem;
             if (ItemFlota != null)
             {
                 Detalle.Nplaca = ItemFlota.PLACA;
@@ -82,8 +81,7 @@ namespace TellaVik.Views
                 IsEnabled = true;
                 return;
             }
-            Cls_RUTAS VarRuta = new Cls_RUTAS();
-            VarRuta = (Cls_RUTAS)ComboRuta.SelectedItem;
+            Cls_RUTAS VarRuta = (Cls_RUTAS)ComboRuta.SelectedItem;
             if (VarRuta != null)
             {
                 Detalle.Ruta = VarRuta.CODIGORUTA;
@@ -220,8 +218,7 @@ namespace TellaVik.Views
             Detalle.HoraFecha = FechaHora;
             Detalle.Fecha = dateFecha2.Date.Value;
             Detalle.Procesado = false;
-            Cls_FLOTA ItemFlota = new Cls_FLOTA();
-            ItemFlota = (Cls_FLOTA)ComboFlota.SelectedItem;
+            Cls_FLOTA ItemFlota = (Cls_FLOTA)ComboFlota.SelectedItem;
             if (ItemFlota != null)
             {
                 Detalle.Nplaca = ItemFlota.PLACA;
@@ -233,8 +230,7 @@ namespace TellaVik.Views
                 IsEnabled = true;
                 return;
             }
-            Cls_RUTAS VarRuta = new Cls_RUTAS();
-            VarRuta = (Cls_RUTAS)ComboRuta.SelectedItem;
+            Cls_RUTAS VarRuta = (Cls_RUTAS)ComboRuta.SelectedItem;
             if (VarRuta != null)
             {
                 Detalle.Ruta = VarRuta.CODIGORUTA;
@@ -365,10 +361,9 @@ namespace TellaVik.Views
                 lsvDetalle.ItemsSource = null;
                 Cls_Remesas_Cilindros_Detalle itemlista = new Cls_Remesas_Cilindros_Detalle();
                 //REALIZA ESTE PROCESO PARA AGREGAR LA FILA 
-                Cls_Remesas_Cilindros_Detalle Detalle = new Cls_Remesas_Cilindros_Detalle();
                 // If the popup is closed without a result, Detalle is null. The property reads
                 // then throw, the catch skips the Add, and the list is shown unchanged.
-                Detalle = (Cls_Remesas_Cilindros_Detalle)await Navigation.ShowPopupAsync(new PopUp_Agregar_Remesa()); 
+                Cls_Remesas_Cilindros_Detalle Detalle = (Cls_Remesas_Cilindros_Detalle)await Navigation.ShowPopupAsync(new PopUp_Agregar_Remesa()); 
                 // The fields are copied into a new instance, so later edits in the list don't
                 // touch the object returned by the popup.
                 itemlista.CantidadCilindros = Detalle.CantidadCilindros;
@@ -425,8 +420,7 @@ namespace TellaVik.Views
                
 
 
-                Cls_RUTAS VarRuta2 = new Cls_RUTAS();
-                VarRuta2 = (Cls_RUTAS)ComboRuta.SelectedItem;
+                Cls_RUTAS VarRuta2 = (Cls_RUTAS)ComboRuta.SelectedItem;
                 string VarRuta;
                 if (VarRuta2 != null)
                 {
@@ -484,8 +478,7 @@ namespace TellaVik.Views
             if (VarSugerido.ToString() == "Llegada")
                 {
                     string Ruta;
-                    Cls_RUTAS VarRuta2 = new Cls_RUTAS();
-                    VarRuta2 = (Cls_RUTAS)ComboRuta.SelectedItem;
+                    Cls_RUTAS VarRuta2 = (Cls_RUTAS)ComboRuta.SelectedItem;
                     if (VarRuta2 != null)
                     {
                         Ruta = VarRuta2.CODIGORUTA;
@@ -520,8 +513,7 @@ namespace TellaVik.Views
         private async void BtnListaCambiosPorDia(object sender, EventArgs e)
         {
             string Ruta;
-            Cls_RUTAS VarRuta2 = new Cls_RUTAS();
-            VarRuta2 = (Cls_RUTAS)ComboRuta.SelectedItem;
+            Cls_RUTAS VarRuta2 = (Cls_RUTAS)ComboRuta.SelectedItem;
             if (VarRuta2 != null)
             {
                 Ruta = VarRuta2.CODIGORUTA;

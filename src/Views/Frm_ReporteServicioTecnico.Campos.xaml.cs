@@ -29,8 +29,7 @@ namespace TellaVik.Views
         }
         void IngresaCapacidad(object sender, EventArgs e)
         {
-            Cls_Registra_Tanque Serie = new Cls_Registra_Tanque();
-            Serie = (Cls_Registra_Tanque)ComboSerie.SelectedItem;
+            Cls_Registra_Tanque Serie = (Cls_Registra_Tanque)ComboSerie.SelectedItem;
             if (Serie!=null)
             {
                 // The capacity in litres is turned into text by concatenation; when no tank is
@@ -95,8 +94,6 @@ namespace TellaVik.Views
         //Cambio tipos de reporte
         void ComboSelectedIndexChanged(object sender, EventArgs e)
         {
-            Cls_Tipo_Reporte select = new Cls_Tipo_Reporte();
-
             Cls_Tipo_Reporte Selecionado = (Cls_Tipo_Reporte)ComboReporte.SelectedItem;
 
             // Each report code shows exactly one section and hides the other three; a code matched

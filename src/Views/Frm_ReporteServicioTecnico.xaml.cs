@@ -162,8 +162,7 @@ namespace TellaVik.Views
             }
 
             var serie = ComboSerie.SelectedValue;
-            var ModelSerie = new Cls_Registra_Tanque();
-            ModelSerie =(Cls_Registra_Tanque) ComboSerie.SelectedItem;
+            var ModelSerie = (Cls_Registra_Tanque) ComboSerie.SelectedItem;
             // With no tank selected, Id_Tanque is 0 and Serie is null.
             if (ModelSerie != null)
             {
@@ -200,8 +199,7 @@ namespace TellaVik.Views
             string detalles = null;
 
 
-            var tipo = new Cls_Tipo_Reporte();
-            tipo = (Cls_Tipo_Reporte)(ComboReporte.SelectedItem);
+            var tipo = (Cls_Tipo_Reporte)(ComboReporte.SelectedItem);
             if (tipo == null)
             {
                 await DisplayAlert("Alert", "Seleccionar tipo de reporte", "OK");

@@ -52,8 +52,7 @@ namespace TellaVik.Views
             #endregion
 
             #region Destino
-            Cls_lista_Bodegas C = new Cls_lista_Bodegas();
-            C = (Cls_lista_Bodegas)ComboCisternaDestino.SelectedItem;
+            Cls_lista_Bodegas C = (Cls_lista_Bodegas)ComboCisternaDestino.SelectedItem;
             if (C != null)
             {
                 ct.NombreDestino = C.Nombre;
@@ -141,8 +140,7 @@ namespace TellaVik.Views
             try
             {
                 double Capacidad = 0;
-                Cls_lista_Bodegas bodega = new Cls_lista_Bodegas();
-                bodega = (Cls_lista_Bodegas)ComboCisternaDestino.SelectedItem;
+                Cls_lista_Bodegas bodega = (Cls_lista_Bodegas)ComboCisternaDestino.SelectedItem;
                 if (bodega != null)
                 {
                     Capacidad = bodega.Capacidad;

@@ -77,8 +77,7 @@ namespace TellaVik.Views
             Detalle.Observaciones = TxtObservaciones.Text;
             Detalle.Procesado = false;
 
-            Cls_FLOTA_TODAS flota = new Cls_FLOTA_TODAS();
-            flota = (Cls_FLOTA_TODAS)ComboFlota.SelectedItem;
+            Cls_FLOTA_TODAS flota = (Cls_FLOTA_TODAS)ComboFlota.SelectedItem;
             if (flota != null)
             {
                 Detalle.Nplaca = flota.PLACA;
@@ -90,8 +89,7 @@ namespace TellaVik.Views
                 this.IsEnabled = true;
                 return;
             }
-            Cls_Proveedores proveedor = new Cls_Proveedores();
-            proveedor = (Cls_Proveedores)ComboProveedor.SelectedItem;
+            Cls_Proveedores proveedor = (Cls_Proveedores)ComboProveedor.SelectedItem;
             if (proveedor != null)
             {
                 Detalle.Proveedor = proveedor.NOMBRE;
@@ -115,8 +113,7 @@ namespace TellaVik.Views
                 Detalle.CantidadLitros = cantidadLitros;
             }
 
-            Cls_Tipo_Combustible tipoCOMBUSTIBLE = new Cls_Tipo_Combustible();
-            tipoCOMBUSTIBLE = (Cls_Tipo_Combustible)ComboTipoCombustible.SelectedItem;
+            Cls_Tipo_Combustible tipoCOMBUSTIBLE = (Cls_Tipo_Combustible)ComboTipoCombustible.SelectedItem;
             if (tipoCOMBUSTIBLE != null)
             {
                 Detalle.TipoCombustible = tipoCOMBUSTIBLE.NOMBRE;

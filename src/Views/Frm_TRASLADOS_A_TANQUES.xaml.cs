@@ -57,8 +57,7 @@ namespace TellaVik.Views
             datos.Fecha = dateFecha2.Date.Value;
             datos.Procesado = false;
 
-            Cls_lista_Bodegas caja = new Cls_lista_Bodegas();
-            caja = (Cls_lista_Bodegas)ComboCisternaOrigen.SelectedItem;
+            Cls_lista_Bodegas caja = (Cls_lista_Bodegas)ComboCisternaOrigen.SelectedItem;
             if (caja != null)
             {
                 datos.NombreOrigen = caja.Nombre;
@@ -163,8 +162,7 @@ namespace TellaVik.Views
             try
             {
                 double capacidad2 = 0;
-                Cls_lista_Bodegas caja = new Cls_lista_Bodegas();
-                caja = (Cls_lista_Bodegas)ComboCisternaDestino.SelectedItem;
+                Cls_lista_Bodegas caja = (Cls_lista_Bodegas)ComboCisternaDestino.SelectedItem;
                 if (caja != null)
                 {
                     capacidad2 = caja.Capacidad;

@@ -41,11 +41,10 @@ namespace TellaVik.Views
             try
             {
                 lsvDetalle.ItemsSource = null;
-                Cls_Orden_Produccion_Detalles deta = new Cls_Orden_Produccion_Detalles();
                 Cls_Orden_Produccion_Detalles nueva = new Cls_Orden_Produccion_Detalles();
                 // If the popup returns nothing, the cast or the field reads throw. The catch then
                 // adds no line, and the list is rebound unchanged.
-                deta = (Cls_Orden_Produccion_Detalles)await this.Navigation.ShowPopupAsync(new PopUp_Agregar_Cilindros_Detalles());
+                Cls_Orden_Produccion_Detalles deta = (Cls_Orden_Produccion_Detalles)await this.Navigation.ShowPopupAsync(new PopUp_Agregar_Cilindros_Detalles());
 
                 nueva.CantidadCilindros = deta.CantidadCilindros;
                 nueva.TipoCilindro = deta.TipoCilindro;
@@ -112,8 +111,7 @@ namespace TellaVik.Views
             Detalle.Fecha = (DateTime)dateFecha2.Date;
             Detalle.Procesado = false;
 
-            Cls_lista_Bodegas bod = new Cls_lista_Bodegas();
-            bod = (Cls_lista_Bodegas)ComboOrigen.SelectedItem;
+            Cls_lista_Bodegas bod = (Cls_lista_Bodegas)ComboOrigen.SelectedItem;
             if (bod != null)
             {
                 Detalle.NombreOrigen = bod.Nombre;
@@ -148,8 +146,7 @@ namespace TellaVik.Views
             if (selectedValue.ToString() == "Ruta") { Detalle.Ruta = TxtRuta.Text; }
             if (selectedValue.ToString() == "Carreta/Piso")
             {
-                Cls_lista_Bodegas bodDes = new Cls_lista_Bodegas();
-                bodDes = (Cls_lista_Bodegas)ComboCarreta.SelectedItem;
+                Cls_lista_Bodegas bodDes = (Cls_lista_Bodegas)ComboCarreta.SelectedItem;
                 if (bodDes != null)
                 {
                     Detalle.NombreDestino = bodDes.Nombre;

@@ -47,8 +47,7 @@ namespace TellaVik.Views
 
             detalles.TipoCilindro = TipoCilindro.NOMBRE;
 
-            Cls_CAPACIDAD_CILINDROS Capacidad = new Cls_CAPACIDAD_CILINDROS();
-            Capacidad = (Cls_CAPACIDAD_CILINDROS)pickerCapacidad.SelectedItem;
+            Cls_CAPACIDAD_CILINDROS Capacidad = (Cls_CAPACIDAD_CILINDROS)pickerCapacidad.SelectedItem;
 
             if (Capacidad == null)
                 return;

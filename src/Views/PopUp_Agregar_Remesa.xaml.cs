@@ -41,8 +41,7 @@ namespace TellaVik.Views
 
             Remesa.TipoCilindro = tipo.NOMBRE;
 
-            var capacidad = new Cls_CAPACIDAD_CILINDROS();
-            capacidad = (Cls_CAPACIDAD_CILINDROS)pickerCapacidad.SelectedItem;
+            var capacidad = (Cls_CAPACIDAD_CILINDROS)pickerCapacidad.SelectedItem;
             if (capacidad == null)
             {
                 return;

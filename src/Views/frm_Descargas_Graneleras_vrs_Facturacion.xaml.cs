@@ -32,8 +32,7 @@ namespace TellaVik.Views
             Detalle.Fecha = App.Database.GetAdjustedDateTime();
             Detalle.Procesado = false;
 
-            Cls_FLOTA_TODAS FlotaSelectedModel = new Cls_FLOTA_TODAS();
-            FlotaSelectedModel = (Cls_FLOTA_TODAS)ComboFlota.SelectedItem;
+            Cls_FLOTA_TODAS FlotaSelectedModel = (Cls_FLOTA_TODAS)ComboFlota.SelectedItem;
 
             if (FlotaSelectedModel != null)
             {

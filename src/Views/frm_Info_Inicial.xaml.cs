@@ -38,8 +38,7 @@ namespace TellaVik.Views
             Cls_Info_Inicial I = new Cls_Info_Inicial();
             try
             {
-                Cls_FLOTA fLOTA = new Cls_FLOTA();
-                fLOTA = (Cls_FLOTA)ComboFlota.SelectedItem;
+                Cls_FLOTA fLOTA = (Cls_FLOTA)ComboFlota.SelectedItem;
                 if (fLOTA != null) { I.Nplaca = fLOTA.PLACA; I.CodigoPlaca = fLOTA.CODIGO; }
                 else
                 {
@@ -91,8 +90,7 @@ namespace TellaVik.Views
         {
             string PLACA;
             int CODIGO;
-            Cls_FLOTA fLOTA = new Cls_FLOTA();
-            fLOTA = (Cls_FLOTA)ComboFlota.SelectedItem;
+            Cls_FLOTA fLOTA = (Cls_FLOTA)ComboFlota.SelectedItem;
             if (fLOTA != null)
             {
                 PLACA = fLOTA.PLACA;

@@ -42,7 +42,6 @@ namespace TellaVik.Views
 
         void BtnGuardar(object sender, EventArgs e)
         {
-            this.Data = new Cls_Materiales();
             // Data now refers to the same object the caller passed in, so the caller's line is
             // changed in place even before Dismiss returns it.
             this.Data = resultado;

@@ -64,8 +64,7 @@ namespace TellaVik.Views
 
             }
 
-            Cls_RUTAS RUTA = new Cls_RUTAS();
-            RUTA = (Cls_RUTAS)ComboRuta.SelectedItem;
+            Cls_RUTAS RUTA = (Cls_RUTAS)ComboRuta.SelectedItem;
 
             if (RUTA != null)
             {
@@ -80,8 +79,7 @@ namespace TellaVik.Views
                 return;
             }
 
-            Cls_Tipo_Trabajo Trab = new Cls_Tipo_Trabajo();
-            Trab = (Cls_Tipo_Trabajo)Combotrabajo.SelectedItem;
+            Cls_Tipo_Trabajo Trab = (Cls_Tipo_Trabajo)Combotrabajo.SelectedItem;
 
             if (Trab != null)
             {
@@ -96,8 +94,7 @@ namespace TellaVik.Views
                 return;
             }
 
-            Cls_FLOTA flot = new Cls_FLOTA();
-            flot = (Cls_FLOTA)ComboFlota.SelectedItem;
+            Cls_FLOTA flot = (Cls_FLOTA)ComboFlota.SelectedItem;
 
             if (flot != null)
             {
@@ -186,17 +183,12 @@ protected override async void OnAppearing() // its async void because run within
         async void  CargaCedis()
         {
 
-            Cls_RUTAS RUTA_CEDI2 = new Cls_RUTAS();
-            Cls_RUTAS RUTA_CEDI = new Cls_RUTAS();
-
             try
             {
 
-                RUTA_CEDI = (Cls_RUTAS)ComboRuta.SelectedItem;
+                Cls_RUTAS RUTA_CEDI = (Cls_RUTAS)ComboRuta.SelectedItem;
 
-                RUTA_CEDI2.NOMBRECEDI = RUTA_CEDI.NOMBRECEDI;
-
-                TxtDivision.Text = RUTA_CEDI2.NOMBRECEDI;
+                TxtDivision.Text = RUTA_CEDI.NOMBRECEDI;
 
             }
             catch
