@@ -67,7 +67,6 @@ namespace TellaVik.Clases
                 // skipped.
                 string[] Split = ID_Trabajo_Realizar.Split(',');
 
-                string SujidoTextoTrabajo = null;
                 // Labels follow the order of the codes, and a repeated code appends its label
                 // again.
                 foreach (string CadaID in Split)
@@ -76,12 +75,12 @@ namespace TellaVik.Clases
                     System.Console.WriteLine("<" + CadaID + ">");
                     // Appending to a null string in C# treats it as empty, so the first match
                     // starts the text.
-                    if (CadaID == "90") { SujidoTextoTrabajo = "Colocación tanque - "; Datos += SujidoTextoTrabajo; }
-                    if (CadaID == "91") { SujidoTextoTrabajo = "Instalación tubería - "; Datos += SujidoTextoTrabajo; }
-                    if (CadaID == "92") { SujidoTextoTrabajo = "Modificación tubería - "; Datos += SujidoTextoTrabajo; }
-                    if (CadaID == "93") { SujidoTextoTrabajo = "Instalación Eléctrica - "; Datos += SujidoTextoTrabajo; }
-                    if (CadaID == "94") { SujidoTextoTrabajo = "Cambio de tanque - "; Datos += SujidoTextoTrabajo; }
-                    if (CadaID == "95") { SujidoTextoTrabajo = "Otros - "; Datos += SujidoTextoTrabajo; }
+                    if (CadaID == "90") { Datos += "Colocación tanque - "; }
+                    if (CadaID == "91") { Datos += "Instalación tubería - "; }
+                    if (CadaID == "92") { Datos += "Modificación tubería - "; }
+                    if (CadaID == "93") { Datos += "Instalación Eléctrica - "; }
+                    if (CadaID == "94") { Datos += "Cambio de tanque - "; }
+                    if (CadaID == "95") { Datos += "Otros - "; }
                 }
 
                 return Datos;

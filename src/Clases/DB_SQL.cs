@@ -285,7 +285,6 @@ namespace TellaVik.Clases
         private static string EJECUTAR(string comandoSQL, params object[] valores)
         {
             using var con = new SqlConnection(cadenaConexion);
-            var cmd = new SqlCommand();
             try
             {
                 con.Open();
@@ -306,7 +305,6 @@ namespace TellaVik.Clases
         private static string EJECUTAR_TOMZAPP(string comandoSQL, params object[] valores)
         {
             using var con = new SqlConnection(cadenaConexionZenletixApp);
-            var cmd = new SqlCommand();
             try
             {
                 con.Open();
@@ -330,7 +328,6 @@ namespace TellaVik.Clases
             int id = -1; // Valor por defecto en caso de error
 
             using var con = new SqlConnection(cadenaConexionZenletixApp);
-            var cmd = new SqlCommand();
 
             try
             {
@@ -365,7 +362,6 @@ namespace TellaVik.Clases
         private static string EJECUTARLLENASQLITE(string comandoSQL, params object[] valores)
         {
             using var con = new SqlConnection(cadenaConexion);
-            var cmd = new SqlCommand();
             try
             {
                 con.Open();

@@ -56,9 +56,7 @@ namespace TellaVik.Views
                 return;
             }
 
-            var page = await App.Database.GetListaChoferesAsync();
-
-            list = page;
+            list = await App.Database.GetListaChoferesAsync();
             lsvDetalle.ItemsSource = list;
             base.OnAppearing();
 

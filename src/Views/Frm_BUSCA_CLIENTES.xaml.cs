@@ -173,7 +173,6 @@ namespace TellaVik.Views
 
         async void FiltrarGPS(System.Object sender, System.EventArgs e)
         {
-            DateTime dt = DateTime.Now;
 
             list = await App.Database.GetCLIENTESAsync();
 
@@ -199,7 +198,6 @@ namespace TellaVik.Views
 
         async void BtnListaCompleta(System.Object sender, System.EventArgs e)
         {
-            DateTime dt = DateTime.Now;
 
             list = await App.Database.GetCLIENTESAsync();
 
@@ -258,7 +256,6 @@ namespace TellaVik.Views
 
 
 
-            var seleccio = ComboRuta.SelectedValue;
 
             Cls_RUTAS Seleccionado = (Cls_RUTAS)ComboRuta.SelectedItem;
 
@@ -269,7 +266,6 @@ namespace TellaVik.Views
                 IsEnabled = false;
                 cargando.IsVisible = true;
 
-                var datorecuperado = App.UsuarioActualApp.RUTA;
 
                 // Customers for the route are written first, then the route's tanks, before the
                 // list is reloaded from the local database.
@@ -277,7 +273,6 @@ namespace TellaVik.Views
 
                 await DB_SQL.EscribetanquesLite(mensaje, Seleccionado.CODIGORUTA);
 
-                DateTime dt = DateTime.Now;
 
                 var lista = await App.Database.GetCLIENTESAsync();
                 TxtRuta.Text = lista[0].ID_VENDEDOR;
@@ -365,10 +360,8 @@ namespace TellaVik.Views
 
                 await DB_SQL.EscribeClientesPorCodigoNombre(mensaje, BuscaCliente.Text);
 
-                DateTime dt = DateTime.Now;
 
 
-                var clientes = await App.Database.GetCLIENTESAsync();
 
                 list = await App.Database.GetCLIENTESAsync();
 

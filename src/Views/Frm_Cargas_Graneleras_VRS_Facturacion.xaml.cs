@@ -88,14 +88,12 @@ namespace TellaVik.Views
 
                 if (location1 == null)
                 {
-                    string mensajegpsfalla = "no GPS";
-                    Detalle.GPS = mensajegpsfalla;
+                    Detalle.GPS = "no GPS";
 
                 }
                 else
                 {
-                    string MensajeGPS = string.Format("LAT: {0}|LONGI: {1}|g: {2}", location1.Latitude, location1.Longitude, "0");
-                    Detalle.GPS = MensajeGPS;
+                    Detalle.GPS = string.Format("LAT: {0}|LONGI: {1}|g: {2}", location1.Latitude, location1.Longitude, "0");
                 }
 
 

@@ -72,8 +72,6 @@ namespace TellaVik.Views
             // Index 1 is "Salida" in the XAML list, so the page opens on departures for today.
             EntradaSalida.SelectedIndex = 1;
 
-            DateTime fecha = (App.Database.GetAdjustedDateTime( ));
-            var tipo = EntradaSalida.SelectedItem;
 
             base.OnAppearing( );
         }

@@ -33,7 +33,6 @@ namespace TellaVik.Views
             {
                 // Each try block swallows the null reference when its header was not set, so
                 // whichever header is assigned last wins TXTID.
-                var ID = EncabezadoVistaERP.ID;
                 TXTID.Text = EncabezadoVistaERP.ID.ToString();
             }
             catch { }
@@ -41,7 +40,6 @@ namespace TellaVik.Views
             // 2. SERVICIOS TECNICOS
             try
             {
-                var ID = EncabezadoReporteTecnico.ID;
                 TXTID.Text = EncabezadoReporteTecnico.ID.ToString();
             }
             catch { }
@@ -56,11 +54,9 @@ namespace TellaVik.Views
 
         private async void lsvDetalle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            Cls_Archivos_Adjuntos Datos = new Cls_Archivos_Adjuntos();
             if (e.SelectedItem != null)
             {
                 Cls_Archivos_Adjuntos oDatos = e.SelectedItem as Cls_Archivos_Adjuntos;
-                var ID = oDatos.ID;
                 byte[] img = oDatos.Imagen;
                 // Every factory call gets a new stream over the bytes, so a reload reads the image
                 // from its start.

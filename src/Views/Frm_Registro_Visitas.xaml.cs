@@ -141,7 +141,6 @@ namespace TellaVik.Views
                 }
                 Detalle.Cilindros_Libras = libras;
             }
-            var selectedIndex = ComboSerie.SelectedValue;
             // A selected tank overrides the typed capacity with its own CapacidadLitros.
             Cls_Registra_Tanque item3 = (Cls_Registra_Tanque)ComboSerie.SelectedItem;
             if (item3 != null)
@@ -179,14 +178,12 @@ namespace TellaVik.Views
                 {
                     // Stored as "LAT: x|LONGI: y|g: 0"; if location throws, GPS is left unset
                     // rather than "no GPS".
-                    var gps = $"LAT: {location.Latitude}|LONGI: {location.Longitude}|g: 0";
-                    Detalle.GPS = gps;
+                    Detalle.GPS = $"LAT: {location.Latitude}|LONGI: {location.Longitude}|g: 0";
                 }
                 else
                 {
 
-                    string gps = "no GPS";
-                    Detalle.GPS = gps;
+                    Detalle.GPS = "no GPS";
                 }
             }
             catch (Exception ex)

@@ -136,13 +136,11 @@ namespace TellaVik.Views
                 {
                     // The stored format is "LAT: <lat>|LONGI: <lon>|g: 0", where the last field is
                     // always 0. If an exception is caught, GPS is left unset rather than "no GPS".
-                    string tsignal = $"LAT: {location.Latitude}" + "|" + $"LONGI: {location.Longitude}" + "|" + "g: " + 0;
-                    Detalle.GPS = tsignal;
+                    Detalle.GPS = $"LAT: {location.Latitude}" + "|" + $"LONGI: {location.Longitude}" + "|" + "g: " + 0;
                 }
                 else
                 {
-                    String tsignal = "no GPS";
-                    Detalle.GPS = tsignal;
+                    Detalle.GPS = "no GPS";
                 }
             }
             // Catch one of the following exceptions:
@@ -264,13 +262,11 @@ namespace TellaVik.Views
 
                 if (location != null)
                 {
-                    string tsignal = $"LAT: {location.Latitude}" + "|" + $"LONGI: {location.Longitude}" + "|" + "g: " + 0;
-                    Detalle.GPS = tsignal;
+                    Detalle.GPS = $"LAT: {location.Latitude}" + "|" + $"LONGI: {location.Longitude}" + "|" + "g: " + 0;
                 }
                 else
                 {
-                    String tsignal = "no GPS";
-                    Detalle.GPS = tsignal;
+                    Detalle.GPS = "no GPS";
                 }
             }
             // Catch one of the following exceptions:

@@ -65,10 +65,7 @@ namespace TellaVik.Views
 
             // This takes the first stored user row, so at least one user must be saved locally
             // before this form can be saved.
-            string RUTA = item[0].RUTA;
             string ID = item[0].IDUSUARIOINTEGRADO;
-            string Compania = item[0].Compania;
-            string IDDispositivo = item[0].IDDispositivo;
 
 
             Cls_ReporteServicioTecnico Detalle = new Cls_ReporteServicioTecnico();
@@ -161,7 +158,6 @@ namespace TellaVik.Views
                 return;
             }
 
-            var serie = ComboSerie.SelectedValue;
             var ModelSerie = (Cls_Registra_Tanque) ComboSerie.SelectedItem;
             // With no tank selected, Id_Tanque is 0 and Serie is null.
             if (ModelSerie != null)
@@ -487,8 +483,7 @@ namespace TellaVik.Views
             // This overwrites the observations assigned above with the accessory text in front,
             // joined by a comma. Accessory "Valvula" and observations "OK" give "Valvula,OK"; a
             // null accessory gives ",OK".
-            string obs = TxtAccesorio.Text + "," + TxtObservaciones.Text;
-            Detalle.Observaciones = obs;
+            Detalle.Observaciones = TxtAccesorio.Text + "," + TxtObservaciones.Text;
 
 
 

@@ -127,9 +127,7 @@ namespace TellaVik.Views
             // The record is stored locally before the server send, so it stays saved on the device
             // when the send fails.
             await App.Database.Save_Traslado_A_Bodegas_Async(datos);
-            bool respuesta = false;
-
-            respuesta = await DB_SQL.Escribe_Traslado_A_Tanques(mensaje);
+            bool respuesta = await DB_SQL.Escribe_Traslado_A_Tanques(mensaje);
 
             // A failed send only shows a toast; the success alert and return to the shell still
             // follow.

@@ -16,13 +16,7 @@ namespace TellaVik.Views
             InitializeComponent();
 
             //Creación del Device Id
-            var di = CrossDeviceInfo.Current.Id;
-
-            Label pMensaje = new Label();
-
-            pMensaje.Text = di;
-
-            titleDeviceId.Text = pMensaje.Text;
+            titleDeviceId.Text = CrossDeviceInfo.Current.Id;
         }
 
         async void btnCargaUsuarios(object sender, EventArgs e)

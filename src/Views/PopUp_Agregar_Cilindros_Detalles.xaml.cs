@@ -57,7 +57,7 @@ namespace TellaVik.Views
             detalles.Equivalencia = Capacidad.Equivalencia;
            
 
-            var Status = (string)pickerStatus.SelectedItem;
+            var Status = pickerStatus.SelectedItem;
 
             if (Status == null)
                 return;

@@ -35,7 +35,7 @@ namespace TellaVik.Views
             //Se visualiza con un tamaño de columna de 300
             foreach (GridColumn gridColumn in (Collection<GridColumn>)this.grid.Columns)
             {
-                gridColumn.Width = (GridLength)300.0;
+                gridColumn.Width = 300.0;
                 // Comparing the upper-cased caption hides the column whatever casing the generated
                 // caption has.
                 if (gridColumn.Caption.ToUpper() == "ID_COMPANIA")

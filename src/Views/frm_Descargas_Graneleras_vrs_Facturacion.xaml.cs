@@ -65,13 +65,11 @@ namespace TellaVik.Views
 
                 if (location != null)
                 {
-                    var GPS = string.Format("LAT: {0}|LONGI: {1}|g: {2}", location.Latitude, location.Longitude, 0);
-                    Detalle.GPS = GPS;
+                    Detalle.GPS = string.Format("LAT: {0}|LONGI: {1}|g: {2}", location.Latitude, location.Longitude, 0);
                 }
                 else
                 {
-                    var GPS = "no GPS";
-                    Detalle.GPS = GPS;
+                    Detalle.GPS = "no GPS";
                 }
 
             }

@@ -55,8 +55,7 @@ namespace TellaVik.Views
                 I.Date = App.Database.GetAdjustedDateTime();
                 I.Ruta = App.UsuarioActualApp.RUTA;
                 I.UsuarioIntGrado = App.UsuarioActualApp.IDUSUARIOINTEGRADO;
-                string variableofsystem = VersionTracking.CurrentVersion;
-                I.Version = variableofsystem;
+                I.Version = VersionTracking.CurrentVersion;
                 // The record is stored locally before the server write, so a shift entered offline
                 // is still kept, with SINCRONIZADO left false.
                 await App.Database.Save_INFO_INICIAL_Async(I);
