@@ -37,25 +37,24 @@ namespace TellaVik
 
         async Task<int> DevuelveHorasAsync()
         {
-            var vikingos = await App.Database.GetListaHorasAsync();
-            int cuantos_vikingos = vikingos.Count;
-            if (cuantos_vikingos == 0)
+            var horas = await App.Database.GetListaHorasAsync();
+            if (horas.Count == 0)
             {
                 CantidadHoras = 0;
                 return CantidadHoras;
             }
             // Only the first stored row counts; further rows are ignored.
-            CantidadHoras = vikingos[0].CantidadHoras;
+            CantidadHoras = horas[0].CantidadHoras;
             return CantidadHoras;
         }
 
         async void EstableceHora()
         {
-            int vikingos = await DevuelveHorasAsync();
+            int horas = await DevuelveHorasAsync();
             // A stored value of 0 and no stored row both leave CantidadHoras at 0.
-            if (vikingos != 0)
+            if (horas != 0)
             {
-                CantidadHoras = vikingos;
+                CantidadHoras = horas;
             }
             else
             {
@@ -68,16 +67,15 @@ namespace TellaVik
 
         async Task<string> DevuelveConexionAsync()
         {
-            var vikingos = await App.Database.GetListaServidorAsync();
-            int cuantos_vikingos = vikingos.Count;
-            if (cuantos_vikingos == 0)
+            var servidores = await App.Database.GetListaServidorAsync();
+            if (servidores.Count == 0)
             {
                 // Null here signals "no saved server" so that EstableceServidor falls back to the
                 // default address.
                 servidorDos = null;
                 return servidorDos;
             }
-            servidorDos = vikingos[0].SERVIDOR;
+            servidorDos = servidores[0].SERVIDOR;
             return servidorDos;
         }
 
@@ -106,10 +104,10 @@ namespace TellaVik
         async void EstableceServidor()
         {
 
-            string vikingos = await DevuelveConexionAsync();
-            if (vikingos != null)
+            string servidor = await DevuelveConexionAsync();
+            if (servidor != null)
             {
-                ServidorBD = vikingos;
+                ServidorBD = servidor;
             }
             else
             {

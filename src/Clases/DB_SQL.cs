@@ -963,10 +963,10 @@ namespace TellaVik.Clases
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet) { return false; }
 
-            List<Cls_Visitas_ERP> listaInfoInicial = await App.Database.GetVisitasERPAsync();
-            if (listaInfoInicial != null)
+            List<Cls_Visitas_ERP> listaVisitas = await App.Database.GetVisitasERPAsync();
+            if (listaVisitas != null)
             {
-                foreach (var Registro in listaInfoInicial)
+                foreach (var Registro in listaVisitas)
                 {
 
                     bool SeProcesoTodo = false;
@@ -1035,10 +1035,10 @@ namespace TellaVik.Clases
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet) { return false; }
 
-            List<Cls_Descargas_Graneleras_VRS_Facturacion> listaInfoInicial = await App.Database.GetDescargasAsync();
-            if (listaInfoInicial != null)
+            List<Cls_Descargas_Graneleras_VRS_Facturacion> listaDescargas = await App.Database.GetDescargasAsync();
+            if (listaDescargas != null)
             {
-                foreach (var Registro in listaInfoInicial)
+                foreach (var Registro in listaDescargas)
                 {
 
                     bool SeProcesoTodo = false;
@@ -1660,10 +1660,10 @@ namespace TellaVik.Clases
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet) { return false; }
 
-            List<Cls_ORDEN_PRODUCCION> listaInfoInicial = await App.Database.GetOrdenProduccionAsync();
-            if (listaInfoInicial != null)
+            List<Cls_ORDEN_PRODUCCION> listaOrdenes = await App.Database.GetOrdenProduccionAsync();
+            if (listaOrdenes != null)
             {
-                foreach (var Registro in listaInfoInicial)
+                foreach (var Registro in listaOrdenes)
                 {
 
                     bool SeProcesoTodo = false;
@@ -1726,10 +1726,10 @@ namespace TellaVik.Clases
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet) { return false; }
 
-            List<Cls_Remesas_Cilindros> listaInfoInicial = await App.Database.GetRemesasAsync();
-            if (listaInfoInicial != null)
+            List<Cls_Remesas_Cilindros> listaRemesas = await App.Database.GetRemesasAsync();
+            if (listaRemesas != null)
             {
-                foreach (var Registro in listaInfoInicial)
+                foreach (var Registro in listaRemesas)
                 {
 
                     bool SeProcesoTodo = false;
@@ -1921,10 +1921,10 @@ namespace TellaVik.Clases
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet) { return false; }
 
-            List<Cls__VALIDAR_CAMBIOS> listaInfoInicial = await App.Database.GetCambiosPendientesAsync();
-            if (listaInfoInicial != null)
+            List<Cls__VALIDAR_CAMBIOS> listaCambios = await App.Database.GetCambiosPendientesAsync();
+            if (listaCambios != null)
             {
-                foreach (var Registro in listaInfoInicial)
+                foreach (var Registro in listaCambios)
                 {
 
                     bool SeProcesoTodo = false;
@@ -2112,10 +2112,10 @@ namespace TellaVik.Clases
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet) { return false; }
 
-            List<Cls_Corte_De_Tanques> ListaInventario = await App.Database.Get_Corte_De_Tanques_Async();
-            if (ListaInventario != null)
+            List<Cls_Corte_De_Tanques> listaCortes = await App.Database.Get_Corte_De_Tanques_Async();
+            if (listaCortes != null)
             {
-                foreach (var Registro in ListaInventario)
+                foreach (var Registro in listaCortes)
                 {
 
                     string sqlinsert = "insert into ZenletixApp_Corte_De_Tanques(UsuarioIntGrado, Encargado, Fecha, IdDispositivo, Observaciones," +
@@ -2142,10 +2142,10 @@ namespace TellaVik.Clases
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet) { return false; }
 
-            List<Cls_Cargas_Graneleras_VRS_Facturacion> listaInfoInicial = await App.Database.GetCargasAsync();
-            if (listaInfoInicial != null)
+            List<Cls_Cargas_Graneleras_VRS_Facturacion> listaCargas = await App.Database.GetCargasAsync();
+            if (listaCargas != null)
             {
-                foreach (var Registro in listaInfoInicial)
+                foreach (var Registro in listaCargas)
                 {
 
                     string sqlinsert = "insert into ZenletixApp_Cargas_Graneleras_VRS_Facturacion(UsuarioIntGrado,Nplaca, CodigoPlaca,GPS,FechaHora,PorcentajeEntrada,PorcentajeSalida,ConsecutivoMariaEntrada,ConsecutivoMariaSalida,PersonaCargo,Tipo,Observaciones)" +
@@ -2169,10 +2169,10 @@ namespace TellaVik.Clases
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet) { return false; }
 
-            List<Cls_Visita_Asesoras> listaInfoInicial = await App.Database.GetVisitasAsesoraAsync();
-            if (listaInfoInicial != null)
+            List<Cls_Visita_Asesoras> listaVisitas = await App.Database.GetVisitasAsesoraAsync();
+            if (listaVisitas != null)
             {
-                foreach (var Registro in listaInfoInicial)
+                foreach (var Registro in listaVisitas)
                 {
 
                     string sqlinsert = "insert into ZenletixApp_Visitas_Asesoras(UsuarioIntGrado,NombreCliente, Contacto,Direccion,Telefono,Email,ConsumoBTU,Fecha," +
@@ -2199,10 +2199,10 @@ namespace TellaVik.Clases
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet) { return false; }
 
-            List<Cls_Visitas_ERP> listaInfoInicial = await App.Database.GetVisitasERPAsync();
-            if (listaInfoInicial != null)
+            List<Cls_Visitas_ERP> listaVisitas = await App.Database.GetVisitasERPAsync();
+            if (listaVisitas != null)
             {
-                foreach (var Registro in listaInfoInicial)
+                foreach (var Registro in listaVisitas)
                 {
 
                     string sqlinsert = "insert into ZenletixApp_Visitas_ERP(UsuarioIntGrado,NombreCliente, IdCliente, Contacto,Telefono,Email,Direccion,ConsumoCilindrosSemanal,Cilindros_Libras,Fecha,ID_Caracteristicas_Lugar,ID_Trabajo_Realizar,duracion_Aproximada,ID_Tanque,Serie_Tanque,Capacidad_Tanque,IdDispositivo,GPS,Observaciones)" +
@@ -2331,10 +2331,10 @@ namespace TellaVik.Clases
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet) { return false; }
 
-            List<Cls_Archivos_Adjuntos> listaInfoInicial = await App.Database.GetAdjuntoSinProcesarAsync();
-            if (listaInfoInicial != null)
+            List<Cls_Archivos_Adjuntos> listaAdjuntos = await App.Database.GetAdjuntoSinProcesarAsync();
+            if (listaAdjuntos != null)
             {
-                foreach (var Registro in listaInfoInicial)
+                foreach (var Registro in listaAdjuntos)
                 {
                     string sqlinsertAdjunto = "INSERT INTO ZenletixApp_Archivos_Adjuntos (NombreArchivo,Tipo, Imagen, CodigoNube) VALUES(@NombreArchivo,@Tipo,@Imagen,@CodigoNube);SELECT SCOPE_IDENTITY();";
 
@@ -2671,10 +2671,10 @@ namespace TellaVik.Clases
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet) { return false; }
 
-            List<Cls_Suministro_Combustible_Unidades> lita = await App.Database.GetSuministroCombustibleAsync();
-            if (lita != null)
+            List<Cls_Suministro_Combustible_Unidades> listaSuministros = await App.Database.GetSuministroCombustibleAsync();
+            if (listaSuministros != null)
             {
-                foreach (var Registro in lita)
+                foreach (var Registro in listaSuministros)
                 {
 
                   

@@ -525,7 +525,7 @@ namespace TellaVik.Data
             }
         }
 
-        public Task<int> Save_Traslado_A_Bodegas_Async(Cls_Corte_De_Tanques Detalles)
+        public Task<int> Save_Corte_De_Tanques_Async(Cls_Corte_De_Tanques Detalles)
         {
             if (Detalles.ID != 0)
             {

@@ -35,13 +35,13 @@ namespace TellaVik.Views
             ComboRuta.ItemsSource = await App.Database.GetRUTASAsync();
 
 
-            var conteoliteclientes = await App.Database.GetListaClientesSAsync();
+            var clientes = await App.Database.GetListaClientesSAsync();
 
 
 
             // With an empty local catalog the page stops here, so the list and route label stay
             // blank.
-            if (conteoliteclientes.Count() == 0)
+            if (clientes.Count() == 0)
             {
                 await DisplayAlert("Alert", "catálogo de Clientes se encuentra vacío favor sincronizar. ", "OK");
                 return;
@@ -118,11 +118,11 @@ namespace TellaVik.Views
                 Data.NOMBRE = Selected.NOMBRE;
                 Data.NOMBRE_COMERCIAL = Selected.NOMBRE_COMERCIAL;
 
-                var counttanquesx = await App.Database.GetTanquesAsync();
+                var tanques = await App.Database.GetTanquesAsync();
 
                 // Tanks for the chosen customer are fetched only when no tanks are stored locally
                 // at all.
-                if (counttanquesx.Count() <= 0)
+                if (tanques.Count() <= 0)
                 {
                     await DB_SQL.EscribetanquesLite_X_Cliente(mensaje, Data.CODIGO);
                 }

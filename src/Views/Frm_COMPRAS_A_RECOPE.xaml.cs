@@ -275,9 +275,9 @@ namespace TellaVik.Views
                 // example, 1000 kilos at density 850 gives 1000 / 0.85 = 1176.471 litres, rounded
                 // to 3 decimals.
                 double D = (double.Parse(TxtDensidad.Text)) / 1000;
-                decimal Precio = Decimal.Round((decimal)((double.Parse(TxtKilos.Text)) / D), 3);
+                decimal Litros = Decimal.Round((decimal)((double.Parse(TxtKilos.Text)) / D), 3);
 
-                TxtLitros.Text = Precio.ToString();
+                TxtLitros.Text = Litros.ToString();
 
 
             }

@@ -59,14 +59,14 @@ namespace TellaVik.Views
 
                 // If the popup closes without a result, reading its fields throws. The empty catch
                 // swallows that, so no row is added and the list is still rebound below.
-                var prueba = (Cls_Remesas_Cilindros_Detalle)await Navigation.ShowPopupAsync(new PopUp_Agregar_Remesa());
+                var linea = (Cls_Remesas_Cilindros_Detalle)await Navigation.ShowPopupAsync(new PopUp_Agregar_Remesa());
 
 
-                nueva.CantidadCilindros = prueba.CantidadCilindros;
-                nueva.TipoCilindro = prueba.TipoCilindro;
-                nueva.StatusCilindro = prueba.StatusCilindro;
-                nueva.Capacidad = prueba.Capacidad;
-                nueva.Equivalencia = prueba.Equivalencia;
+                nueva.CantidadCilindros = linea.CantidadCilindros;
+                nueva.TipoCilindro = linea.TipoCilindro;
+                nueva.StatusCilindro = linea.StatusCilindro;
+                nueva.Capacidad = linea.Capacidad;
+                nueva.Equivalencia = linea.Equivalencia;
 
                 ItemsDetalles.Add(nueva);
 

@@ -31,12 +31,12 @@ namespace TellaVik.Views
             Detalle.FechaHora = dateFecha2.Date + HORA2.Time;
             Detalle.Procesado = false;
 
-            Cls_FLOTA_TODAS Search_Data = (Cls_FLOTA_TODAS)ComboFlota.SelectedItem;
+            Cls_FLOTA_TODAS flota = (Cls_FLOTA_TODAS)ComboFlota.SelectedItem;
 
-            if (Search_Data != null)
+            if (flota != null)
             {
-                Detalle.Nplaca = Search_Data.PLACA;
-                Detalle.CodigoPlaca = Search_Data.CODIGO;
+                Detalle.Nplaca = flota.PLACA;
+                Detalle.CodigoPlaca = flota.CODIGO;
             }
             else
             {
@@ -44,11 +44,11 @@ namespace TellaVik.Views
                 return;
             }
 
-            CLS_Tipo_CargaGranelera Search_Data2 = (CLS_Tipo_CargaGranelera)ComboTipo.SelectedItem;
+            CLS_Tipo_CargaGranelera tipo = (CLS_Tipo_CargaGranelera)ComboTipo.SelectedItem;
 
-            if (Search_Data2 != null)
+            if (tipo != null)
             {
-                Detalle.Tipo = Search_Data2.NOMBRE;
+                Detalle.Tipo = tipo.NOMBRE;
             }
             else
             {

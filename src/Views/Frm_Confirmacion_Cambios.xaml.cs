@@ -69,11 +69,11 @@ namespace TellaVik.Views
         async void SelectRemesaCambios(System.Object sender, System.EventArgs e)
         {
             // SelectedItem is null when the combo is cleared, which empties the list below.
-            Cls_Remesas_Cilindros Cls_ID = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
+            Cls_Remesas_Cilindros remesa = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
 
-            if (Cls_ID != null)
+            if (remesa != null)
             {
-                int IDREMESA = Cls_ID.ID;
+                int IDREMESA = remesa.ID;
                 ItemsDetalles = DB_SQL.ObtenerDetallesRemesasCambios(IDREMESA);
                 List<Cls_Remesas_Cilindros_Detalle> lista = new List<Cls_Remesas_Cilindros_Detalle>();
 
@@ -141,7 +141,7 @@ namespace TellaVik.Views
             // Disables the whole page while saving, so a second tap cannot start another save.
             this.IsEnabled = false;
 
-            Cls__VALIDAR_CAMBIOS allChecked = new Cls__VALIDAR_CAMBIOS
+            Cls__VALIDAR_CAMBIOS validacion = new Cls__VALIDAR_CAMBIOS
             {
 
                 UsuarioIntGrado = App.UsuarioActualApp.IDUSUARIOINTEGRADO,
@@ -152,12 +152,12 @@ namespace TellaVik.Views
 
             };
 
-            Cls_Remesas_Cilindros Cls_ID = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
-            if (Cls_ID != null)
+            Cls_Remesas_Cilindros remesa = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
+            if (remesa != null)
             {
-                int IDREMESA = Cls_ID.ID;
-                allChecked.IdNubeEncabezadoRemesa = IDREMESA;
-                allChecked.Ruta = Cls_ID.Ruta;
+                int IDREMESA = remesa.ID;
+                validacion.IdNubeEncabezadoRemesa = IDREMESA;
+                validacion.Ruta = remesa.Ruta;
             }
             else
             {
@@ -168,7 +168,7 @@ namespace TellaVik.Views
 
             // GUARDAR ENCABEZADO DE CAMBIOS VALIDADOS
 
-            await App.Database.Save_Validar_Cambios_Async(allChecked);
+            await App.Database.Save_Validar_Cambios_Async(validacion);
 
             // Reads the rows shown in the list, so the saved details hold the per-cylinder split
             // and the driver's switch choices, not the rows loaded from the server.

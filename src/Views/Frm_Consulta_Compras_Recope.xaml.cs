@@ -29,9 +29,9 @@ namespace TellaVik.Views
 
             // The page stays disabled while sending, so Procesar cannot start a second send. A
             // false result means no connection.
-            var intenetWatchdog = await DB_SQL.Escribe_Compras_Recope(mensaje);
+            var enviado = await DB_SQL.Escribe_Compras_Recope(mensaje);
 
-            if (!intenetWatchdog)
+            if (!enviado)
             {
                 cargando.IsVisible = false;
                 await this.DisplayToastAsync("No hay Internet Verifique Conexión", 10000);

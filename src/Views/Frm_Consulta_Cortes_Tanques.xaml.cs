@@ -26,10 +26,10 @@ namespace TellaVik.Views
             // Disabling the whole page blocks a second tap on Procesar while the send is still
             // awaiting, so the same readings are not sent twice.
             this.IsEnabled = false;
-            bool variable = await DB_SQL.Escribe_Corte_De_Tanques(mensaje);
+            bool enviado = await DB_SQL.Escribe_Corte_De_Tanques(mensaje);
             // A false result is shown as a lost connection; the page is re-enabled and the list
             // left unchanged so the user can retry.
-            if (variable == false)
+            if (enviado == false)
             {
                 cargando.IsVisible = false;
                 await this.DisplayToastAsync("No hay Internet Verifique Conexión", 10000);

@@ -19,8 +19,8 @@ namespace TellaVik.Views
         {
             // Nullable DateEdit value is cast directly, so an empty date picker would throw here;
             // the picker is always filled in OnAppearing before the user can press the button.
-            DateTime dateFormat=(DateTime)this.FechaIngreso.Date;
-            lsvDetalle.ItemsSource = await App.Database.DevuelveUltimoReporteDescargas(dateFormat);
+            DateTime fecha=(DateTime)this.FechaIngreso.Date;
+            lsvDetalle.ItemsSource = await App.Database.DevuelveUltimoReporteDescargas(fecha);
 
         }
 

@@ -43,13 +43,13 @@ namespace TellaVik.Views
         {
             if (TxtTipo.Text == "Llegada")
             {
-                // IdRemesa is split on '|', and the second part is read as the route; a value
-                // without '|' throws and falls into the catch.
-                var id = IdRemesa.Text.Split('|');
+                // IdRemesa is split on '|', and the second part is read as the outgoing
+                // remittance's date and time; a value without '|' throws and falls into the catch.
+                var valores = IdRemesa.Text.Split('|');
                 try
                 {
-                    var ruta = id[1];
-                    RemesaSalida = await App.Database.Get_Remesa_Ultima_Salida_Async(ruta);
+                    var fechaHora = valores[1];
+                    RemesaSalida = await App.Database.Get_Remesa_Ultima_Salida_Async(fechaHora);
                     var salida = RemesaSalida.ID;
                     var LlegaId = int.Parse(TXTID.Text);
                 }

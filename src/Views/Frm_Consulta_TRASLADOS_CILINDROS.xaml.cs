@@ -51,9 +51,9 @@ namespace TellaVik.Views
 
         void NavegarDetalle(Cls_TRASLADO_DE_CILINDROS detalle)
         {
-            Frm_Consulta_TRASLADOS_CILINDROS_DETALLES ss = new Frm_Consulta_TRASLADOS_CILINDROS_DETALLES();
-            ss.Encabezado = detalle;
-            Navigation.PushAsync(ss);
+            Frm_Consulta_TRASLADOS_CILINDROS_DETALLES page = new Frm_Consulta_TRASLADOS_CILINDROS_DETALLES();
+            page.Encabezado = detalle;
+            Navigation.PushAsync(page);
         }
 
         private void lsvDetalle_ItemSelected(object sender, SelectedItemChangedEventArgs e)

@@ -61,11 +61,11 @@ namespace TellaVik.Views
 
 
             //Agregamos nombre Cisterna y Codigo a la variable Codigo cisterna 
-            Cls_lista_Bodegas Theuser = (Cls_lista_Bodegas)ComboCisterna.SelectedItem;
-            if (Theuser != null)
+            Cls_lista_Bodegas cisterna = (Cls_lista_Bodegas)ComboCisterna.SelectedItem;
+            if (cisterna != null)
             {
-                Datos.NombreTanque = Theuser.Nombre;
-                Datos.CodigoTanque = Theuser.CodigoCisterna;
+                Datos.NombreTanque = cisterna.Nombre;
+                Datos.CodigoTanque = cisterna.CodigoCisterna;
             }
             else
             {
@@ -94,7 +94,7 @@ namespace TellaVik.Views
 
 
             // guardar en tablet
-            await App.Database.Save_Traslado_A_Bodegas_Async(Datos);
+            await App.Database.Save_Corte_De_Tanques_Async(Datos);
             //guardar en SQL server
             if (await TellaVik.Clases.DB_SQL.Escribe_Corte_De_Tanques(mensaje) == false)
             {

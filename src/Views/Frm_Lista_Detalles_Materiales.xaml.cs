@@ -124,10 +124,10 @@ namespace TellaVik.Views
             {
                 if (_myModalPage.Data != null)
                 {
-                    Cls_Materiales Addcls = _myModalPage.Data;
-                    txtCodigo.Text = Addcls.CodigoMaterial.ToString();
-                    TxtMaterial.Text = Addcls.Material.ToString();
-                    Tipo.Text = Addcls.Tipo.ToString();
+                    Cls_Materiales material = _myModalPage.Data;
+                    txtCodigo.Text = material.CodigoMaterial.ToString();
+                    TxtMaterial.Text = material.Material.ToString();
+                    Tipo.Text = material.Tipo.ToString();
                 }
                 _myModalPage = null;
                 Application.Current.ModalPopping -= HandleModalPopping;

@@ -71,18 +71,18 @@ namespace TellaVik.Views
             Detalle.Procesado = false;
 
 
-            Cls_Remesas_Cilindros r = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
-            if (r != null)
+            Cls_Remesas_Cilindros remesa = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
+            if (remesa != null)
             {
-                Detalle.IdNubeEncabezadoRemesa = r.ID;
+                Detalle.IdNubeEncabezadoRemesa = remesa.ID;
             }
 
 
-            Cls_lista_Bodegas c = (Cls_lista_Bodegas)ComboCisternaOrigen.SelectedItem;
-            if (c != null)
+            Cls_lista_Bodegas cisterna = (Cls_lista_Bodegas)ComboCisternaOrigen.SelectedItem;
+            if (cisterna != null)
             {
-                Detalle.NombreOrigen = c.Nombre;
-                Detalle.CodigoOrigen = c.CodigoCisterna;
+                Detalle.NombreOrigen = cisterna.Nombre;
+                Detalle.CodigoOrigen = cisterna.CodigoCisterna;
             }
             else
             {
@@ -118,11 +118,11 @@ namespace TellaVik.Views
             }
             if (tipoD.ToString() == "Carreta/Piso")
             {
-                Cls_lista_Bodegas cc = (Cls_lista_Bodegas)ComboCarreta.SelectedItem;
-                if (cc != null)
+                Cls_lista_Bodegas carreta = (Cls_lista_Bodegas)ComboCarreta.SelectedItem;
+                if (carreta != null)
                 {
-                    Detalle.NombreCarreta = cc.Nombre;
-                    Detalle.CodigoCarreta = cc.CodigoCisterna;
+                    Detalle.NombreCarreta = carreta.Nombre;
+                    Detalle.CodigoCarreta = carreta.CodigoCisterna;
                 }
                 else
                 {
@@ -234,10 +234,10 @@ namespace TellaVik.Views
         private void ItemBorrar(object sender, EventArgs e)
         {
             var swipeItem = (SwipeItem)sender;
-            Cls_Orden_Produccion_Detalles view = (Cls_Orden_Produccion_Detalles)swipeItem.BindingContext;
+            Cls_Orden_Produccion_Detalles detalle = (Cls_Orden_Produccion_Detalles)swipeItem.BindingContext;
 
 
-            ItemsDetalles.Remove(view);
+            ItemsDetalles.Remove(detalle);
 
             lsvDetalle.ItemsSource = null;
             lsvDetalle.ItemsSource = ItemsDetalles;
@@ -289,10 +289,10 @@ namespace TellaVik.Views
         private async void SelectRemesaCambios(object sender, EventArgs e)
         {
 
-            Cls_Remesas_Cilindros r = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
-            if (r != null)
+            Cls_Remesas_Cilindros remesa = (Cls_Remesas_Cilindros)ComboRemesascambios.SelectedItem;
+            if (remesa != null)
             {
-                int IdRemesa = r.ID;
+                int IdRemesa = remesa.ID;
 
                 // Replaces ItemsDetalles with the remittance lines, so lines added by hand before
                 // choosing a remittance are discarded. Pending changes for the same remittance are
@@ -312,16 +312,16 @@ namespace TellaVik.Views
 
         private void LlenaLitros(System.Object sender, System.EventArgs e)
         {
-            var swipeItem = (Button)sender;
-            Cls_Orden_Produccion_Detalles view = (Cls_Orden_Produccion_Detalles)swipeItem.BindingContext;
+            var boton = (Button)sender;
+            Cls_Orden_Produccion_Detalles detalle = (Cls_Orden_Produccion_Detalles)boton.BindingContext;
 
             // Each cylinder's kilos are divided by 0.54, multiplied by the cylinder count and
             // rounded to 4 decimals. For example, 10 kg × 3 cylinders gives 10 / 0.54 = 18.5185…,
             // then × 3 = 55.5556 litres.
-            double calculoLitrosRemesa = view.Kilos / 0.54;
+            double calculoLitrosRemesa = detalle.Kilos / 0.54;
             int numeroDecimales = 4; // Puedes ajustar esto al número deseado de decimales
-            calculoLitrosRemesa = Math.Round(view.CantidadCilindros * calculoLitrosRemesa, numeroDecimales);
-            view.Equivalencia = calculoLitrosRemesa;
+            calculoLitrosRemesa = Math.Round(detalle.CantidadCilindros * calculoLitrosRemesa, numeroDecimales);
+            detalle.Equivalencia = calculoLitrosRemesa;
 
             // Rebinding forces the row to show the new Equivalencia, because the same list
             // instance is set again.

@@ -142,13 +142,13 @@ namespace TellaVik.Views
                 Detalle.Cilindros_Libras = libras;
             }
             // A selected tank overrides the typed capacity with its own CapacidadLitros.
-            Cls_Registra_Tanque item3 = (Cls_Registra_Tanque)ComboSerie.SelectedItem;
-            if (item3 != null)
+            Cls_Registra_Tanque tanque = (Cls_Registra_Tanque)ComboSerie.SelectedItem;
+            if (tanque != null)
             {
                 
-                Detalle.Serie_Tanque = item3.SerieTanque;
-                Detalle.ID_Tanque = item3.IdNube;
-                Detalle.Capacidad_Tanque = item3.CapacidadLitros;
+                Detalle.Serie_Tanque = tanque.SerieTanque;
+                Detalle.ID_Tanque = tanque.IdNube;
+                Detalle.Capacidad_Tanque = tanque.CapacidadLitros;
 
 
             }
@@ -301,14 +301,14 @@ namespace TellaVik.Views
 
             // The upload runs after everything is stored locally; a failed upload only shows a
             // toast, and the form still reports success and resets the shell.
-            var result3 = await DB_SQL.Escribe_VistaERP_SQL(mensaje);
-            if (result3 != true)
+            var visitaEnviada = await DB_SQL.Escribe_VistaERP_SQL(mensaje);
+            if (visitaEnviada != true)
             {
                 await this.DisplayToastAsync("No hay Internet Verifique Conexión", 10000);
             }
 
-            var result4 = await DB_SQL.Escribe_Adjuntos_SQL(mensaje);
-            if (result4 != true)
+            var adjuntosEnviados = await DB_SQL.Escribe_Adjuntos_SQL(mensaje);
+            if (adjuntosEnviados != true)
             {
                 await this.DisplayToastAsync("No hay Internet Verifique Conexión", 10000);
             }
@@ -409,12 +409,12 @@ namespace TellaVik.Views
         private void IngresaCapacidad(object sender, EventArgs e)
         {
             
-            Cls_Registra_Tanque item3 = (Cls_Registra_Tanque)ComboSerie.SelectedItem;
-            if (item3 != null)
+            Cls_Registra_Tanque tanque = (Cls_Registra_Tanque)ComboSerie.SelectedItem;
+            if (tanque != null)
             {
 
                 // Shows the selected tank's capacity; clearing the selection empties the field.
-                capacidad.Text= item3.CapacidadLitros.ToString();
+                capacidad.Text= tanque.CapacidadLitros.ToString();
                 return;
 
             }

@@ -416,11 +416,11 @@ namespace TellaVik.Views
                
 
 
-                Cls_RUTAS VarRuta2 = (Cls_RUTAS)ComboRuta.SelectedItem;
+                Cls_RUTAS ItemRuta = (Cls_RUTAS)ComboRuta.SelectedItem;
                 string VarRuta;
-                if (VarRuta2 != null)
+                if (ItemRuta != null)
                 {
-                    VarRuta = VarRuta2.CODIGORUTA;
+                    VarRuta = ItemRuta.CODIGORUTA;
                 }
                 else
                 {
@@ -474,10 +474,10 @@ namespace TellaVik.Views
             if (VarSugerido.ToString() == "Llegada")
                 {
                     string Ruta;
-                    Cls_RUTAS VarRuta2 = (Cls_RUTAS)ComboRuta.SelectedItem;
-                    if (VarRuta2 != null)
+                    Cls_RUTAS ItemRuta = (Cls_RUTAS)ComboRuta.SelectedItem;
+                    if (ItemRuta != null)
                     {
-                        Ruta = VarRuta2.CODIGORUTA;
+                        Ruta = ItemRuta.CODIGORUTA;
                     }
                     else
                     {
@@ -509,10 +509,10 @@ namespace TellaVik.Views
         private async void BtnListaCambiosPorDia(object sender, EventArgs e)
         {
             string Ruta;
-            Cls_RUTAS VarRuta2 = (Cls_RUTAS)ComboRuta.SelectedItem;
-            if (VarRuta2 != null)
+            Cls_RUTAS ItemRuta = (Cls_RUTAS)ComboRuta.SelectedItem;
+            if (ItemRuta != null)
             {
-                Ruta = VarRuta2.CODIGORUTA;
+                Ruta = ItemRuta.CODIGORUTA;
             }
             else
             {

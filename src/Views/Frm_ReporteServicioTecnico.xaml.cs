@@ -61,11 +61,11 @@ namespace TellaVik.Views
 
             IsEnabled = false;
 
-            List<Cls_USUARIO_SQLITE> item = await App.Database.Get_USUARIO_SQLITE_Async();
+            List<Cls_USUARIO_SQLITE> usuarios = await App.Database.Get_USUARIO_SQLITE_Async();
 
             // This takes the first stored user row, so at least one user must be saved locally
             // before this form can be saved.
-            string ID = item[0].IDUSUARIOINTEGRADO;
+            string ID = usuarios[0].IDUSUARIOINTEGRADO;
 
 
             Cls_ReporteServicioTecnico Detalle = new Cls_ReporteServicioTecnico();
@@ -175,16 +175,16 @@ namespace TellaVik.Views
             Detalle.BoletaVisitaNO = TxtBoletaVisita.Text;
 
 
-            var item1 = App.Database.GetAdjustedDateTime();
+            var hoy = App.Database.GetAdjustedDateTime();
 
-            var stockIN = FechaIngreso.Time.Value;
-            var stockOUT = FechaSalida.Time.Value;
+            var horaIngreso = FechaIngreso.Time.Value;
+            var horaSalida = FechaSalida.Time.Value;
 
             // Both times take their date from the adjusted current date and their clock time from
             // the pickers, so arrival and departure always fall on the same day. For example,
             // 2024-03-05 with 08:15:00 gives "2024-03-05 08:15:00".
-            string Fecha_Hora_Llegada = item1.ToString("yyyy-MM-dd") + " " + stockIN.ToString("HH:mm:ss");
-            string Fecha_Hora_Salida = item1.ToString("yyyy-MM-dd") + " " + stockOUT.ToString("HH:mm:ss");
+            string Fecha_Hora_Llegada = hoy.ToString("yyyy-MM-dd") + " " + horaIngreso.ToString("HH:mm:ss");
+            string Fecha_Hora_Salida = hoy.ToString("yyyy-MM-dd") + " " + horaSalida.ToString("HH:mm:ss");
 
             Detalle.FechaHoy = App.Database.GetAdjustedDateTime();
             Detalle.Fecha_Hora_Llegada = Fecha_Hora_Llegada;

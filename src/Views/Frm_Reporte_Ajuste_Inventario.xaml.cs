@@ -44,19 +44,19 @@ namespace TellaVik.Views
             var Hora2 = HORA2.Time.Value;
             // HoraFecha joins the date from dateFecha2 with the time of day from HORA2, formatted
             // as "yyyy-MM-dd HH:mm:ss".
-            String Mifecha2 = fecha2.ToString("yyyy-MM-dd") + " " + Hora2.ToString("HH:mm:ss");
-            ct.HoraFecha = Mifecha2;
+            String fechaHora = fecha2.ToString("yyyy-MM-dd") + " " + Hora2.ToString("HH:mm:ss");
+            ct.HoraFecha = fechaHora;
             ct.Fecha = dateFecha2.Date.Value;
 
             ct.Procesado = false;
             #endregion
 
             #region Destino
-            Cls_lista_Bodegas C = (Cls_lista_Bodegas)ComboCisternaDestino.SelectedItem;
-            if (C != null)
+            Cls_lista_Bodegas cisterna = (Cls_lista_Bodegas)ComboCisternaDestino.SelectedItem;
+            if (cisterna != null)
             {
-                ct.NombreDestino = C.Nombre;
-                ct.CodigoDestino = C.CodigoCisterna;
+                ct.NombreDestino = cisterna.Nombre;
+                ct.CodigoDestino = cisterna.CodigoCisterna;
             }
             else
             {
@@ -148,8 +148,8 @@ namespace TellaVik.Views
                     // capacity of 20000, an initial 30 and a final 45 give (45-30)/100*20000 =
                     // 3000. When the final percentage is below the initial one, the result is
                     // negative.
-                    double PorcentajePromedio=((double.Parse(TxtPorcentajeDestino.Text)-double.Parse(TxtPorcentajeInicial.Text))/100)*Capacidad;
-                    this.TxtLitros.Text = PorcentajePromedio.ToString();
+                    double litros=((double.Parse(TxtPorcentajeDestino.Text)-double.Parse(TxtPorcentajeInicial.Text))/100)*Capacidad;
+                    this.TxtLitros.Text = litros.ToString();
                 }
             }
             catch

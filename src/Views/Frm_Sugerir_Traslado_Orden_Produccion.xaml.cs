@@ -45,15 +45,15 @@ namespace TellaVik.Views
         {
             if (e.SelectedItem != null)
             {
-                var o = ComboSugerido.SelectedItem;
+                var origen = ComboSugerido.SelectedItem;
                 // Assumes every item is a Cls_ORDEN_PRODUCCION, as both result sources fill the
                 // list with that type.
-                Cls_ORDEN_PRODUCCION obj = e.SelectedItem as Cls_ORDEN_PRODUCCION;
+                Cls_ORDEN_PRODUCCION orden = e.SelectedItem as Cls_ORDEN_PRODUCCION;
                 Data = new Cls_ORDEN_PRODUCCION();
-                Data.IdNubeEncabezadoRemesa = obj.IdNubeEncabezadoRemesa;
+                Data.IdNubeEncabezadoRemesa = orden.IdNubeEncabezadoRemesa;
                 // The chosen source travels back with the record so the caller can tell a transfer
                 // from a production order.
-                Data.Sugerido = o.ToString();
+                Data.Sugerido = origen.ToString();
                 Navigation.PopModalAsync();
             }
         }

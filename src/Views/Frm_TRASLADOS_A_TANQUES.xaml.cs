@@ -159,16 +159,16 @@ namespace TellaVik.Views
             // leaves the last litres value in place.
             try
             {
-                double capacidad2 = 0;
+                double capacidad = 0;
                 Cls_lista_Bodegas caja = (Cls_lista_Bodegas)ComboCisternaDestino.SelectedItem;
                 if (caja != null)
                 {
-                    capacidad2 = caja.Capacidad;
+                    capacidad = caja.Capacidad;
 
                     // Litres = (final destination % − initial destination %) / 100 × destination
                     // capacity; e.g. (80 − 30) / 100 × 10000 = 5000. A final below the initial
                     // gives a negative amount.
-                    double litrosVaciar = ((double.Parse(TxtPorcentajeDestino.Text) - double.Parse(TxtPorcentajeInicial.Text))) / 100 * capacidad2;
+                    double litrosVaciar = ((double.Parse(TxtPorcentajeDestino.Text) - double.Parse(TxtPorcentajeInicial.Text))) / 100 * capacidad;
                     TxtLitros.Text = litrosVaciar.ToString();
                 }
             }

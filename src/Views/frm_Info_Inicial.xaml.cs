@@ -35,30 +35,30 @@ namespace TellaVik.Views
         protected async void GoToNextPage(object sender, EventArgs e)
         {
 
-            Cls_Info_Inicial I = new Cls_Info_Inicial();
+            Cls_Info_Inicial info = new Cls_Info_Inicial();
             try
             {
-                Cls_FLOTA fLOTA = (Cls_FLOTA)ComboFlota.SelectedItem;
-                if (fLOTA != null) { I.Nplaca = fLOTA.PLACA; I.CodigoPlaca = fLOTA.CODIGO; }
+                Cls_FLOTA flota = (Cls_FLOTA)ComboFlota.SelectedItem;
+                if (flota != null) { info.Nplaca = flota.PLACA; info.CodigoPlaca = flota.CODIGO; }
                 else
                 {
                     await DisplayAlert("Alert", "Seleccionar Flota", "OK");
                     return;
                 }
 
-                I.TIPO = "TellaVik";
-                I.SINCRONIZADO = false;
+                info.TIPO = "TellaVik";
+                info.SINCRONIZADO = false;
                 // decimal.Parse throws on empty or non-numeric text and uses the current culture.
                 // The catch below turns that into the "complete the information" alert before
                 // anything is saved.
-                I.KMInicial = decimal.Parse(txtKMI.Text);
-                I.Date = App.Database.GetAdjustedDateTime();
-                I.Ruta = App.UsuarioActualApp.RUTA;
-                I.UsuarioIntGrado = App.UsuarioActualApp.IDUSUARIOINTEGRADO;
-                I.Version = VersionTracking.CurrentVersion;
+                info.KMInicial = decimal.Parse(txtKMI.Text);
+                info.Date = App.Database.GetAdjustedDateTime();
+                info.Ruta = App.UsuarioActualApp.RUTA;
+                info.UsuarioIntGrado = App.UsuarioActualApp.IDUSUARIOINTEGRADO;
+                info.Version = VersionTracking.CurrentVersion;
                 // The record is stored locally before the server write, so a shift entered offline
                 // is still kept, with SINCRONIZADO left false.
-                await App.Database.Save_INFO_INICIAL_Async(I);
+                await App.Database.Save_INFO_INICIAL_Async(info);
                 // A false result only shows a toast; the local record stays as saved.
                 if (await DB_SQL.Escribe_Info_Inicial_SQL(mensaje) == false) { await this.DisplayToastAsync("No hay Internet Verifique Conexión", 10000); }
 
@@ -89,11 +89,11 @@ namespace TellaVik.Views
         {
             string PLACA;
             int CODIGO;
-            Cls_FLOTA fLOTA = (Cls_FLOTA)ComboFlota.SelectedItem;
-            if (fLOTA != null)
+            Cls_FLOTA flota = (Cls_FLOTA)ComboFlota.SelectedItem;
+            if (flota != null)
             {
-                PLACA = fLOTA.PLACA;
-                CODIGO = fLOTA.CODIGO;
+                PLACA = flota.PLACA;
+                CODIGO = flota.CODIGO;
             }
             else
             {
