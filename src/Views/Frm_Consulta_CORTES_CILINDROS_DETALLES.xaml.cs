@@ -1,5 +1,3 @@
-#pragma warning disable CS0108 // Member hides inherited member; missing new keyword
-#pragma warning disable CS8019 // Unnecessary using directive (https://github.com/dotnet/roslyn/issues/44375)
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -9,7 +7,7 @@ using System.Collections.Generic;
 namespace TellaVik.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class Frm_Consulta_CORTES_CILINDROS_DETALLES : global::Xamarin.Forms.ContentPage
+    public partial class Frm_Consulta_CORTES_CILINDROS_DETALLES : ContentPage
     {
         /// <summary>
         /// Must be set before the page appears; OnAppearing binds it as the page's context, and the
@@ -40,5 +38,3 @@ namespace TellaVik.Views
         }
     }
 }
-#pragma warning restore CS0108 // Member hides inherited member; missing new keyword
-#pragma warning restore CS8019 // Unnecessary using directive (https://github.com/dotnet/roslyn/issues/44375)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq;
 using Xamarin.Forms;
 using TellaVik.Services;
 using TellaVik.Clases;
