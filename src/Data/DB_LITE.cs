@@ -441,15 +441,15 @@ namespace TellaVik.Data
             }
         }
 
-        public Task<int> Save_Validar_Cambios_Async(Cls__VALIDAR_CAMBIOS Remesa)
+        public Task<int> Save_Validar_Cambios_Async(Cls__VALIDAR_CAMBIOS Cambios)
         {
-            if (Remesa.ID != 0)
+            if (Cambios.ID != 0)
             {
-                return _database.UpdateAsync(Remesa);
+                return _database.UpdateAsync(Cambios);
             }
             else
             {
-                return _database.InsertAsync(Remesa);
+                return _database.InsertAsync(Cambios);
             }
         }
 
@@ -1066,35 +1066,35 @@ namespace TellaVik.Data
             return _database.QueryAsync<Cls_Suministro_Combustible_Unidades>(sentencia);
         }
 
-        public Task<List<Cls_Materiales>> GetDetallesListaMaterialesAsync(int IdOrden)
+        public Task<List<Cls_Materiales>> GetDetallesListaMaterialesAsync(int IdEncabezado)
         {
-            return _database.Table<Cls_Materiales>().Where(i => i.ID_Visita == IdOrden).ToListAsync();
+            return _database.Table<Cls_Materiales>().Where(i => i.ID_Visita == IdEncabezado).ToListAsync();
         }
 
 
-        public Task<List<Cls_Descargas_Graneleras_VRS_Facturacion_Detalles>> GetDetallesListaDescargasAsync(int IdOrden)
+        public Task<List<Cls_Descargas_Graneleras_VRS_Facturacion_Detalles>> GetDetallesListaDescargasAsync(int IdEncabezado)
         {
-            return _database.Table<Cls_Descargas_Graneleras_VRS_Facturacion_Detalles>().Where(i => i.ID_Encabezado == IdOrden).ToListAsync();
+            return _database.Table<Cls_Descargas_Graneleras_VRS_Facturacion_Detalles>().Where(i => i.ID_Encabezado == IdEncabezado).ToListAsync();
         }
 
-        public Task<List<Cls_Remesas_Cilindros_Detalle>> GetDetallesListaRemesasAsync(int IdOrden)
+        public Task<List<Cls_Remesas_Cilindros_Detalle>> GetDetallesListaRemesasAsync(int IdEncabezado)
         {
-            return _database.Table<Cls_Remesas_Cilindros_Detalle>().Where(i => i.CodigoRemesa == IdOrden).ToListAsync();
+            return _database.Table<Cls_Remesas_Cilindros_Detalle>().Where(i => i.CodigoRemesa == IdEncabezado).ToListAsync();
         }
 
-        public Task<List<Cls_TRASLADO_DE_CILINDROS_DETALLES>> GetDetallesListaTrasladoClindrosAsync(int IdOrden)
+        public Task<List<Cls_TRASLADO_DE_CILINDROS_DETALLES>> GetDetallesListaTrasladoClindrosAsync(int IdEncabezado)
         {
-            return _database.Table<Cls_TRASLADO_DE_CILINDROS_DETALLES>().Where(i => i.CodigoTraslado == IdOrden).ToListAsync();
+            return _database.Table<Cls_TRASLADO_DE_CILINDROS_DETALLES>().Where(i => i.CodigoTraslado == IdEncabezado).ToListAsync();
         }
 
-        public Task<List<Cls_ZenletixApp_CORTES_CILINDROS_DETALLES>> GetDetallesListaCortesClindrosAsync(int IdOrden)
+        public Task<List<Cls_ZenletixApp_CORTES_CILINDROS_DETALLES>> GetDetallesListaCortesClindrosAsync(int IdEncabezado)
         {
-            return _database.Table<Cls_ZenletixApp_CORTES_CILINDROS_DETALLES>().Where(i => i.CodigoCorte == IdOrden).ToListAsync();
+            return _database.Table<Cls_ZenletixApp_CORTES_CILINDROS_DETALLES>().Where(i => i.CodigoCorte == IdEncabezado).ToListAsync();
         }
 
-        public Task<List<Cls_VALIDAR_CAMBIOS_DETALLES>> GetDetallesCambiosPendientesAsync(int IdOrden)
+        public Task<List<Cls_VALIDAR_CAMBIOS_DETALLES>> GetDetallesCambiosPendientesAsync(int IdEncabezado)
         {
-            return _database.Table<Cls_VALIDAR_CAMBIOS_DETALLES>().Where(i => i.IdNubeEncabezadoRemesa == IdOrden).ToListAsync();
+            return _database.Table<Cls_VALIDAR_CAMBIOS_DETALLES>().Where(i => i.IdNubeEncabezadoRemesa == IdEncabezado).ToListAsync();
         }
 
         public Task<List<Cls_Orden_Produccion_Detalles>> GetDetallesListaOrdenProduccionAsync(int IdOrden)
