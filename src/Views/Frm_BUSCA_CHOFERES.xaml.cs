@@ -56,7 +56,7 @@ namespace TellaVik.Views
                 return;
             }
 
-            list = await App.Database.GetListaChoferesAsync();
+            list = getList;
             lsvDetalle.ItemsSource = list;
             base.OnAppearing();
 
